@@ -1,0 +1,17 @@
+using System;
+
+namespace Fenlato.DSO.DotNet
+{
+    using EventArgs = System.EventArgs;
+    public class CaptureDoneEventArgs : EventArgs
+    {
+        /// <summary>
+        /// Null until the engine fills it in.
+        /// </summary>
+        public SystemFramework.Signal Signal;
+        public CaptureDoneEventArgs()
+        {
+            Signal = null;
+        }
+    }
+}

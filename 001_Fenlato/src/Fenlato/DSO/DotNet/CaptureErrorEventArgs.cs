@@ -1,0 +1,18 @@
+using System;
+
+namespace Fenlato.DSO.DotNet
+{
+    using EventArgs = System.EventArgs;
+
+    public class CaptureErrorEventArgs : EventArgs
+    {
+        /// <summary>
+        /// Holds the engine's stop flag in and out of the handlers.
+        /// </summary>
+        public bool Cancel;
+        public CaptureErrorEventArgs()
+        {
+            Cancel = false;
+        }
+    }
+}

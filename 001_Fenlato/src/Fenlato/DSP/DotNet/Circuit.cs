@@ -1,0 +1,113 @@
+using System;
+using System.Collections.Generic;
+
+namespace Fenlato.DSP.DotNet
+{
+    using Fenlato.DSO.DotNet.DataProcessing;
+    using Fenlato.DSO.DotNet.SystemFramework;
+    using Fenlato.DSO.DotNet;
+
+    public class Circuit : IDisposable
+    {
+        unsafe Fenlato.DSP.Circuit* _nativeCircuit;
+        Engine _processingEngine;
+        SParamSetup _parentSetup;
+        int channelIndex;
+
+        public List<Component> Components;
+        public SParamDataSource sParamDataSource;
+
+        unsafe public Circuit()
+        {
+            _nativeCircuit = null;
+            _processingEngine = null;
+            // Channel 2 is the default until getCapture sets another.
+            channelIndex = 2;
+        }
+
+        unsafe private void ReleaseManaged()
+        {
+            if (_nativeCircuit != null)
+            {
+                Module1.ReleaseCircuit(_nativeCircuit);
+                // Frees the native circuit only after ReleaseCircuit; 72 is the size given to the
+                // native delete.
+                Module1.delete(_nativeCircuit, 72UL);
+            }
+        }
+
+        unsafe public Fenlato.DSP.Circuit* GetNativeCircuit()
+        {
+            return _nativeCircuit;
+        }
+
+        /// <summary>
+        /// Adds the handlers on every call, so repeated calls stack them and each capture-done
+        /// event then runs several times.
+        /// </summary>
+        public Signal getCapture(int channel)
+        {
+            channelIndex = channel;
+            _processingEngine.OnCapturePartitionReceived += OnOnCapturePartitionReceived;
+            _processingEngine.OnPhaseShifterCaptureDone += OnOnPhaseShifterCaptureDone;
+            _processingEngine.OnPhaseShifterPartitionError += OnOnPhaseShifterPartitionError;
+            return _processingEngine.GetSingleSignal();
+        }
+
+        public void setSParamParent(SParamSetup parent)
+        {
+            _parentSetup = parent;
+        }
+
+        /// <summary>
+        /// Swaps with the right neighbour when ShiftRight is true, otherwise with the left; the
+        /// index must have that neighbour.
+        /// </summary>
+        unsafe public void shiftPositions(int index, bool ShiftRight)
+        {
+            int startIndex;
+            Component temp = Components[index];
+            if (ShiftRight)
+            {
+                Components[index] = Components[index + 1];
+                Components[index + 1] = temp;
+                Module1.SetCircuitEnabled(_nativeCircuit, index, ShiftRight);
+            }
+            else
+            {
+                startIndex = index - 1;
+                Components[index] = Components[startIndex];
+                Components[startIndex] = temp;
+                Module1.SetCircuitEnabled(_nativeCircuit, index, false);
+            }
+        }
+
+        private void OnOnCapturePartitionReceived(object sender, CapturePartitionEventArgs args)
+        {
+        }
+
+        private void OnOnPhaseShifterCaptureDone(object sender, CaptureDoneEventArgs args)
+        {
+            // Needs sParamDataSource set and a Data entry at channelIndex.
+            sParamDataSource.PatternPointsY = args.Signal.Data[channelIndex].yValues;
+        }
+
+        private void OnOnPhaseShifterPartitionError(object sender, CaptureErrorEventArgs args)
+        {
+        }
+
+        protected virtual void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                ReleaseManaged();
+            }
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+    }
+}

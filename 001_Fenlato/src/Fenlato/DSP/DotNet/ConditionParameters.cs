@@ -1,0 +1,12 @@
+namespace Fenlato.DSP.DotNet
+{
+	/// <summary>
+	/// Declares nothing beyond an empty public constructor.
+	/// </summary>
+	public class ConditionParameters
+	{
+		public ConditionParameters()
+		{
+		}
+	}
+}
