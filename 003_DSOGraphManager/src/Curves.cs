@@ -160,12 +160,10 @@ namespace DSOGraphManager {
                     }
 
                     ans[i, j] = density / total;
-                    // Because of the else, a value that sets a new minimum is never also tested
-                    // against the maximum. The first cell therefore only sets minD, and maxD can
-                    // remain Double.MinValue when every cell has the same value.
                     if (ans[i, j] < minD) {
                         minD = ans[i, j];
-                    } else if (ans[i, j] > maxD) {
+                    }
+                    if (ans[i, j] > maxD) {
                         maxD = ans[i, j];
                     }
                 }

@@ -2,13 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-
-// SciChart references
-
-using SciChart.Charting.Model.DataSeries;
-using SciChart.Charting.Visuals.Axes;
-using SciChart.Charting.Visuals.RenderableSeries;
-using SciChart.Charting.Model.ChartSeries;
 using Fenlato.UIUtilities.Chart;
 
 namespace DSOGraphManager

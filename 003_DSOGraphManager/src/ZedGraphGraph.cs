@@ -1,4 +1,3 @@
-using Chart.OpenGL.Net;
 using Fenlato.UIUtilities.Chart;
 using System;
 using System.Collections.Generic;
@@ -50,7 +49,7 @@ namespace DSOGraphManager
         private bool isColorGraded = false;
         private bool isPeriodic = false;
         private bool lightTheme = false;
-        private double desiredAspectRatio;
+        private double desiredAspectRatio = double.NaN;
         private DispatcherOperation dO;
         private Func<double[], double[], string[]> getMarkerMessages;
         /// <summary>
@@ -62,6 +61,8 @@ namespace DSOGraphManager
         private CurveItem dragCurve;
         private double x2Factor = 1.0;
         private bool isDraggingOnXaxis = false;
+        private static readonly string[] markerNames = { "LineX1", "LineX2", "LineY1", "LineY2" };
+        private IAxisLabelProvider xLabelProvider, yLabelProvider;
 
         public ZedGraphGraph()
         {
@@ -97,6 +98,9 @@ namespace DSOGraphManager
             TopPane.YAxis.MajorGrid.IsVisible = true;
             TopPane.YAxis.MinorGrid.IsVisible = false;
             TopPane.YAxis.Scale.FontSpec.Size = 14;
+            // Tick labels go through the label providers once set; null leaves ZedGraph's own label.
+            TopPane.XAxis.ScaleFormatEvent += (pane, axis, val, index) => xLabelProvider?.GetLabel(val);
+            TopPane.YAxis.ScaleFormatEvent += (pane, axis, val, index) => yLabelProvider?.GetLabel(val);
 
             TopPane.X2Axis.IsVisible = true;
             TopPane.X2Axis.MajorGrid.IsVisible = true;
@@ -217,6 +221,7 @@ namespace DSOGraphManager
             Dispatcher.Invoke(() =>
             {
                 zedGraph.IsEnableHZoom = true;
+                zedGraph.IsEnableVZoom = false;
             });
         }
 
@@ -247,10 +252,26 @@ namespace DSOGraphManager
 
         public void EnableMarker(bool enable)
         {
+            foreach (string marker in markerNames)
+            {
+                if (enable)
+                    ShowAnnotation(marker);
+                else
+                    HideAnnotation(marker);
+            }
+            // Hidden markers can't be dragged; shown ones only once AddMarkers has placed them.
+            AreMarkersOn = enable && zedGraph.MasterPane.PaneList[0].CurveList["LineX1"]?.Points.Count > 0;
+            RefreshGraphWithoutAxisChange();
         }
 
         public void DeleteMarker()
         {
+            Dispatcher.Invoke(() =>
+            {
+                zedGraph.MasterPane.PaneList[0].CurveList.RemoveAll(c => markerNames.Contains(c.Label.Text));
+                AreMarkersOn = false;
+            });
+            RefreshGraphWithoutAxisChange();
         }
 
         public void ShowAnnotation(string name, bool bringToFront = false, bool sendToBack = false)
@@ -264,6 +285,11 @@ namespace DSOGraphManager
                     c.IsVisible = true;
                 }
             });
+        }
+
+        public void HideAnnotation(string name)
+        {
+            HideAnnotation(name, true);
         }
 
         public void HideAnnotation(string name, bool resetZoom = true)
@@ -482,16 +508,8 @@ namespace DSOGraphManager
         public void UpdateXHistogram(double minX, double maxX, double minY, double maxY, double markerX1, double markerX2, double markerY1, double markerY2, double[,] grid, ref double stdDeviation, ref double histRange, int xAxisId = 0)
         {
             Dictionary<double, double> histogram = GenerateHistogram.UpdateXHistogram(minX, maxX, minY, maxY, markerX1, markerX2, markerY1, markerY2, grid, 0);
-            double totalCount = 0;
-            for (int i = 0; i < grid.GetLength(0); i++)
-            {
-                for (int j = 0; j < grid.GetLength(1); j++)
-                {
-                    totalCount += grid[i, j];
-                }
-            }
-            // The weights are bin counts, and the normaliser is the total count of the whole grid,
-            // not only the part between the markers.
+            // The weights are bin counts, and the normaliser is their total, as Weighted_Std requires.
+            double totalCount = histogram.Values.Sum();
             stdDeviation = MathFunctions.Weighted_Std(histogram.Keys.ToList(), histogram.Values.ToList(), totalCount);
             double minRange = histogram.Keys.Min();
             double maxRange = histogram.Keys.Max();
@@ -667,6 +685,8 @@ namespace DSOGraphManager
                 // and GetYValueScale read them.
                 InitialX = x.ToList<double>();
                 InitialY = y.ToList<double>();
+                zedGraph.MouseDownEvent -= zg_MouseDownEvent;
+                zedGraph.MouseUpEvent -= zg_MouseUpEvent;
                 zedGraph.MouseDownEvent += zg_MouseDownEvent;
                 zedGraph.MouseUpEvent += zg_MouseUpEvent;
                 ApplyAutoScale(0, false);
@@ -1017,7 +1037,7 @@ namespace DSOGraphManager
             {
                 Dispatcher.Invoke(() =>
                 {
-                    if (x2Factor != double.NaN)
+                    if (!double.IsNaN(value))
                     {
                         x2Factor = value;
                         // The X2 scale is rebuilt as the primary X scale times the factor. For
@@ -1316,15 +1336,22 @@ namespace DSOGraphManager
 
         public void SetBorderColorAndThickness(Color color, double Borderthickness)
         {
+            Dispatcher.Invoke(() =>
+            {
+                GraphPane gp = zedGraph.MasterPane.PaneList[0];
+                gp.Border.Color = MediaColorToDrawingColor(color);
+                gp.Border.Width = (float)Borderthickness;
+                gp.Border.IsVisible = Borderthickness > 0;
+                RefreshGraphWithoutAxisChange();
+            });
         }
 
         public void ShowAnnotationStarting(string name, bool bringToFront = false, bool sendToBack = false)
         {
             Dispatcher.Invoke(() =>
             {
-                for (int i = 0; i < zedGraph.MasterPane.PaneList[0].CurveList.Count; i++)
+                foreach (CurveItem series in zedGraph.MasterPane.PaneList[0].CurveList.ToList())
                 {
-                    CurveItem series = zedGraph.MasterPane.PaneList[0].CurveList[i];
                     if (series != null)
                     {
                         if (series.Label.Text.StartsWith(name))
@@ -1755,10 +1782,10 @@ namespace DSOGraphManager
                 GraphPane gp = zedGraph.MasterPane.PaneList[0];
                 if (gp != null)
                 {
-                    if (gp.XAxis.IsVisible)
+                    if (gp.YAxis.IsVisible)
                     {
-                        gp.XAxis.Scale.Min = yMin;
-                        gp.XAxis.Scale.Max = yMax;
+                        gp.YAxis.Scale.Min = yMin;
+                        gp.YAxis.Scale.Max = yMax;
                     }
                     SetAxesSteps();
                     RefreshGraphWithoutAxisChange();
@@ -1793,13 +1820,37 @@ namespace DSOGraphManager
 
         public void SetXAxesScaleLimits(double xMin, double xMax)
         {
-
-            return;
+            Dispatcher.Invoke(() =>
+            {
+                GraphPane gp = zedGraph.MasterPane.PaneList[0];
+                gp.XAxis.Scale.Min = xMin;
+                gp.XAxis.Scale.Max = xMax;
+                SetAxesSteps();
+                RefreshGraphWithoutAxisChange();
+            });
         }
 
         public void ExportToFile(string filename, SciChart.Core.ExportType ExportType)
         {
-            return;
+            Dispatcher.Invoke(() =>
+            {
+                using (Bitmap image = zedGraph.MasterPane.PaneList[0].GetImage())
+                {
+                    if (ExportType != SciChart.Core.ExportType.Xps)
+                    {
+                        image.Save(filename, ExportType == SciChart.Core.ExportType.Bmp ? System.Drawing.Imaging.ImageFormat.Bmp : ExportType == SciChart.Core.ExportType.Jpeg ? System.Drawing.Imaging.ImageFormat.Jpeg : System.Drawing.Imaging.ImageFormat.Png);
+                        return;
+                    }
+                    // GDI+ has no XPS encoder: the image becomes the one page of a WPF XPS document.
+                    System.IO.MemoryStream png = new System.IO.MemoryStream();
+                    image.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+                    png.Position = 0;
+                    System.Windows.Controls.Image page = new System.Windows.Controls.Image { Source = System.Windows.Media.Imaging.BitmapFrame.Create(png), Width = image.Width, Height = image.Height };
+                    page.Arrange(new Rect(0, 0, image.Width, image.Height));
+                    using (System.Windows.Xps.Packaging.XpsDocument xps = new System.Windows.Xps.Packaging.XpsDocument(filename, System.IO.FileAccess.Write))
+                        System.Windows.Xps.Packaging.XpsDocument.CreateXpsDocumentWriter(xps).Write(page);
+                }
+            });
         }
 
         public int AddYAxis(string name, Color color)
@@ -1848,10 +1899,11 @@ namespace DSOGraphManager
                 for (int i = CurveIndex; i < zedGraph.MasterPane.PaneList[0].CurveList.Count; i++)
                 {
                  
-                    // After the curve is removed, later curves shift their YAxisIndex down by one
-                    // to match the shortened axis list. The Y axis at index CurveIndex is assumed
-                    // to belong to this curve.
-                    zedGraph.MasterPane.PaneList[0].CurveList[i].YAxisIndex = zedGraph.MasterPane.PaneList[0].CurveList[i].YAxisIndex - 1;
+                    // Later curves on higher axes than the removed one shift their YAxisIndex down
+                    // by one to match the shortened axis list; with only the primary axis none
+                    // moves. The Y axis at index CurveIndex is assumed to belong to this curve.
+                    if (zedGraph.MasterPane.PaneList[0].CurveList[i].YAxisIndex > series.YAxisIndex)
+                        zedGraph.MasterPane.PaneList[0].CurveList[i].YAxisIndex = zedGraph.MasterPane.PaneList[0].CurveList[i].YAxisIndex - 1;
                 }
             }
         }
@@ -2023,6 +2075,8 @@ namespace DSOGraphManager
                     }
                     InitialX = x.ToList<double>();
                     InitialY = y.ToList<double>();
+                    zedGraph.MouseDownEvent -= zg_MouseDownEvent;
+                    zedGraph.MouseUpEvent -= zg_MouseUpEvent;
                     zedGraph.MouseDownEvent += zg_MouseDownEvent;
                     zedGraph.MouseUpEvent += zg_MouseUpEvent;
                     ApplyAutoScale(0, false);
@@ -2419,6 +2473,20 @@ namespace DSOGraphManager
             return;
         }
 
+        public double GetGraphWidth()
+        {
+            double height = 0, width = 0;
+            GetGraphHeightWidth(ref height, ref width);
+            return width;
+        }
+
+        public double GetGraphHeight()
+        {
+            double height = 0, width = 0;
+            GetGraphHeightWidth(ref height, ref width);
+            return height;
+        }
+
         public double GetActualGraphWidth()
         {
             return zedGraph.MasterPane.PaneList[0].GetImage().Width;
@@ -2449,7 +2517,7 @@ namespace DSOGraphManager
             InitialY = y.ToList();
             // InitialX and InitialY keep the caller's order. Only the local arrays passed to the
             // curve are sorted.
-            SortData.Sort(ref x, ref y);
+            Helper.Sort(ref x, ref y);
           
                 if (!c.HasValue)
                 {
@@ -2520,11 +2588,97 @@ namespace DSOGraphManager
 
         void IDSOGraph.ResetVisibleRange(double minX, double maxX, double minY, double maxY)
         {
-            
+            SetXAxesScaleLimits(minX, maxX);
+            SetYAxesScale(minY, maxY);
         }
 
         public void Draw(string curveName, double[] x, double[] y, InitialGraphType initialGraphType, System.Windows.Point p1, System.Windows.Point p2, bool orderXValues = false, Color? c = null, double[,] densityGrid = null, List<double> PointsDist = null, bool flashOldData = true)
         {
+        }
+
+        public void SetupGraph(string curveName, InitialGraphType initialGraphType, Color? c = null)
+        {
+            Dispatcher.Invoke(() =>
+            {
+                // An empty curve of this name, in its colour, that later Draw calls fill.
+                bool IsPositive = false;
+                LineItem curve = Curves.AddCurve(zedGraph.MasterPane.PaneList[0], curveName, new double[0], new double[0], ref IsPositive);
+                curve.Color = MediaColorToDrawingColor(c ?? (lightTheme ? System.Windows.Media.Colors.Black : System.Windows.Media.Colors.White));
+                curve.Line.IsVisible = initialGraphType != InitialGraphType.ScatterSeries && initialGraphType != InitialGraphType.SmoothedColorDensitySeries;
+                curve.Symbol.IsVisible = !curve.Line.IsVisible;
+            });
+        }
+
+        public void SetSeriesVisibility(string name, bool value)
+        {
+            Dispatcher.Invoke(() =>
+            {
+                CurveItem c = zedGraph.MasterPane.PaneList[0].CurveList[name];
+                if (c != null)
+                {
+                    c.IsVisible = value;
+                }
+                zedGraph.Invalidate();
+            });
+        }
+
+        public void RefreshGraphCurveColor(string name, InitialGraphType initialGraphType, Color newColor, double[] x = null, double[] y = null, double[,] densityGrid = null, List<double> PointsDist = null, string EyeMode = null)
+        {
+            // With new points the curve is redrawn in the new colour; otherwise only recoloured.
+            if (x != null && y != null)
+                Draw(name, x, y, initialGraphType, false, newColor, densityGrid);
+            else
+                SetCurveColor(name, newColor);
+            RefreshGraphWithoutAxisChange();
+        }
+
+        public void SetGraphColor(GraphTheme theme, System.Drawing.Color graphElementsColor)
+        {
+            lightTheme = theme == GraphTheme.BrightSpark || theme == GraphTheme.Chrome || theme == GraphTheme.ExpressionLight;
+            SetGraphColor(lightTheme ? System.Drawing.Color.White : System.Drawing.Color.Black, graphElementsColor);
+        }
+
+        public void SetXUnitLabelProvider(IAxisLabelProvider axisLabelProvider)
+        {
+            xLabelProvider = axisLabelProvider;
+            RefreshGraphWithoutAxisChange();
+        }
+
+        public void SetYUnitLabelProvider(IAxisLabelProvider axisLabelProvider)
+        {
+            yLabelProvider = axisLabelProvider;
+            RefreshGraphWithoutAxisChange();
+        }
+
+        public void SetXUnitLabel(string name)
+        {
+            XUnit = name;
+        }
+
+        public void SetYUnitLabel(string name)
+        {
+            YUnit = name;
+        }
+
+        public void SetXShowUnit(bool value)
+        {
+            Dispatcher.Invoke(() =>
+            {
+                zedGraph.MasterPane.PaneList[0].XAxis.Title.IsVisible = value;
+            });
+        }
+
+        public void SetYShowUnit(bool value)
+        {
+            Dispatcher.Invoke(() =>
+            {
+                zedGraph.MasterPane.PaneList[0].YAxis.Title.IsVisible = value;
+            });
+        }
+
+        public void UpdateAxis()
+        {
+            RefreshGraphWithAxisChange();
         }
     }
 }
