@@ -71,11 +71,11 @@ namespace DSOGen3
         {
             { OToEType.Unknown, "Unknown" },
             { OToEType.None, "None" },
-            { OToEType.SM25, "25GHz SM" },
-            { OToEType.BB25, "25GHz Broadband" },
-            { OToEType.MM25, "25GHz MM" },
-            { OToEType.MM38, "38GHz MM" },
-            { OToEType.SM42, "42GHz SM" }
+            { OToEType.RX25AF, "25GHz SM" },
+            { OToEType.RX25BF, "25GHz Broadband" },
+            { OToEType.RX25DF, "25GHz MM" },
+            { OToEType.Rx38, "38GHz MM" },
+            { OToEType.RX42AF, "42GHz SM" }
         };
         private bool _isPNQDoubledCheckboxVisible = true;
         private bool _isSimulatingFromFile;

@@ -22,7 +22,7 @@ namespace DSOGen3.Converters
                     if (App.Context.UserSettings.Theme == ML.MLThemes.Themes.BlendDark) result = "/Images/Dark/NRZIconW.png";
                     else result = "/Images/Light/NRZIconW.png";
                     break;
-                case SignalCodingEnum.PAM4:
+                case SignalCodingEnum.Pam4:
                     if (App.Context.UserSettings.Theme == ML.MLThemes.Themes.BlendDark) result = "/Images/Dark/PAM4IconW.png";
                     else result = "/Images/Light/PAM4IconW.png";
                     break;
@@ -48,7 +48,7 @@ namespace DSOGen3.Converters
                     break;
                 case "/Images/Dark/PAM4IconW.png":
                 case "/Images/Light/PAM4IconW.png":
-                    result = SignalCodingEnum.PAM4;
+                    result = SignalCodingEnum.Pam4;
                     break;
 
             }

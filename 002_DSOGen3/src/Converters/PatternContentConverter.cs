@@ -5,7 +5,6 @@
  * missing from the table fall back to the enum member's own name, through Enum.GetName forward and
  * Enum.Parse back.
  */
-using Fenlato.DSO.DotNet.DeviceSDK;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -18,15 +18,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using DSOGen3.Converters;
-using Fenlato.UIUtilities.Chart;
-using ProcessingEngine.Net;
-using DSOGraphManager.Net;
 using System.ComponentModel;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using Fenlato.DSO.DotNet.Device;
-using Fenlato.DSO.DotNet.Device.Hardware;
-using Fenlato.DSO.DotNet.Device.Hardware.Signal;
 using Fenlato.DSO.DotNet.SystemFramework;
 using System.Threading.Tasks;
 using Syncfusion.Windows.Shared;
@@ -423,6 +417,7 @@ namespace DSOGen3.Sections
                 // with ChannelCount 4 gives Channel 0 on, Channel 1 off, Channel 2 on and Channel
                 // 3 off.
                 var enabledChannnelsMask = App.Context.DSODevice.ConfigurationData.EnabledChannels;
+                ocEnabledChannels.Clear();
                 for (int i = 0; i < App.Context.DSODevice.ConfigurationData.ChannelCount; i++)
                 {
                     var enabled = (((1 << i) & enabledChannnelsMask) != 0);
@@ -693,13 +688,13 @@ namespace DSOGen3.Sections
                 {
                     Name = CaptureModes.Single.ToString(),
                     IsChecked = true,
-                    Flag = new BitmapImage(new Uri("/Images/Dark/PlayIconGray.png.png", UriKind.RelativeOrAbsolute))
+                    Flag = new BitmapImage(new Uri("/Images/Dark/PlayIconGray.png", UriKind.RelativeOrAbsolute))
                 },
                 new CaptureModeModel
                 {
                     Name = CaptureModes.Continuous.ToString(),
                     IsChecked = false,
-                    Flag = new BitmapImage(new Uri("/Images/Dark/PlayIconGray.png.png", UriKind.RelativeOrAbsolute))
+                    Flag = new BitmapImage(new Uri("/Images/Dark/PlayIconGray.png", UriKind.RelativeOrAbsolute))
             } }));
 
         /// <summary>

@@ -6,10 +6,8 @@
  * into the grid only once. Edits whose text form does not change are dropped, and the remaining
  * edits and item generation are raised as this control's own events.
  */
-using DSOGen3.Helpers;
 using Fenlato.DSO.DotNet;
 using Fenlato.DSO.DotNet.SystemFramework;
-using ProcessingEngine;
 using Syncfusion.Windows.PropertyGrid;
 using System;
 using System.Windows;

@@ -42,7 +42,7 @@ namespace Fenlato.DSO.DotNet
         /// Converts the handle to the native configuration pointer and forwards to the pointer
         /// constructor; a zero handle is not rejected here.
         /// </summary>
-        public unsafe DeviceConfiguration(nint nativeConfigData, Device parentDevice) : this((Fenlato.DSO.DeviceConfiguration*)nativeConfigData.ToPointer(), parentDevice) {
+        public unsafe DeviceConfiguration(nint nativeConfigData, Device parentDevice) : this((Fenlato.DSO.DeviceConfiguration*)nativeConfigData, parentDevice) {
 
         }
 

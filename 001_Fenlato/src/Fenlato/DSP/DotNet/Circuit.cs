@@ -48,15 +48,23 @@ namespace Fenlato.DSP.DotNet
         public Signal getCapture(int channel)
         {
             channelIndex = channel;
+            _processingEngine = _parentSetup.ProcessingEngine;
             _processingEngine.OnCapturePartitionReceived += OnOnCapturePartitionReceived;
             _processingEngine.OnPhaseShifterCaptureDone += OnOnPhaseShifterCaptureDone;
             _processingEngine.OnPhaseShifterPartitionError += OnOnPhaseShifterPartitionError;
             return _processingEngine.GetSingleSignal();
         }
 
-        public void setSParamParent(SParamSetup parent)
+        /// <summary>
+        /// Joins the circuit to its setup: a native circuit in the setup's native one, and the
+        /// setup's engine for getCapture.
+        /// </summary>
+        unsafe public void setSParamParent(SParamSetup parent)
         {
             _parentSetup = parent;
+            _nativeCircuit = Module1.CreateCircuit(parent.getNative());
+            Components = new List<Component>();
+            sParamDataSource = new SParamDataSource();
         }
 
         /// <summary>

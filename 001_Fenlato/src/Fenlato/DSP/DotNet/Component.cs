@@ -31,6 +31,17 @@ namespace Fenlato.DSP.DotNet
             _nativeComponent = null;
         }
 
+        private string _name;
+        public string Name
+        {
+            get { return _name; }
+            set
+            {
+                _name = value;
+                raise_PropertyChanged(this, new PropertyChangedEventArgs("Name"));
+            }
+        }
+
         unsafe public Fenlato.DSP.Component* getNativeComponent()
         {
             return _nativeComponent;

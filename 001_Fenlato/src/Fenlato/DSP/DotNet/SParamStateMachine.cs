@@ -52,6 +52,15 @@ namespace Fenlato.DSP.DotNet
 
 		private unsafe global::Fenlato.DSP.SParamStateMachine* _nativeStateMachine;
 
+		private unsafe void ReleaseNativeStateMachine()
+		{
+			if (_nativeStateMachine != null)
+			{
+				Module1.delete(_nativeStateMachine, (ulong)sizeof(global::Fenlato.DSP.SParamStateMachine));
+				_nativeStateMachine = null;
+			}
+		}
+
 		/// <summary>
 		/// The native state machine is released only when disposing is true.
 		/// </summary>

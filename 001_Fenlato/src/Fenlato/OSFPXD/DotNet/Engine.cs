@@ -186,7 +186,7 @@ namespace Fenlato.OSFPXD.DotNet
         private LogCallbackHandler _logCallback;
         private SingleLogCallbackHandler _singleLogCallback;
 
-        public Engine()
+        public unsafe Engine()
         {
             _callback = null;
             _errorCallback = null;
@@ -206,6 +206,7 @@ namespace Fenlato.OSFPXD.DotNet
             // function pointer.
             _logCallback = new LogCallbackHandler(LogCallback);
             _singleLogCallback = new SingleLogCallbackHandler(SingleLogCallback);
+            _nativeEngine->SetLogCallbacks(_logCallback, _singleLogCallback);
         }
 
         public void StopLogging(int moduleIndex)

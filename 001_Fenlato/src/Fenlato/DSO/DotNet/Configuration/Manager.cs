@@ -23,6 +23,11 @@ namespace Fenlato.DSO.DotNet.Configuration
         #endregion
 
         #region Public Class Methods
+        public Manager(Fenlato.DSO.Configuration.Manager* nativeManager, Device device)
+        {
+            _nativeManager = nativeManager;
+            _device = device;
+        }
         private void ReleaseResources()
         {
 
@@ -515,9 +520,7 @@ namespace Fenlato.DSO.DotNet.Configuration
         {
             if (_nativeManager == null)
                 return 0;
-            // The native value is read and discarded. This method returns 0 on every path.
-            Module1.GetByteValue(_nativeManager);
-            return 0;
+            return Module1.GetByteValue(_nativeManager);
         }
         public void SetScopeStatus(byte value)
         {

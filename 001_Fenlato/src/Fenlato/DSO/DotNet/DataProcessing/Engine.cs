@@ -16,7 +16,14 @@ namespace Fenlato.DSO.DotNet.DataProcessing
             [return: MarshalAs(UnmanagedType.U1)]
             get { return isCapturing; }
             [param: MarshalAs(UnmanagedType.U1)]
-            set { isCapturing = value; }
+            set
+            {
+                if (isCapturing != value)
+                {
+                    isCapturing = value;
+                    raise_PropertyChanged(this, new PropertyChangedEventArgs("IsCapturing"));
+                }
+            }
         }
 
         unsafe private Fenlato.DSO.SystemFramework.IProcessingEngine* _nativeEngine;
@@ -44,9 +51,14 @@ namespace Fenlato.DSO.DotNet.DataProcessing
             _nativeEngine = nativeEngine;
             _device = device;
 
+            // The native engine calls back through these; the fields keep them alive.
+            _callback = PhaseShifterCallback;
+            _doneCallback = PhaseShifterCaptureDoneCallback;
+            _errorCallback = PhaseShifterPartitionErrorCallback;
+            Module1.SetProcessingCallbacks(_nativeEngine, Marshal.GetFunctionPointerForDelegate(_callback), Marshal.GetFunctionPointerForDelegate(_doneCallback), Marshal.GetFunctionPointerForDelegate(_errorCallback));
+
             _filtersTemplates = new ObservableCollection<FiltersTemplate>();
-            // The count is read once here; ChannelCountChanged does nothing, so the list does not
-            // follow later channel changes.
+            // ChannelCountChanged makes the list follow later channel changes.
             for (int i = 0; i < _device.ConfigurationData.ChannelCount; i++)
             {
                 Guid id = Guid.NewGuid();
@@ -93,8 +105,18 @@ namespace Fenlato.DSO.DotNet.DataProcessing
             }
         }
 
+        /// <summary>
+        /// Adds a new empty template per added channel, or disposes and removes the last ones.
+        /// </summary>
         public void ChannelCountChanged()
         {
+            while (_filtersTemplates.Count < _device.ConfigurationData.ChannelCount)
+                _filtersTemplates.Add(new FiltersTemplate(Filter.None, new BaseFilterParams(), Guid.NewGuid().ToString()));
+            while (_filtersTemplates.Count > _device.ConfigurationData.ChannelCount)
+            {
+                _filtersTemplates[_filtersTemplates.Count - 1].Dispose();
+                _filtersTemplates.RemoveAt(_filtersTemplates.Count - 1);
+            }
         }
 
         /// <summary>
@@ -170,6 +192,13 @@ namespace Fenlato.DSO.DotNet.DataProcessing
             {
                 if (t >= cursorPos && t < minimumCroppedPos)
                     minimumCroppedPos = t;
+            }
+            // The points from there to the bit's end move one bit time back, so the eye spans
+            // minimumCroppedPos - bitTime to minimumCroppedPos, centred on zero.
+            for (int i = 0; i < sd.xEye.Length; i++)
+            {
+                if (sd.xEye[i] >= minimumCroppedPos)
+                    sd.xEye[i] -= bitTime;
             }
         }
 

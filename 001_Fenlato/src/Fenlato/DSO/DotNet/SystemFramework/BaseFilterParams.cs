@@ -1,6 +1,6 @@
 using System.ComponentModel;
 using System.Collections.ObjectModel;
-using Fenlato.UI.Framework;
+using ML;
 using System.ComponentModel.DataAnnotations;
 using System.Windows.Threading;
 using System.Security.Permissions;
@@ -8,6 +8,8 @@ using System.Runtime.ConstrainedExecution;
 using System.Runtime.CompilerServices;
 using System.Windows.Media;
 using System;
+using System.Collections.Generic;
+using System.Reflection;
 
 namespace Fenlato.DSO.DotNet.SystemFramework
 {
@@ -67,7 +69,7 @@ namespace Fenlato.DSO.DotNet.SystemFramework
 
         [Description("Signal Color")]
         [Editable(true)]
-        [Editor(typeof(Fenlato.UI.Framework.SolidBrushEditor), typeof(IPropertyEditor))]
+        [Editor(typeof(ML.SolidBrushEditor), typeof(IPropertyEditor))]
         [Browsable(true)]
         [Category("Display Properties")]
         [DisplayName("Color")]
@@ -115,6 +117,78 @@ namespace Fenlato.DSO.DotNet.SystemFramework
         public virtual void ResetChanges() { }
 
         public virtual void isValid() { }
+
+        private object[] _appliedValues;
+
+        // The fields of the filter's own class and those between it and this one, in order.
+        private FieldInfo[] ParamFields()
+        {
+            var fields = new List<FieldInfo>();
+            for (var type = GetType(); type != typeof(BaseFilterParams); type = type.BaseType)
+                fields.AddRange(type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly));
+            return fields.ToArray();
+        }
+
+        /// <summary>
+        /// Writes the values (numbers, flags, enums and taps) through to the native parameter block.
+        /// </summary>
+        protected unsafe void UpdateFilterParameters()
+        {
+            if (_nativeFilterParams == null)
+                return;
+            var values = new List<double>();
+            foreach (var field in ParamFields())
+            {
+                var value = field.GetValue(this);
+                if (value is IEnumerable<double> list)
+                    values.AddRange(list);
+                else if (value is IConvertible && !(value is string))
+                    values.Add(Convert.ToDouble(value));
+            }
+            Module1.SetFilterParameters(_nativeFilterParams, values.ToArray());
+        }
+
+        /// <summary>
+        /// Pushes the values to the native block and keeps them as the ones Reset goes back to.
+        /// </summary>
+        protected void ApplyChangesFunc()
+        {
+            UpdateFilterParameters();
+            var fields = ParamFields();
+            _appliedValues = new object[fields.Length];
+            for (int i = 0; i < fields.Length; i++)
+            {
+                var value = fields[i].GetValue(this);
+                _appliedValues[i] = value is IEnumerable<double> list ? new List<double>(list).ToArray() : value;
+            }
+            ParamsChanged = false;
+        }
+
+        /// <summary>
+        /// Restores the last applied values, writes them through and announces every property.
+        /// </summary>
+        protected void ResetChangesFunc()
+        {
+            if (_appliedValues == null)
+                return;
+            var fields = ParamFields();
+            for (int i = 0; i < fields.Length; i++)
+            {
+                var applied = _appliedValues[i] as double[];
+                if (fields[i].GetValue(this) is ObservableCollection<double> collection && applied != null)
+                {
+                    collection.Clear();
+                    foreach (var value in applied)
+                        collection.Add(value);
+                }
+                else
+                    fields[i].SetValue(this, applied != null ? applied.Clone() : _appliedValues[i]);
+            }
+            UpdateFilterParameters();
+            ParamsChanged = false;
+            isValid();
+            NotifyPropertyChanged(string.Empty);
+        }
 
         private unsafe void ReleaseNativeParams()
         {

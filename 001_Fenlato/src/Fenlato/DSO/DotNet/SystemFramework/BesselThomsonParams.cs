@@ -117,9 +117,7 @@ namespace Fenlato.DSO.DotNet.SystemFramework
             {
                 _PreserveNoiseTrackingBandwidth = value;
                 ParamsChanged = true;
-                // The notification name differs from the property name, so bindings to
-                // PreserveNoiseTrackingBandwidth are not refreshed by it.
-                raise_PropertyChanged(this, new PropertyChangedEventArgs("NoisePercentage"));
+                raise_PropertyChanged(this, new PropertyChangedEventArgs("PreserveNoiseTrackingBandwidth"));
                 if (this._nativeFilterParams != null)
                 {
                     Module1.ReleaseFilterParameters(this._nativeFilterParams);

@@ -113,5 +113,10 @@ namespace Fenlato.DSO.DotNet.SystemFramework
         {
             Dispatcher.Invoke(new System.Action(this.ClearTapsFunc));
         }
+        private void ClearTapsFunc()
+        {
+            _taps.Clear();
+            NotifyPropertyChanged("Taps");
+        }
     }
 }

@@ -88,6 +88,7 @@ namespace Fenlato.DSO.DotNet.SystemFramework
             }
         }
 
+        private bool _isManual;
         /// <summary>
         /// Unlike the other setters, this one does not call UpdateFilterParameters, so the change
         /// is only marked and announced.
@@ -255,6 +256,11 @@ namespace Fenlato.DSO.DotNet.SystemFramework
             // Clears the taps through the dispatcher, synchronously, the same way apply and reset
             // do.
             Dispatcher.Invoke(new System.Action(this.ClearTapsFunc));
+        }
+        private void ClearTapsFunc()
+        {
+            _taps.Clear();
+            NotifyPropertyChanged("Taps");
         }
         private ObservableCollectionPropertyItem<double> _taps;
     }

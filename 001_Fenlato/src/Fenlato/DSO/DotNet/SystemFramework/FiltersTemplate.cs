@@ -43,6 +43,33 @@ namespace Fenlato.DSO.DotNet.SystemFramework
             }
         }
 
+        /// <summary>
+        /// A childless template and its native node over the native parameter block of its params.
+        /// </summary>
+        unsafe public FiltersTemplate(Filter filter, BaseFilterParams filterParams, string id)
+        {
+            _filter = filter;
+            _filterParams = filterParams;
+            _id = id;
+            _children = new ObservableCollection<FiltersTemplate>();
+            _nativeFilterParams = filterParams != null ? NativeParamsOf(filterParams) : null;
+            _nativeTemplate = Module1.CreateFiltersTemplate(filter, _nativeFilterParams);
+            _nativeFilter = &_nativeTemplate->Filter;
+        }
+
+        /// <summary>
+        /// Gives the params a native block unless they have one (a copy shares its source's params
+        /// and block). Kept out of line so a template without params never loads the WPF-bound
+        /// params type (Mono).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        unsafe private static Fenlato.DSO.SystemFramework.BaseFilterParameters* NativeParamsOf(BaseFilterParams filterParams)
+        {
+            if (filterParams.GetNativeParams() == null)
+                filterParams.SetNativeParams((Fenlato.DSO.SystemFramework.BaseFilterParameters*)Module1.@new(56UL));
+            return filterParams.GetNativeParams();
+        }
+
         private void ReleaseManaged()
         {
         }

@@ -23,6 +23,20 @@ namespace Fenlato.DSO.DotNet.SystemFramework
 
         public SignalCodingEnum _signalCoding;
 
+        /// <summary>
+        /// Keeps the native signal and builds one SignalData per channel from it, with the channel
+        /// index as its id.
+        /// </summary>
+        unsafe public Signal(Fenlato.DSO.SystemFramework.Signal* nativeSignal, double bitTime, SignalCodingEnum signalCoding)
+        {
+            _nativeSignal = nativeSignal;
+            _bitTime = bitTime;
+            _signalCoding = signalCoding;
+            Data = new SignalData[nativeSignal->ChannelCount];
+            for (int i = 0; i < Data.Length; i++)
+                Data[i] = new SignalData(&nativeSignal->Channels[i], this, i.ToString());
+        }
+
         private void ReleaseManaged()
         {
         }

@@ -72,6 +72,27 @@ namespace Fenlato.DSO.DotNet.SystemFramework
         /// </summary>
         public Dictionary<double, int> jitterData;
 
+        /// <summary>
+        /// Copies one channel of a native signal: its values, their times (xPattern) and the time
+        /// within the bit of each (xEye).
+        /// </summary>
+        unsafe public SignalData(Fenlato.DSO.SystemFramework.SignalData* nativeSignalData, Signal parentSignal, string id)
+        {
+            _nativeSignalData = nativeSignalData;
+            ParentSignal = parentSignal;
+            Id = id;
+            Enabled = nativeSignalData->Enabled;
+            yValues = new double[nativeSignalData->Length];
+            xPattern = new double[yValues.Length];
+            xEye = new double[yValues.Length];
+            for (int i = 0; i < yValues.Length; i++)
+            {
+                yValues[i] = nativeSignalData->Y[i];
+                xPattern[i] = nativeSignalData->X[i];
+                xEye[i] = nativeSignalData->EyeX[i];
+            }
+        }
+
         private void ReleaseManaged()
         {
         }
@@ -123,6 +144,31 @@ namespace Fenlato.DSO.DotNet.SystemFramework
         {
             // Uses the parent signal's bit time; throws if ParentSignal is null.
             GenerateHeatMap(width, height, ParentSignal._bitTime);
+        }
+
+        //! A method to create a heatmap from the SignalData with specific width, height and bit time.
+        /*!
+          Counts each sample once: its column from its eye time within one bit time, its row from
+          its value within the range of yValues.
+        */
+        public void GenerateHeatMap(int width, int height, double bitTime)
+        {
+            heatMapWidth = width;
+            heatMapHeight = height;
+            heatMap = new double[width, height];
+            double min = double.MaxValue, max = double.MinValue;
+            foreach (var y in yValues)
+            {
+                min = Math.Min(min, y);
+                max = Math.Max(max, y);
+            }
+            for (int i = 0; i < yValues.Length; i++)
+            {
+                var bitFraction = xEye[i] / bitTime - Math.Floor(xEye[i] / bitTime);
+                var column = Math.Min((int)(bitFraction * width), width - 1);
+                var row = max > min ? Math.Min((int)((yValues[i] - min) / (max - min) * height), height - 1) : 0;
+                heatMap[column, row]++;
+            }
         }
 
         //! A method to replace a SignalData object for a currently saved SignalData object.

@@ -18,6 +18,12 @@ namespace Fenlato.DSO.DotNet.SystemFramework
         CTLE_POLES_ZEROES,
         [Description("CTLE CEI 112G Linear Pam4")]
         OIF_CEI_112G_LINEAR_PAM4,
+        [Description("CTLE IEEE")]
+        IEEE,
+        [Description("CTLE Modern RX")]
+        MODERN_RX,
+        [Description("CTLE Modern CDR")]
+        MODERN_CDR,
     }
 
     /// <summary>
@@ -365,6 +371,7 @@ namespace Fenlato.DSO.DotNet.SystemFramework
         Pam4,
         QAM4,
         QAM16,
+        P225G_PAM4,
     }
 
     /// <summary>

@@ -1,0 +1,59 @@
+/*
+ * Helpers that touch no WPF type: the input-frequency labels of the header's list, and the XML files
+ * the program keeps its settings and device history in.
+ */
+using System;
+using System.Globalization;
+using System.IO;
+using System.Xml.Serialization;
+
+namespace DSOGen3
+{
+    public static class Common
+    {
+        private const string InputFreqLabelPrefix = "Rate/";
+
+        /// <summary>
+        /// The label of an input frequency (MHz) at a line rate (Gbit/s) is the divider from the line
+        /// rate to it: 26.5625 Gbit/s and 1660.15625 MHz give "Rate/16". The divider is rounded to six
+        /// decimals, so a frequency computed from a whole divider gets that divider back.
+        /// </summary>
+        public static string ConvertInputFreqToString(double inputFrequency, double lineRate)
+        {
+            return InputFreqLabelPrefix + Math.Round(lineRate * 1000.0 / inputFrequency, 6).ToString(CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// The input frequency (MHz) a label gives at a line rate (Gbit/s): "Rate/160" at 25 Gbit/s
+        /// gives 156.25. A label without a number after the prefix throws FormatException.
+        /// </summary>
+        public static double GetInputFreqFromString(string label, double lineRate)
+        {
+            return lineRate * 1000.0 / double.Parse(label.Substring(InputFreqLabelPrefix.Length), CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// Reads an object SaveXml wrote; a file that does not exist gives a new object.
+        /// </summary>
+        public static T LoadXml<T>(string path) where T : new()
+        {
+            if (!File.Exists(path)) return new T();
+            using (FileStream stream = File.OpenRead(path))
+            {
+                return (T)new XmlSerializer(typeof(T)).Deserialize(stream);
+            }
+        }
+
+        /// <summary>
+        /// Writes an object as XML, creating the file's folder when needed.
+        /// </summary>
+        public static void SaveXml<T>(string path, T value)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            using (FileStream stream = File.Create(path))
+            {
+                new XmlSerializer(typeof(T)).Serialize(stream, value);
+            }
+        }
+    }
+}

@@ -1,0 +1,95 @@
+// Stand-in for the native per-channel device configuration behind 001_Fenlato's DeviceConfiguration
+// (the struct Fenlato.DSO.DeviceConfiguration, its measurements block and the Module1 functions the
+// wrapper calls). Values are stored by meaning: each public getter of the wrapper returns what its
+// public setter stored, whatever labels the two calls carry. Defaults are those of the simulated DSO.
+using System;
+using Fenlato.DSO.DotNet.SystemFramework;
+
+namespace Fenlato.DSO.Timebase
+{
+    public struct MeasurementsConfiguration
+    {
+        public int PercentUIForLevels;
+    }
+}
+
+namespace Fenlato.DSO
+{
+    public unsafe struct DeviceConfiguration
+    {
+        public const int MaxChannels = 16;
+
+        public int ChannelCount, CaptureDataLength, EnabledChannels, HardwareAverages, PatternLength;
+        public int PhaseShifterSteps, PhaseShifterSlices, SamplesPerBit;
+        public double LineRate, AdcRate, SignalRate, InputFrequency, InputFrequencyDiv, PTBFrequency, SamplingFrequency;
+        public SignalCodingEnum SignalCoding;
+        public bool IsCDREnabled, IsPNQDoubled, IsSSPRQ, IsSimulating, PTBEnabled, UsePhaseShifter;
+        public Timebase.MeasurementsConfiguration Measurements;
+        public fixed double ACalibrationFactor[MaxChannels];
+        public fixed double BCalibrationFactor[MaxChannels];
+        public fixed double CurrentVrmsGain[MaxChannels];
+        public fixed double VrmsGain1[MaxChannels];
+        public fixed double VrmsGain2[MaxChannels];
+        public fixed double VrmsGain3[MaxChannels];
+    }
+}
+
+internal unsafe partial class Module1
+{
+    /// <summary>A new configuration of the simulated DSO: 4 channels, all enabled, 26.5625 Gbit/s NRZ PRBS7.</summary>
+    internal static Fenlato.DSO.DeviceConfiguration* CreateDeviceConfiguration()
+    {
+        var config = (Fenlato.DSO.DeviceConfiguration*)@new((ulong)sizeof(Fenlato.DSO.DeviceConfiguration));
+        config->ChannelCount = 4;
+        config->EnabledChannels = 0xF;
+        config->LineRate = 26.5625;
+        config->SignalCoding = SignalCodingEnum.NRZ;
+        config->PatternLength = 127;
+        config->InputFrequencyDiv = 16;
+        // MHz
+        config->InputFrequency = config->SamplingFrequency = config->LineRate * 1000.0 / config->InputFrequencyDiv;
+        config->PhaseShifterSteps = 64;
+        config->SamplesPerBit = 32;
+        config->CaptureDataLength = 4096;
+        config->PhaseShifterSlices = config->HardwareAverages = 1;
+        config->Measurements.PercentUIForLevels = 20;
+        for (int i = 0; i < Fenlato.DSO.DeviceConfiguration.MaxChannels; i++)
+        {
+            config->ACalibrationFactor[i] = config->CurrentVrmsGain[i] = 1.0;
+            config->VrmsGain1[i] = config->VrmsGain2[i] = config->VrmsGain3[i] = 1.0;
+        }
+        return config;
+    }
+
+    private static double* ConfigurationChannel(double* table, int channelIndex)
+    {
+        if ((uint)channelIndex >= Fenlato.DSO.DeviceConfiguration.MaxChannels)
+            throw new ArgumentOutOfRangeException(nameof(channelIndex));
+        return table + channelIndex;
+    }
+
+    // AcquisitionDataLength: the samples one acquisition holds.
+    internal static int GetConfigurationCount(Fenlato.DSO.DeviceConfiguration* config) => config->CaptureDataLength;
+
+    // SetACalibrationFactor
+    internal static void SetConfigurationValue(Fenlato.DSO.DeviceConfiguration* config, int channelIndex, double value) => *ConfigurationChannel(config->ACalibrationFactor, channelIndex) = value;
+    // SetBCalibrationFactor
+    internal static void SetConfigurationLimit(Fenlato.DSO.DeviceConfiguration* config, int channelIndex, double value) => *ConfigurationChannel(config->BCalibrationFactor, channelIndex) = value;
+    // SetCurrentVrmsGain
+    internal static void SetConfigurationScale(Fenlato.DSO.DeviceConfiguration* config, int channelIndex, double value) => *ConfigurationChannel(config->CurrentVrmsGain, channelIndex) = value;
+    // SetVrmsGain1
+    internal static void SetConfigurationOffset(Fenlato.DSO.DeviceConfiguration* config, int channelIndex, double value) => *ConfigurationChannel(config->VrmsGain1, channelIndex) = value;
+    // SetVrmsGain2
+    internal static void SetConfigurationGain(Fenlato.DSO.DeviceConfiguration* config, int channelIndex, double value) => *ConfigurationChannel(config->VrmsGain2, channelIndex) = value;
+    // SetVrmsGain3
+    internal static void SetConfigurationRate(Fenlato.DSO.DeviceConfiguration* config, int channelIndex, double value) => *ConfigurationChannel(config->VrmsGain3, channelIndex) = value;
+
+    // GetCurrentVrmsGain
+    internal static double GetConfigurationValue(Fenlato.DSO.DeviceConfiguration* config, int channelIndex) => *ConfigurationChannel(config->CurrentVrmsGain, channelIndex);
+    // GetVrmsGain1
+    internal static double GetConfigurationScale(Fenlato.DSO.DeviceConfiguration* config, int channelIndex) => *ConfigurationChannel(config->VrmsGain1, channelIndex);
+    // GetVrmsGain2
+    internal static double GetConfigurationOffset(Fenlato.DSO.DeviceConfiguration* config, int channelIndex) => *ConfigurationChannel(config->VrmsGain2, channelIndex);
+    // GetVrmsGain3
+    internal static double GetConfigurationGain(Fenlato.DSO.DeviceConfiguration* config, int channelIndex) => *ConfigurationChannel(config->VrmsGain3, channelIndex);
+}
