@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Linq;
 using DSOGraphManager;
+using Fenlato.DSO.DotNet;
+using Fenlato.DSO.DotNet.SystemFramework;
 using Fenlato.UIUtilities.OpenGL.DotNet;
 
 namespace Example
@@ -37,6 +40,23 @@ namespace Example
             var levels = GenerateHistogram.UpdateYHistogram(eyeX.Min(), eyeX.Max(), eyeY.Min(), eyeY.Max(), 0.9, 1.1, eyeY.Min(), eyeY.Max(), grid);
             double spread = MathFunctions.Weighted_Std(levels.Keys.ToList(), levels.Values.ToList(), levels.Values.Sum());
             Console.WriteLine($"Eye of {eyeX.Count} samples: {levels.Count} Y bins at the eye centre, level spread (std) {spread:0.00}");
+
+            // 001: the simulated DSO, at the address of the DeviceIpAddress setting (App.config).
+            var device = new Device(ConfigurationManager.AppSettings["DeviceIpAddress"]);
+            device.ConfigurationData.LineRate = 53.125;
+            device.Configure();
+            var manager = device.ConfigurationManager;
+            Console.WriteLine($"DSO {device.IpAddress}: {device.ConfigurationData.ChannelCount} channels, line rate {manager.GetLineRate()} Gbit/s, PTB {manager.GetHasPTB()}");
+
+            // 001: the OSFP-XD module over I2C, and an eye mask.
+            var module = new Fenlato.OSFPXD.DotNet.Engine();
+            module.Connect();
+            module.WriteSingleRegister(0x80, 0x42, 1, 0);
+            Console.WriteLine($"OSFP-XD module 0, page 1, register 0x80 = 0x{module.ReadSingleRegister(0x80, 1, 0):X2}");
+            using (var mask = new MaskConfig { MaskType = maskType.SR4_100GBASE_Transmit })
+            {
+                Console.WriteLine($"Mask {mask.MaskType}: x1..x4 = {mask.x1} {mask.x2} {mask.x3} {mask.x4}, y1/y2 = {mask.y1}/{mask.y2}");
+            }
         }
     }
 }
