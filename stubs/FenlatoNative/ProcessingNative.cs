@@ -1,8 +1,8 @@
 // Stand-in for the native capture/processing engine behind 001_Fenlato's DataProcessing.Engine,
 // Signal, SignalData, FiltersTemplate and the filter parameters (their native structs and the
 // live half of Module1). The DSO is simulated: a capture is a synthetic PRBS waveform (NRZ, or
-// PAM4 when the coding is Pam4) at the line rate, pattern length and samples per bit the
-// managed Engine hands over, with a little noise, delivered in partitions and then as a whole.
+// PAM4 when the coding is Pam4 or P225G_PAM4) at the line rate, pattern length and samples per
+// bit the managed Engine hands over, with a little noise, delivered in partitions and then whole.
 using System;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
@@ -101,7 +101,7 @@ internal unsafe partial class Module1
         FillSignal(whole, channelCount, enabledChannels, 0, patternLength * samplesPerBit, null);
         var random = new Random(engine->Seed++);
         for (int c = 0; c < channelCount; c++)
-            Synthesize(&whole->Channels[c], lineRate * 1e9, patternLength, samplesPerBit, coding == SignalCodingEnum.Pam4, random);
+            Synthesize(&whole->Channels[c], lineRate * 1e9, patternLength, samplesPerBit, coding == SignalCodingEnum.Pam4 || coding == SignalCodingEnum.P225G_PAM4, random);
         for (int p = 0; p < partitions && !cancel; p++)
         {
             int first = patternLength * p / partitions, next = patternLength * (p + 1) / partitions;
