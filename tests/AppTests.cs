@@ -1,8 +1,10 @@
 using DSOGen3;
+using Fenlato.DSO.DotNet;
 using Fenlato.DSO.DotNet.SystemFramework;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace DSO.Tests
@@ -50,6 +52,51 @@ namespace DSO.Tests
         public void LabelWithoutDividerThrows()
         {
             Assert.Throws<FormatException>(() => Common.GetInputFreqFromString("User-Defined", 25.0));
+        }
+
+        [Fact]
+        public void SavedConfigurationLoadsIntoAnotherDevice()
+        {
+            var source = new Device("scope-a").ConfigurationData;
+            (source.LineRate, source.PatternLength, source.IsSSPRQ, source.SignalCoding, source.InputFrequency) = (53.125, 65535, true, SignalCodingEnum.Pam4, 53125.0 / 32);
+            (source.UsePhaseShifter, source.PhaseShifterSteps, source.HardwareAverages, source.PTBEnabled, source.PTBFrequency) = (true, 16, 4, true, 12.5);
+            var saved = new DeviceHistoryEntry();
+            saved.Read(source);
+            string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Common.SaveXml(path, saved);
+
+            var target = new Device("scope-b").ConfigurationData;
+            Common.LoadXml<DeviceHistoryEntry>(path).Write(target);
+
+            Assert.Equal((53.125, 65535, true, SignalCodingEnum.Pam4, 53125.0 / 32, 16, 16, 4, true, 12.5),
+                (target.LineRate, target.PatternLength, target.IsSSPRQ, target.SignalCoding, target.InputFrequency, target.PhaseShifterSteps, target.samplesPerBit, target.HardwareAverages, target.PTBEnabled, target.PTBFrequency));
+            Assert.Equal((32.0, 65535 * 16), (target.InputFrequencyDiv, target.CaptureDataLength));
+        }
+
+        [Fact]
+        public void ConnectedDeviceEntryComesFirstAndANewDeviceGetsItsSettings()
+        {
+            var history = new List<DeviceHistoryEntry> { new DeviceHistoryEntry { IpAddress = "scope-a" }, new DeviceHistoryEntry { IpAddress = "scope-b", LineRate = 53.125 } };
+            DeviceHistoryEntry.MoveToFront(history, new Device("scope-b"));
+            var device = new Device("scope-c");
+            device.ConfigurationData.LineRate = 26.5625;
+            DeviceHistoryEntry.MoveToFront(history, device);
+
+            Assert.Equal(new[] { "scope-c", "scope-b", "scope-a" }, history.Select(e => e.IpAddress));
+            Assert.Equal((26.5625, 53.125), (history[0].LineRate, history[1].LineRate));
+        }
+
+        [Fact]
+        public void WaveformCsvIsReadBackPerChannel()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            var waveform = new List<(string Name, double[] X, double[] Y)> { ("Channel 0", new[] { 0.1, 1e-12 / 3 }, new[] { -0.25, 0.5 }), ("Channel 2", new[] { 0.2 }, new[] { 1.0 }) };
+            Common.SaveWaveformCsv(path, waveform);
+
+            var read = Common.LoadWaveformCsv(path);
+
+            Assert.Equal(new[] { "Channel 0", "Channel 2" }, read.Select(c => c.Name));
+            Assert.Equal(waveform.SelectMany(c => c.X.Concat(c.Y)), read.SelectMany(c => c.X.Concat(c.Y)));
         }
     }
 }

@@ -1,10 +1,12 @@
 /*
- * Helpers that touch no WPF type: the input-frequency labels of the header's list, and the XML files
- * the program keeps its settings and device history in.
+ * Helpers that touch no WPF type: the input-frequency labels of the header's list, the XML files
+ * the program keeps its settings, device history and configurations in, and the waveform CSV files.
  */
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Xml.Serialization;
 
 namespace DSOGen3
@@ -54,6 +56,30 @@ namespace DSOGen3
             {
                 new XmlSerializer(typeof(T)).Serialize(stream, value);
             }
+        }
+
+        /// <summary>
+        /// Writes a waveform, per channel an x and a y column headed "{name} x" and "{name} y"; a
+        /// channel shorter than the others leaves its cells empty.
+        /// </summary>
+        public static void SaveWaveformCsv(string path, List<(string Name, double[] X, double[] Y)> waveform)
+        {
+            var lines = new List<string> { string.Join(",", waveform.Select(c => c.Name + " x," + c.Name + " y")) };
+            for (int i = 0; i < waveform.Max(c => c.X.Length); i++)
+            {
+                lines.Add(string.Join(",", waveform.Select(c => i < c.X.Length ? c.X[i].ToString("R", CultureInfo.InvariantCulture) + "," + c.Y[i].ToString("R", CultureInfo.InvariantCulture) : ",")));
+            }
+            File.WriteAllLines(path, lines);
+        }
+
+        /// <summary>
+        /// Reads a waveform SaveWaveformCsv wrote.
+        /// </summary>
+        public static List<(string Name, double[] X, double[] Y)> LoadWaveformCsv(string path)
+        {
+            string[][] rows = File.ReadAllLines(path).Select(line => line.Split(',')).ToArray();
+            Func<int, double[]> column = i => rows.Skip(1).Where(r => r[i] != "").Select(r => double.Parse(r[i], CultureInfo.InvariantCulture)).ToArray();
+            return Enumerable.Range(0, rows[0].Length / 2).Select(c => (rows[0][2 * c].Substring(0, rows[0][2 * c].Length - 2), column(2 * c), column(2 * c + 1))).ToList();
         }
     }
 }

@@ -55,6 +55,10 @@ namespace DSOGen3
         public Device DSODevice { get; }
         public List<DeviceHistoryEntry> DeviceHistory { get; }
         public bool IsLatestSignalDirty { get; set; }
+        /// <summary>
+        /// The eye mask last accepted in the mask dialog.
+        /// </summary>
+        public MaskConfig CurrentMask { get; set; }
 
         /// <summary>
         /// Line rates in Gbit/s, without and with the CDR.
@@ -85,12 +89,14 @@ namespace DSOGen3
         public CustomEditorCollection CustomEditorCollection { get; private set; }
 
         /// <summary>
-        /// Connects the device. ControlsProperties' two handlers are subscribed here (nothing else
-        /// does) before the device reports the connection.
+        /// Connects the device. Its history entry goes first (Apply records there), and
+        /// ControlsProperties' two handlers are subscribed here (nothing else does), before the
+        /// device reports the connection.
         /// </summary>
         public void Connect()
         {
             if (DSODevice.IsConnected) return;
+            DeviceHistoryEntry.MoveToFront(DeviceHistory, DSODevice);
             DSODevice.ConfigurationData.PropertyChanged += Controls.ConfigurationData_PropertyChanged;
             DSODevice.ProcessingEngine.PropertyChanged += Controls.ProcessingEngine_PropertyChanged;
             DSODevice.Connect();

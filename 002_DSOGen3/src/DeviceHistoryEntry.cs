@@ -3,9 +3,13 @@
  * pattern, input frequency, waveform, sample and averaging counts, and the PTB options. Every
  * property carries XmlAttribute, so XmlSerializer writes each one as an attribute of a single
  * element. Every setter raises PropertyChanged with its own name so that bound views refresh.
- * Values are stored as given, with no validation, range check or duplicate detection.
+ * Values are stored as given, with no validation, range check or duplicate detection. An entry also
+ * carries a device's settings to and from a configuration file.
  */
+using Fenlato.DSO.DotNet;
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 
 namespace DSOGen3
 {
@@ -170,6 +174,38 @@ namespace DSOGen3
                 if (PropertyChanged != null)
                     PropertyChanged(this, new PropertyChangedEventArgs("PTBFrequency"));
             }
+        }
+
+        /// <summary>
+        /// Puts the device's entry first in the history (Apply records into the first entry). A
+        /// device without one gets a new entry of its current settings.
+        /// </summary>
+        public static void MoveToFront(List<DeviceHistoryEntry> history, Device device)
+        {
+            var entry = history.FirstOrDefault(h => h.IpAddress == device.IpAddress) ?? new DeviceHistoryEntry { IpAddress = device.IpAddress };
+            if (!history.Remove(entry)) entry.Read(device.ConfigurationData);
+            history.Insert(0, entry);
+        }
+
+        /// <summary>
+        /// Takes a configuration's settings, the samples per symbol as Apply records them.
+        /// </summary>
+        public void Read(DeviceConfiguration c)
+        {
+            SignalCoding = c.SignalCoding; LineRate = c.LineRate; Pattern = c.PatternLength; IsSSPRQ = c.IsSSPRQ; InputFrequency = c.InputFrequency;
+            NumberOfWaveforms = c.phaseShifterSlices; SamplesPerSymbol = c.UsePhaseShifter ? c.PhaseShifterSteps : c.samplesPerBit;
+            HardwareAverages = c.HardwareAverages; PTBEnabled = c.PTBEnabled; PTBFrequency = c.PTBFrequency;
+        }
+
+        /// <summary>
+        /// Gives a configuration these settings, with the divider and the number of samples that
+        /// follow from them, as the header's boxes derive them.
+        /// </summary>
+        public void Write(DeviceConfiguration c)
+        {
+            c.SignalCoding = SignalCoding; c.LineRate = LineRate; c.PatternLength = Pattern; c.IsSSPRQ = IsSSPRQ; c.InputFrequency = InputFrequency;
+            c.InputFrequencyDiv = LineRate * 1000.0 / InputFrequency; c.phaseShifterSlices = NumberOfWaveforms; c.PhaseShifterSteps = c.samplesPerBit = SamplesPerSymbol;
+            c.CaptureDataLength = Pattern * SamplesPerSymbol; c.HardwareAverages = HardwareAverages; c.PTBEnabled = PTBEnabled; c.PTBFrequency = PTBFrequency;
         }
     }
 }

@@ -193,6 +193,10 @@ namespace ML
         {
             Cursor = Cursors.Hand;
             Background = Brushes.Transparent;
+            // A link given no image still shows a small box that can be clicked.
+            MinWidth = MinHeight = 16;
+            BorderBrush = Brushes.Gray;
+            BorderThickness = new Thickness(1);
             Content = _image;
             MouseLeftButtonUp += (s, e) => OnActionTriggered?.Invoke(this, EventArgs.Empty);
         }

@@ -331,7 +331,7 @@ namespace DSOGen3.Sections
 
                 hlkMode.SetBinding(MLHyperLink.ImagePathProperty, new Binding("SignalCoding") { Source = App.Context.DSODevice.ConfigurationData, Converter = App.Context.SignalCodingConverter, UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged });
 
-                chkbxPNQDoubled.SetBinding(MLHyperLink.ImagePathProperty, new Binding("IsPNQDoubled") { Source = App.Context.DSODevice.ConfigurationData, Mode = BindingMode.OneWay });
+                chkbxPNQDoubled.SetBinding(CheckBox.IsCheckedProperty, new Binding("IsPNQDoubled") { Source = App.Context.DSODevice.ConfigurationData, Mode = BindingMode.OneWay });
 
                 // Starts on the non-CDR rate list. ConfigurationData_PropertyChanged swaps it for
                 // AvailableRatesCDR when IsCDREnabled turns on.
@@ -760,8 +760,7 @@ namespace DSOGen3.Sections
             else
             {
                 // Single capture disables the button and leaves NextRunMode and LastRunMode
-                // untouched. Nothing here re-enables it; Context_OnConnectionStatusChanged sets
-                // IsCaptureButtonEnabled to true on connect.
+                // untouched. MainController re-enables it once the capture has ended.
                 App.Context.Controls.IsCaptureButtonEnabled = false;
                 // Notify the controller that we want to run
                 OnRun?.Invoke();
@@ -910,6 +909,9 @@ namespace DSOGen3.Sections
             cmbPattern.SetBinding(MLComboBox.ComboboxTextProperty, new Binding("PatternLength") { Source = App.Context.DSODevice.ConfigurationData });
 
             cmbInputFreq.SetBinding(MLComboBox.SelectedItemProperty, new Binding("InputFrequency") { Source = App.Context.DSODevice.ConfigurationData, Mode = BindingMode.OneWay, Converter = App.Context.InputFreqConverter });
+            // After the list's own handler, so the boxes end with the applied frequency and divider.
+            tbUserDefinedInputFreq.SetBinding(MLTextBox.TextBoxContentProperty, new Binding("InputFrequency") { Source = App.Context.DSODevice.ConfigurationData, Mode = BindingMode.OneWay, Converter = App.Context.InputFreqTextBoxConverter });
+            tbUserDefinedInputFreqDiv.SetBinding(MLTextBox.TextBoxContentProperty, new Binding("InputFrequencyDiv") { Source = App.Context.DSODevice.ConfigurationData, Mode = BindingMode.OneWay });
 
             hlkMode.SetBinding(MLHyperLink.ImagePathProperty, new Binding("SignalCoding") { Source = App.Context.DSODevice.ConfigurationData, Converter = App.Context.SignalCodingConverter, UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged });
 
@@ -926,6 +928,20 @@ namespace DSOGen3.Sections
             chkbxPNQDoubled.IsChecked = App.Context.DSODevice.ConfigurationData.IsPNQDoubled;
 
             App.Context.Controls.ApplyCancelVisible = Visibility.Hidden;
+        }
+
+        /// <summary>
+        /// Shows a configuration loaded into ConfigurationData as Cancel does, and keeps
+        /// Apply/Cancel shown, so Apply sends it to the device.
+        /// </summary>
+        public void ShowConfiguration()
+        {
+            btnCancelDeviceChanges_OnClick(this, null);
+            if (App.Context.DSODevice.ConfigurationData.IsSSPRQ)
+            {
+                cmbPattern.ComboboxText = "SSPRQ";
+            }
+            App.Context.Controls.ApplyCancelVisible = Visibility.Visible;
         }
 
         /// <summary>

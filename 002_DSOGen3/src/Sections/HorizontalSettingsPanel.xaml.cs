@@ -1,9 +1,11 @@
 /*
  * The horizontal settings of a capture: hardware averages, accumulated waveforms, samples per
  * symbol, number of samples and the PTB. They show the device's values on connect; the header's
- * Apply reads them into the device's configuration and its Cancel writes them back.
+ * Apply reads them into the device's configuration and its Cancel writes them back. The PTB box
+ * follows ConfigurationData.PTBEnabled both ways, so the header's PTB toggle shows in it.
  */
 using System.Windows.Controls;
+using System.Windows.Data;
 
 namespace DSOGen3.Sections
 {
@@ -13,6 +15,7 @@ namespace DSOGen3.Sections
         {
             InitializeComponent();
             App.Context.OnConnectionStatusChanged += Context_OnConnectionStatusChanged;
+            chkbxPTB.SetBinding(CheckBox.IsCheckedProperty, new Binding("PTBEnabled") { Source = App.Context.DSODevice.ConfigurationData, Mode = BindingMode.TwoWay });
         }
 
         /// <summary>
@@ -26,7 +29,6 @@ namespace DSOGen3.Sections
             ntbNbOfHWAverages.Value = configurationData.HardwareAverages;
             ntbSamplesPerSymbol.Value = configurationData.UsePhaseShifter ? configurationData.PhaseShifterSteps : configurationData.samplesPerBit;
             ntbNumberOfSamples.Value = configurationData.CaptureDataLength;
-            chkbxPTB.IsChecked = configurationData.PTBEnabled;
             tbPTBFrequency.TextBoxContent = configurationData.PTBFrequency.ToString();
         }
 
