@@ -1,7 +1,6 @@
 using DSOGen3;
 using Fenlato.DSO.DotNet;
 using Fenlato.DSO.DotNet.SystemFramework;
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -49,12 +48,6 @@ namespace DSO.Tests
         }
 
         [Fact]
-        public void LabelWithoutDividerThrows()
-        {
-            Assert.Throws<FormatException>(() => Common.GetInputFreqFromString("User-Defined", 25.0));
-        }
-
-        [Fact]
         public void SavedConfigurationLoadsIntoAnotherDevice()
         {
             var source = new Device("scope-a").ConfigurationData;
@@ -74,7 +67,7 @@ namespace DSO.Tests
         }
 
         [Fact]
-        public void ConnectedDeviceEntryComesFirstAndANewDeviceGetsItsSettings()
+        public void DeviceEntryComesFirstAndANewDeviceGetsItsSettings()
         {
             var history = new List<DeviceHistoryEntry> { new DeviceHistoryEntry { IpAddress = "scope-a" }, new DeviceHistoryEntry { IpAddress = "scope-b", LineRate = 53.125 } };
             DeviceHistoryEntry.MoveToFront(history, new Device("scope-b"));

@@ -46,6 +46,8 @@ namespace DSOGen3
             Controls = new ControlsProperties(this);
             DSODevice = new Device(UserSettings.DeviceIpAddress);
             DSODevice.ConnectionStatusChanged += connected => OnConnectionStatusChanged?.Invoke(connected);
+            // Apply records into the first entry, and Apply can run before a connect.
+            DeviceHistoryEntry.MoveToFront(DeviceHistory, DSODevice);
         }
 
         public event connectionStatusChanged OnConnectionStatusChanged;
@@ -89,14 +91,12 @@ namespace DSOGen3
         public CustomEditorCollection CustomEditorCollection { get; private set; }
 
         /// <summary>
-        /// Connects the device. Its history entry goes first (Apply records there), and
-        /// ControlsProperties' two handlers are subscribed here (nothing else does), before the
-        /// device reports the connection.
+        /// Connects the device. ControlsProperties' two handlers are subscribed here (nothing else
+        /// does), before the device reports the connection.
         /// </summary>
         public void Connect()
         {
             if (DSODevice.IsConnected) return;
-            DeviceHistoryEntry.MoveToFront(DeviceHistory, DSODevice);
             DSODevice.ConfigurationData.PropertyChanged += Controls.ConfigurationData_PropertyChanged;
             DSODevice.ProcessingEngine.PropertyChanged += Controls.ProcessingEngine_PropertyChanged;
             DSODevice.Connect();

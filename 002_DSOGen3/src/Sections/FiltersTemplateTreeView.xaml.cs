@@ -24,7 +24,7 @@ namespace DSOGen3.Sections
             // their channel.
             var templates = App.Context.DSODevice.ProcessingEngine.FiltersTemplates;
             for (int i = 0; i < templates.Count; i++)
-                templates[i].Name = templates[i].Name ?? "Channel " + (i + 1);
+                templates[i].Name = templates[i].Name ?? "Channel " + i;
             tvFiltersTemplates.ItemsSource = templates;
             MainController.GetManager().SubscribeFilterEdits();
         }
