@@ -5,8 +5,7 @@ namespace DSO.Tests
 {
     public class ConfigurationManagerTests
     {
-        // The simulated device sends nothing to this address.
-        private static Fenlato.DSO.DotNet.Configuration.Manager NewManager() => new Device("127.0.0.1").ConfigurationManager;
+        private static Fenlato.DSO.DotNet.Configuration.Manager NewManager() => new Device("sim").ConfigurationManager;
 
         [Fact]
         public void CapabilitiesAndSettingsReadBackWhatWasSet()

@@ -10,7 +10,7 @@ namespace DSO.Tests
         [Fact]
         public void SettingChangeRaisesItsNameAndReachesTheNativeConfiguration()
         {
-            var device = new Device("127.0.0.1");
+            var device = new Device("sim");
             var config = device.ConfigurationData;
             var names = new List<string>();
             config.PropertyChanged += (s, e) => names.Add(e.PropertyName);
@@ -33,7 +33,7 @@ namespace DSO.Tests
         [Fact]
         public void GainsAndCalibrationFactorsAreKeptPerChannelAndByMeaning()
         {
-            var config = new Device("127.0.0.1").ConfigurationData;
+            var config = new Device("sim").ConfigurationData;
             Assert.Equal(config.ChannelCount, config.GainControl2.Count);
 
             config.SetVrmsGain1(0, 1.5);
@@ -56,7 +56,7 @@ namespace DSO.Tests
         [Fact]
         public void ConfigurePushesTheSettingsToTheManager()
         {
-            var device = new Device("127.0.0.1");
+            var device = new Device("sim");
             var states = new List<bool>();
             device.ConnectionStatusChanged += states.Add;
             device.Connect();

@@ -77,8 +77,7 @@ internal unsafe partial class Module1
         m->CaptureDataLength = 4096;
         m->ScopeTemperature = 40;
         m->LineRate = 26.5625;
-        m->InputFrequency = 26.5625 * 1000 / 16; // MHz, as 002 reads it
-        m->SamplingFrequency = 0.1;
+        m->InputFrequency = m->SamplingFrequency = 26.5625 * 1000 / 16; // MHz, as 002 reads it
         for (int ch = 0; ch < m->NumberOfChannels; ch++)
         {
             SetManagerCell(m, "CdrSNR", ch, 0, 20);
