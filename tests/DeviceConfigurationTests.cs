@@ -27,7 +27,7 @@ namespace DSO.Tests
             device.ConfigurationManager.SetHasPTB(false);
             device.ConfigurationManager.SetHasSRC(false);
             Assert.False(config.HasPTB);
-            Assert.Equal(FeatureSupportType.Disabled, device.DisplayConfig.SIRC);
+            Assert.Equal(FeatureSupportType.None, device.DisplayConfig.SIRC);
         }
 
         [Fact]

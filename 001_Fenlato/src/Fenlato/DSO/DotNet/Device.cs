@@ -97,6 +97,6 @@ namespace Fenlato.DSO.DotNet
         public FeatureSupportType AdcRate => FeatureSupportType.Enabled;
         public FeatureSupportType SignalRate => FeatureSupportType.Enabled;
         public FeatureSupportType InputFrequency => FeatureSupportType.Enabled;
-        public FeatureSupportType SIRC => _device.ConfigurationManager.GetHasSRC() ? FeatureSupportType.Enabled : FeatureSupportType.Disabled;
+        public FeatureSupportType SIRC => _device.ConfigurationManager.GetHasSRC() ? FeatureSupportType.Enabled : FeatureSupportType.None;
     }
 }
