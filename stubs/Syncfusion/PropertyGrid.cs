@@ -25,8 +25,8 @@ using System.Windows.Markup;
 
 namespace Syncfusion.Windows.PropertyGrid
 {
-    /// <summary>When an edited value is written to the selected object.</summary>
-    public enum UpdateSourceMode { LostFocus, Immediately }
+    /// <summary>When an edited value is written to the selected object: as it is made (the default) or when the editor loses focus.</summary>
+    public enum UpdateSourceMode { Immediately, LostFocus }
 
     /// <summary>An editor the grid uses for the rows a CustomEditor matches: Create builds the control, Attach binds it.</summary>
     public interface ITypeEditor
@@ -205,8 +205,8 @@ namespace Syncfusion.Windows.PropertyGrid
         public Visibility SearchBoxVisibility { get { return _search.Visibility; } set { _search.Visibility = value; } }
         public Visibility ButtonPanelVisibility { get { return _buttonPanel.Visibility; } set { _buttonPanel.Visibility = value; } }
 
-        /// <summary>When the built-in text editor writes its value: on leaving the box or on every key.</summary>
-        public UpdateSourceMode UpdateSourceMode { get; set; } = UpdateSourceMode.LostFocus;
+        /// <summary>When the built-in editors write their value: as it is made (every key, tick or pick) or on leaving the editor.</summary>
+        public UpdateSourceMode UpdateSourceMode { get; set; } = UpdateSourceMode.Immediately;
 
         internal void RaiseValueChanged(ValueChangedEventArgs args) => ValueChanged?.Invoke(this, args);
 

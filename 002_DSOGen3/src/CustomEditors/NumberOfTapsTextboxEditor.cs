@@ -45,9 +45,11 @@ namespace DSOGen3.CustomEditors
                 BindingOperations.SetBinding(tbNumberOfTaps, MLTextBox.TextBoxContentProperty, b);
             }
 
-            // Both handlers are added on every Attach and never removed in Detach. Two Attach
-            // calls on one editor therefore notify the tree view twice per key press.
+            // Each handler is removed before it is added, so repeated Attach calls on one editor
+            // still notify the tree view once per key press.
+            tbNumberOfTaps.KeyDown -= TbNumberOfTaps_KeyDown;
             tbNumberOfTaps.KeyDown += TbNumberOfTaps_KeyDown;
+            NumberOfTapsUpdated -= MainController.GetManager().FiltersTemplateTreeView.NumberOfTapsUpdated;
             NumberOfTapsUpdated += MainController.GetManager().FiltersTemplateTreeView.NumberOfTapsUpdated;
         }
 

@@ -62,17 +62,23 @@ namespace DSOGen3.Sections
 
         /// <summary>
         /// Raised through NumberOfTapsTextboxEditor on each key in a tap-count box, before the key
-        /// reaches the box, so the count is read once the input is done. The selected FFE
+        /// reaches the box, so the count is read once the input is done. The selected FFE or DFE
         /// template's taps, computed for another count, are cleared and the change applied.
         /// </summary>
         public void NumberOfTapsUpdated()
         {
             Dispatcher.BeginInvoke(new Action(() =>
             {
-                if ((tvFiltersTemplates.SelectedItem as FiltersTemplate)?.FilterParameters is FFEParams ffe && ffe.Taps.Count > 0 && ffe.Taps.Count != ffe.NumberOfTaps)
+                BaseFilterParams filterParams = (tvFiltersTemplates.SelectedItem as FiltersTemplate)?.FilterParameters;
+                if (filterParams is FFEParams ffe && ffe.Taps.Count > 0 && ffe.Taps.Count != ffe.NumberOfTaps)
                 {
                     ffe.ClearTaps();
                     MainController.GetManager().ApplyFilterChanges(ffe);
+                }
+                else if (filterParams is DFEParams dfe && dfe.Taps.Count > 0 && dfe.Taps.Count != dfe.NumberOfTaps)
+                {
+                    dfe.ClearTaps();
+                    MainController.GetManager().ApplyFilterChanges(dfe);
                 }
             }), DispatcherPriority.Background);
         }
