@@ -35,10 +35,16 @@ namespace DSOGen3
         /// The waveform drawn last, captured or loaded: name, x and y of each enabled channel.
         /// </summary>
         private List<(string Name, double[] X, double[] Y)> lastWaveform;
+        /// <summary>
+        /// The extremes of the waveform the graph was last scaled to, null before the first draw.
+        /// </summary>
+        private (double MinX, double MaxX, double MinY, double MaxY)? scaledRange;
 
         private void InitializeHeader(MainWindow mainWindow)
         {
             graph = mainWindow.Graph;
+            // Dark themes give a black chart with white curves, the light theme a white chart with black curves.
+            graph.LightTheme = App.Context.UserSettings.Theme == MLThemes.Themes.Light;
             ConfigSettings configSettings = DevicePropertiesPanelObj.ConfigSettings;
             configSettings.OnRun += ConfigSettings_OnRun;
             configSettings.OnPause += ConfigSettings_OnPause;
@@ -57,6 +63,8 @@ namespace DSOGen3
         /// </summary>
         private Task ConfigSettings_OnRun()
         {
+            // A live run ends the view of a loaded waveform.
+            App.Context.Controls.IsSimulatingFromFile = false;
             bool continuous = App.Context.UserSettings.CaptureMode == CaptureModes.Continuous;
             CancellationToken pause = (captureCancellation = new CancellationTokenSource()).Token;
             return Task.Run(() =>
@@ -93,6 +101,8 @@ namespace DSOGen3
         /// Draws each channel on the graph in place of those drawn before (pattern mode as lines
         /// over time, other modes as eye points) and keeps the waveform for Save Waveform. The graph
         /// drops a queued draw that has not run yet, so each channel's draw runs before the next.
+        /// A waveform that spans other times, or leaves the values scaled to last, rescales the
+        /// graph; one drawn at the same settings keeps the user's zoom.
         /// </summary>
         private void DrawWaveform(List<(string Name, double[] X, double[] Y)> waveform)
         {
@@ -103,6 +113,17 @@ namespace DSOGen3
                 // Copies: the graph sorts the arrays it is given.
                 graph.Draw(channel.Name, (double[])channel.X.Clone(), (double[])channel.Y.Clone(), App.Context.UserSettings.Mode == Modes.Pat ? InitialGraphType.LineSeries : InitialGraphType.ScatterSeries);
                 graph.Dispatcher.Invoke(() => { }, DispatcherPriority.Background);
+            }
+            IEnumerable<double> xs = waveform.SelectMany(channel => channel.X), ys = waveform.SelectMany(channel => channel.Y);
+            if (!xs.Any() || !ys.Any()) return;
+            var range = (MinX: xs.Min(), MaxX: xs.Max(), MinY: ys.Min(), MaxY: ys.Max());
+            // The noise moves the Y extremes a little from capture to capture; the autoscale leaves a 5% margin for it.
+            double margin = scaledRange == null ? 0 : 0.05 * (scaledRange.Value.MaxY - scaledRange.Value.MinY);
+            if (scaledRange == null || range.MinX != scaledRange.Value.MinX || range.MaxX != scaledRange.Value.MaxX
+                || range.MinY < scaledRange.Value.MinY - margin || range.MaxY > scaledRange.Value.MaxY + margin)
+            {
+                scaledRange = range;
+                graph.ApplyAutoScale();
             }
         }
 
@@ -133,11 +154,22 @@ namespace DSOGen3
             return dialog.ShowDialog() == true ? dialog.FileName : null;
         }
 
-        private static void SaveScreenshot(string path)
+        private void SaveScreenshot(string path)
         {
             Window window = Application.Current.MainWindow;
             var bitmap = new RenderTargetBitmap((int)window.ActualWidth, (int)window.ActualHeight, 96, 96, PixelFormats.Pbgra32);
             bitmap.Render(window);
+            // RenderTargetBitmap leaves the graph's WinForms area blank: the pane's own image is drawn over it.
+            string graphFile = Path.GetTempFileName();
+            graph.ExportToFile(graphFile, SciChart.Core.ExportType.Png);
+            var graphVisual = new DrawingVisual();
+            using (FileStream stream = File.OpenRead(graphFile))
+            using (DrawingContext context = graphVisual.RenderOpen())
+            {
+                context.DrawImage(BitmapFrame.Create(stream, BitmapCreateOptions.None, BitmapCacheOption.OnLoad), new Rect(graph.TranslatePoint(new System.Windows.Point(), window), graph.RenderSize));
+            }
+            File.Delete(graphFile);
+            bitmap.Render(graphVisual);
             var encoder = new PngBitmapEncoder();
             encoder.Frames.Add(BitmapFrame.Create(bitmap));
             using (FileStream stream = File.Create(path))
