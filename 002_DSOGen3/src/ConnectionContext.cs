@@ -41,7 +41,7 @@ namespace DSOGen3
         public ConnectionContext()
         {
             UserSettings = Common.LoadXml<UserSettings>(UserSettingsPath);
-            if (!File.Exists(UserSettingsPath)) Common.SaveXml(UserSettingsPath, UserSettings);
+            if (!File.Exists(UserSettingsPath)) SaveUserSettings();
             DeviceHistory = Common.LoadXml<List<DeviceHistoryEntry>>(DeviceHistoryPath);
             Controls = new ControlsProperties(this);
             DSODevice = new Device(UserSettings.DeviceIpAddress);
@@ -113,6 +113,15 @@ namespace DSOGen3
         public void SaveDeviceHistory()
         {
             Common.SaveXml(DeviceHistoryPath, DeviceHistory);
+        }
+
+        /// <summary>
+        /// Written at the first start and when the O/E mode or the capture mode changes, so the
+        /// choice is there at the next start.
+        /// </summary>
+        public void SaveUserSettings()
+        {
+            Common.SaveXml(UserSettingsPath, UserSettings);
         }
 
         /// <summary>

@@ -89,6 +89,7 @@ namespace DSOGen3
                     case "Single Mode":
                     case "Multi Mode":
                         App.Context.UserSettings.SelectedOtoE = menuItem.Tag.ToString();
+                        App.Context.SaveUserSettings();
                         break;
                     case "Device Info":
                         ShowDeviceInfo();

@@ -2,7 +2,7 @@
  * The user's settings, kept in the application settings file (UserSettings.xml, see
  * ConnectionContext): theme, mode, O/E mode, capture and run modes, and the IP address of the
  * device that the Connect item connects to. The file is written with the defaults when it does not
- * exist yet, so the address can be set there.
+ * exist yet, so the address can be set there, and again when the O/E or capture mode changes.
  */
 using ML;
 using System.ComponentModel;

@@ -48,9 +48,9 @@ internal unsafe partial class Module1
         config->InputFrequencyDiv = 16;
         // MHz
         config->InputFrequency = config->SamplingFrequency = config->LineRate * 1000.0 / config->InputFrequencyDiv;
-        config->PhaseShifterSteps = 64;
-        config->SamplesPerBit = 32;
-        config->CaptureDataLength = 4096;
+        // The program keeps samples per bit equal to the phase shifter's steps; a capture holds the whole pattern.
+        config->PhaseShifterSteps = config->SamplesPerBit = 32;
+        config->CaptureDataLength = config->PatternLength * config->SamplesPerBit;
         config->PhaseShifterSlices = config->HardwareAverages = 1;
         config->Measurements.PercentUIForLevels = 20;
         for (int i = 0; i < Fenlato.DSO.DeviceConfiguration.MaxChannels; i++)

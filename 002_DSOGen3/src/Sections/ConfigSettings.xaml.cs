@@ -333,6 +333,8 @@ namespace DSOGen3.Sections
 
                 chkbxPNQDoubled.SetBinding(CheckBox.IsCheckedProperty, new Binding("IsPNQDoubled") { Source = App.Context.DSODevice.ConfigurationData, Mode = BindingMode.OneWay });
 
+                Ptb.SetBinding(MLToggleButton.ToggleButtonIsCheckedProperty, new Binding("PTBEnabled") { Source = App.Context.DSODevice.ConfigurationData, Mode = BindingMode.OneWay });
+
                 // Starts on the non-CDR rate list. ConfigurationData_PropertyChanged swaps it for
                 // AvailableRatesCDR when IsCDREnabled turns on.
                 cmbLineRate.SetBinding(MLComboBox.ItemsSourceProperty, new Binding("AvailableRates") { Source = App.Context });
@@ -384,6 +386,7 @@ namespace DSOGen3.Sections
                 tbUserDefinedInputFreqDiv.SetBinding(MLTextBox.TextBoxContentProperty, new Binding("InputFrequencyDiv") { Source = App.Context.DSODevice.ConfigurationData, Mode = BindingMode.OneWay });
                 tbUserDefinedInputFreqDiv.SetBinding(MLTextBox.TextBoxReadOnlyProperty, new Binding(nameof(App.Context.Controls.IsUserDefinedInputFreqReadOnly)) { Source = App.Context.Controls, Mode = BindingMode.OneWay });
                 tbUserDefinedInputFreqDiv.SetBinding(UIElement.IsEnabledProperty, new Binding(nameof(App.Context.Controls.IsDeviceSettingsEnabled)) { Source = App.Context.Controls, Mode = BindingMode.OneWay });
+                tbUserDefinedInputFreqDiv.SetBinding(MLTextBox.ValidationTypeProperty, new Binding(nameof(App.Context.Controls.InputFrequencyDividerType)) { Source = App.Context.Controls, Mode = BindingMode.OneWay });
 
                 // Apply/Cancel stays hidden for file simulation and is shown for a live device.
                 // Cancel starts disabled; btnApplyDeviceChanges_OnClick enables it after a
@@ -699,13 +702,15 @@ namespace DSOGen3.Sections
 
         /// <summary>
         /// The header comes from Name, so it parses back to a CaptureModes value. Setting
-        /// CaptureMode relabels the run button through the binding made in the constructor.
+        /// CaptureMode relabels the run button through the binding made in the constructor; the
+        /// settings file keeps it for the next start.
         /// </summary>
         private void DropDownMenuItem_Click(object sender, RoutedEventArgs e)
         {
             DropDownMenuItem clickedItem = sender as DropDownMenuItem;
 
             userSettingsData.CaptureMode = (CaptureModes)Enum.Parse(typeof(CaptureModes), ((DropDownMenuItem)clickedItem).Header.ToString());
+            App.Context.SaveUserSettings();
         }
 
         /// <summary>
@@ -907,6 +912,11 @@ namespace DSOGen3.Sections
             txtbxSignalRate.SetBinding(MLTextBox.TextBoxContentProperty, new Binding("SignalRate") { Source = App.Context.DSODevice.ConfigurationData, Mode = BindingMode.OneTime });
 
             cmbPattern.SetBinding(MLComboBox.ComboboxTextProperty, new Binding("PatternLength") { Source = App.Context.DSODevice.ConfigurationData });
+            // SSPRQ is applied as PatternLength 65535; the flag turns the text back into "SSPRQ".
+            if (App.Context.DSODevice.ConfigurationData.IsSSPRQ)
+            {
+                cmbPattern.ComboboxText = "SSPRQ";
+            }
 
             cmbInputFreq.SetBinding(MLComboBox.SelectedItemProperty, new Binding("InputFrequency") { Source = App.Context.DSODevice.ConfigurationData, Mode = BindingMode.OneWay, Converter = App.Context.InputFreqConverter });
             // After the list's own handler, so the boxes end with the applied frequency and divider.
@@ -937,10 +947,6 @@ namespace DSOGen3.Sections
         public void ShowConfiguration()
         {
             btnCancelDeviceChanges_OnClick(this, null);
-            if (App.Context.DSODevice.ConfigurationData.IsSSPRQ)
-            {
-                cmbPattern.ComboboxText = "SSPRQ";
-            }
             App.Context.Controls.ApplyCancelVisible = Visibility.Visible;
         }
 

@@ -1,7 +1,7 @@
 /*
  * Collects an eye-mask setup into a MaskConfig. The combo box pushes the chosen mask type through
- * a one-way-to-source binding, and each labelled text box copies its text into a field when it
- * loses keyboard focus. The focus handler picks the field by the box's label text, so the labels
+ * a one-way-to-source binding, each labelled text box shows its field through a binding and
+ * copies its text into that field when it loses keyboard focus. The focus handler picks the field by the box's label text, so the labels
  * in the XAML and the case strings must match character for character. OK and Cancel set
  * DialogResult and close the window, and the owner then reads maskConfig.
  */
@@ -23,8 +23,9 @@ namespace DSOGen3.Measurements.Measurement_Config_Window
     public partial class MaskMeasurementConfig : MLChromelessWindow
     {
         /// <summary>
-        /// Fields change only through the combo binding and focus loss, so the owner should read
-        /// this after the dialog closes.
+        /// Fields change through the combo binding (a preset fills the points, which the boxes
+        /// show), the check boxes' bindings and focus loss, so the owner should read this after the
+        /// dialog closes.
         /// </summary>
         public MaskConfig maskConfig;
 
@@ -48,8 +49,6 @@ namespace DSOGen3.Measurements.Measurement_Config_Window
             // Setting index 0 after the binding exists writes the first mask type into maskConfig,
             // even if the user never touches the combo box.
             cmbMaskType.SelectedIndex = 0;
-            // This only shows 0; marginPercent is written only when the box loses focus.
-            txtMaskMarginPercent.TextBoxContent = "0";
         }
 
         private void MLButton_OnClick(object sender, RoutedEventArgs e)
