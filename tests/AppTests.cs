@@ -26,6 +26,17 @@ namespace DSO.Tests
         }
 
         [Fact]
+        public void ChosenOtoEAndCaptureModesAreThereAtTheNextStart()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName(), "UserSettings.xml");
+            Common.SaveXml(path, new UserSettings { DeviceIpAddress = "scope-a", SelectedOtoE = "Multi", CaptureMode = CaptureModes.Continuous });
+
+            var read = Common.LoadXml<UserSettings>(path);
+
+            Assert.Equal(("scope-a", "Multi", CaptureModes.Continuous), (read.DeviceIpAddress, read.SelectedOtoE, read.CaptureMode));
+        }
+
+        [Fact]
         public void NoHistoryFileGivesAnEmptyHistory()
         {
             Assert.Empty(Common.LoadXml<List<DeviceHistoryEntry>>(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())));
