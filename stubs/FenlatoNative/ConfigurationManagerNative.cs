@@ -74,7 +74,7 @@ internal unsafe partial class Module1
         m->TiCount = 4;
         m->PhaseStepNumber = 32;
         m->PatternLength = 127;
-        m->CaptureDataLength = 127 * 32;
+        m->CaptureDataLength = m->PatternLength * m->PhaseStepNumber;
         m->ScopeTemperature = 40;
         m->LineRate = 26.5625;
         m->InputFrequency = m->SamplingFrequency = 26.5625 * 1000 / 16; // MHz, as 002 reads it
