@@ -28,6 +28,18 @@ namespace DSO.Tests
         }
 
         [Fact]
+        public unsafe void WithoutANativeManagerSettersDoNothingAndGettersGiveZero()
+        {
+            var manager = new Fenlato.DSO.DotNet.Configuration.Manager(null, new Device("sim"));
+            manager.SetLineRate(53.125);
+            manager.SetInputFrequency(1660.15625);
+            manager.SetVrms2(1, 0.25);
+            manager.SetVrms3(1, 0.5);
+
+            Assert.Equal((0.0, 0.0, 0.0, 0.0), (manager.GetLineRate(), manager.GetInputFrequency(), manager.GetVrms2(1), manager.GetVrms3(1)));
+        }
+
+        [Fact]
         public void CalibrationTablesRoundTripPerChannelAndSlot()
         {
             var manager = NewManager();

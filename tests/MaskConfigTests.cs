@@ -43,6 +43,15 @@ namespace DSO.Tests
         }
 
         [Fact]
+        public unsafe void DisposeTwiceFreesTheNativeMaskOnce()
+        {
+            var mask = new MaskConfig();
+            mask.Dispose();
+            Assert.True(mask.getNative() == null);
+            mask.Dispose();
+        }
+
+        [Fact]
         public void SerializeWritesXmlThatReadsBack()
         {
             string path = Path.GetTempFileName();

@@ -112,7 +112,7 @@ namespace DSO.Tests
         [Fact]
         public void FiltersTemplateTreeAddsFindsAndCopies()
         {
-            var root = new FiltersTemplate(Filter.None, null, "root") { Name = "Ch1" };
+            var root = new FiltersTemplate(Filter.None, null, "root") { Name = "Ch1", GraphWidth = 640, GraphHeight = 480 };
             var ffe = new FiltersTemplate(Filter.FFE, null, "ffe") { Name = "FFE" };
             var ctle = new FiltersTemplate(Filter.CTLE, null, "ctle") { Name = "CTLE" };
             int changes = 0;
@@ -130,6 +130,8 @@ namespace DSO.Tests
             Assert.NotSame(ctle, copied);
             Assert.Same(copy, copied.FindRootTemplate());
             Assert.Equal(Filter.CTLE, copied.FilterType);
+            Assert.Equal("Ch1\\FFE\\CTLE", copied.FullPathName);
+            Assert.Equal((640, 480), (copy.GraphWidth, copy.GraphHeight));
         }
     }
 }

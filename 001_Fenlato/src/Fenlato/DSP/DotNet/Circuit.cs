@@ -33,6 +33,13 @@ namespace Fenlato.DSP.DotNet
                 // Frees the native circuit only after ReleaseCircuit; 72 is the size given to the
                 // native delete.
                 Module1.delete(_nativeCircuit, 72UL);
+                _nativeCircuit = null;
+            }
+            if (_processingEngine != null)
+            {
+                _processingEngine.OnCapturePartitionReceived -= OnOnCapturePartitionReceived;
+                _processingEngine.OnPhaseShifterCaptureDone -= OnOnPhaseShifterCaptureDone;
+                _processingEngine.OnPhaseShifterPartitionError -= OnOnPhaseShifterPartitionError;
             }
         }
 
@@ -42,13 +49,15 @@ namespace Fenlato.DSP.DotNet
         }
 
         /// <summary>
-        /// Adds the handlers on every call, so repeated calls stack them and each capture-done
-        /// event then runs several times.
+        /// Removes the handlers before adding them, so repeated calls leave one of each.
         /// </summary>
         public Signal getCapture(int channel)
         {
             channelIndex = channel;
             _processingEngine = _parentSetup.ProcessingEngine;
+            _processingEngine.OnCapturePartitionReceived -= OnOnCapturePartitionReceived;
+            _processingEngine.OnPhaseShifterCaptureDone -= OnOnPhaseShifterCaptureDone;
+            _processingEngine.OnPhaseShifterPartitionError -= OnOnPhaseShifterPartitionError;
             _processingEngine.OnCapturePartitionReceived += OnOnCapturePartitionReceived;
             _processingEngine.OnPhaseShifterCaptureDone += OnOnPhaseShifterCaptureDone;
             _processingEngine.OnPhaseShifterPartitionError += OnOnPhaseShifterPartitionError;

@@ -354,12 +354,10 @@ namespace Fenlato.DSO.DotNet.Configuration
                 return 0;
             return Module1.GetDoubleOption(_nativeManager);
         }
-        /// <summary>
-        /// Unlike most setters, this one calls native code without checking _nativeManager.
-        /// </summary>
         public void SetLineRate(double value)
         {
-            Module1.SetDoubleOption(_nativeManager, value);
+            if (_nativeManager != null)
+                Module1.SetDoubleOption(_nativeManager, value);
         }
         #endregion
 
@@ -373,12 +371,10 @@ namespace Fenlato.DSO.DotNet.Configuration
                 return 0;
             return Module1.GetDoubleValue(_nativeManager);
         }
-        /// <summary>
-        /// Like SetLineRate, this one does not check _nativeManager before the native call.
-        /// </summary>
         public void SetInputFrequency(double value)
         {
-            Module1.SetDoubleValue(_nativeManager, value);
+            if (_nativeManager != null)
+                Module1.SetDoubleValue(_nativeManager, value);
         }
         #endregion
 
@@ -887,12 +883,10 @@ namespace Fenlato.DSO.DotNet.Configuration
             return Module1.GetDoubleMatrix(_nativeManager, index, 1);
         }
 
-        /// <summary>
-        /// Unlike SetVrms1, this one calls native code without checking _nativeManager.
-        /// </summary>
         public void SetVrms2(int index, double value)
         {
-            Module1.SetDoubleMatrix(_nativeManager, index, 1, value);
+            if (_nativeManager != null)
+                Module1.SetDoubleMatrix(_nativeManager, index, 1, value);
         }
         public double GetVrms3(int index)
         {
@@ -901,12 +895,10 @@ namespace Fenlato.DSO.DotNet.Configuration
             return Module1.GetDoubleMatrix(_nativeManager, index, 2);
         }
 
-        /// <summary>
-        /// Like SetVrms2, this one has no _nativeManager check.
-        /// </summary>
         public void SetVrms3(int index, double value)
         {
-            Module1.SetDoubleMatrix(_nativeManager, index, 2, value);
+            if (_nativeManager != null)
+                Module1.SetDoubleMatrix(_nativeManager, index, 2, value);
         }
 
         /// <summary>

@@ -123,11 +123,10 @@ namespace Fenlato.DSO.DotNet.SystemFramework
                 ParamsChanged = true;
 
 
-                // Keeps MainTap no larger than the new tap count. For example, with a main tap of
-                // 5, setting 3 taps makes it 3. The value may equal the count, because the bound
-                // is inclusive.
+                // Keeps MainTap a zero-based index below the new tap count. For example, with a
+                // main tap of 5, setting 3 taps makes it 2.
                 var oldMainTap = _mainTap;
-                var newMainTap = Math.Min(oldMainTap, value);
+                var newMainTap = Math.Min(oldMainTap, value - 1);
                 _mainTap = newMainTap;
                 // NumberOfTaps is raised a second time here, together with MainTap, after the main
                 // tap has been adjusted.
@@ -148,7 +147,7 @@ namespace Fenlato.DSO.DotNet.SystemFramework
             get { return _mainTap; }
             set
             {
-                var NumTapMax = _numFfeTaps;
+                var NumTapMax = _numFfeTaps - 1;
                 // Only the upper bound is applied. Negative indices are stored as given.
                 int num = value > NumTapMax ? NumTapMax : value;
                 _mainTap = num; 

@@ -239,6 +239,9 @@ namespace Fenlato.DSO.DotNet.SystemFramework
             BaseFilterParams newParams = source._filterParams;
             var filter = source._filter;
             var retTemplate = new FiltersTemplate(filter, newParams, tempId);
+            retTemplate._name = source._name;
+            retTemplate._graphWidth = source._graphWidth;
+            retTemplate._graphHeight = source._graphHeight;
             // Children are copied recursively and linked through AddChild, so the copy gets its
             // own parent links and native links.
             foreach (var childTemplate in source._children)

@@ -17,7 +17,7 @@ namespace Fenlato.DSO.DotNet.SystemFramework
 
 		/// <summary>
 		/// Native mask configuration owned by this instance. Both MaskType accessors dereference
-		/// it, so it must be non-null before either runs. ReleaseNativeMask frees it.
+		/// it, so it must be non-null before either runs. ReleaseNativeMask frees it and clears it.
 		/// </summary>
 		unsafe MaskMeasurementConfigNative * _nativeMask;
 
@@ -720,6 +720,7 @@ namespace Fenlato.DSO.DotNet.SystemFramework
 			{
 				MaskMeasurementConfigNative.Destroy(maskMeasurementConfigNativePtr);
 				MaskMeasurementConfigNative.Delete(maskMeasurementConfigNativePtr);
+				_nativeMask = null;
 			}
 		}
 
