@@ -91,6 +91,20 @@ namespace DSO.Tests
         }
 
         [Fact]
+        public void RemovingAnExtremeSampleTakesMinAndMaxFromTheSamplesLeft()
+        {
+            var data = new DSOGen3.Measurements.MeasurementItemData();
+            foreach (double v in new[] { 5.0, 3, 9, 4 })
+                data.MeasurementItems.Add(new MeasurementItem("Rise time", "", "ps", new[] { v }, new[] { v }));
+            Assert.Equal((3.0, 9.0), (data.Min, data.Max));
+
+            data.MeasurementItems.RemoveAt(2);
+            data.MeasurementItems.RemoveAt(1);
+
+            Assert.Equal((4.0, 5.0), (data.Min, data.Max));
+        }
+
+        [Fact]
         public void WaveformCsvIsReadBackPerChannel()
         {
             string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());

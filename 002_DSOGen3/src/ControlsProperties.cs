@@ -466,12 +466,14 @@ namespace DSOGen3
         {
             get { return _cdrLock; }
 
-            // Replacing the collection raises only CDRLock; the three CDR getters derived from it
-            // are not announced here.
+            // Replacing the collection also announces the three CDR getters derived from it.
             set
             {
                 _cdrLock = value;
                 NotifyPropertyChanged("CDRLock");
+                NotifyPropertyChanged("CDRLockedChannelIndex");
+                NotifyPropertyChanged("CDRDisplayedStatus");
+                NotifyPropertyChanged("CDRDisplayedSNRValue");
             }
         }
 
@@ -507,6 +509,7 @@ namespace DSOGen3
             {
                 _cdrSNRValues = value;
                 NotifyPropertyChanged("CDRSNRValues");
+                NotifyPropertyChanged("CDRDisplayedSNRValue");
             }
         }
 
@@ -603,6 +606,8 @@ namespace DSOGen3
                 // value already stored there stays until then.
                 _isSimulatingFromFile = value;
                 NotifyPropertyChanged("IsSimulatingFromFile");
+                NotifyPropertyChanged("IsDeviceSettingsEnabled");
+                NotifyPropertyChanged("IsUserDefinedInputFreqReadOnly");
                 NotifyPropertyChanged("IsHorizontalSettingsEnabled");
             }
         }
@@ -644,10 +649,18 @@ namespace DSOGen3
             get { return _isContinuousCaptureProcessing; }
             set
             {
-                // Announces only IsSettingsButtonEnabled. Other flags that read this value refresh
-                // when IsCapturing or IsPhaseShifterProcessing next announce them, and
+                // Announces the flag and every enable flag computed from it, as IsCapturing does;
                 // PlayPauseImage changes only at its next assignment.
                 _isContinuousCaptureProcessing = value;
+                NotifyPropertyChanged("IsContinuousCaptureProcessing");
+                NotifyPropertyChanged("IsDeviceSettingsEnabled");
+                NotifyPropertyChanged("IsHorizontalSettingsEnabled");
+                NotifyPropertyChanged("IsOtherSettingsEnabled");
+                NotifyPropertyChanged("IsFilterPanelEnabled");
+                NotifyPropertyChanged("IsMeasurementsPanelEnabled");
+                NotifyPropertyChanged("IsMeasurementsRecordsEnabled");
+                NotifyPropertyChanged("IsFiltersTemplateTreeViewEnabled");
+                NotifyPropertyChanged("IsPropertiesEnabled");
                 NotifyPropertyChanged("IsSettingsButtonEnabled");
             }
         }

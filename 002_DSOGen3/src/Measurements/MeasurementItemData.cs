@@ -48,16 +48,17 @@ namespace DSOGen3.Measurements
 			{
 				return;
 			}
-			// Only the newest item's last value is compared. With samples 5 and then 3, Min goes
-			// from 5 to 3 and Max stays 5. The same update runs after a removal, using whichever
-			// item is now last.
+			// On an add only the newest item's last value is compared. With samples 5 and then 3,
+			// Min goes from 5 to 3 and Max stays 5. Any other change, a removal among them, takes
+			// them again from every item that is left.
+			bool added = e.Action == NotifyCollectionChangedAction.Add && _measurementItems.Count > 1;
 			Min =
-				_measurementItems.Count == 1
-				? _measurementItems.Last().DisplayValue.Last()
+				!added
+				? _measurementItems.Min(v => v.DisplayValue.Last())
 				: System.Math.Min(Min, _measurementItems.Last().DisplayValue.Last());
 			Max =
-				_measurementItems.Count == 1
-				? _measurementItems.Last().DisplayValue.Last()
+				!added
+				? _measurementItems.Max(v => v.DisplayValue.Last())
 				: System.Math.Max(Max, _measurementItems.Last().DisplayValue.Last());
 			// A single sample has no spread, so it gives -1 instead of a computed value.
 			StDev =
@@ -85,7 +86,13 @@ namespace DSOGen3.Measurements
 		public ObservableCollection<MeasurementItem> MeasurementItems
 		{
 			get { return _measurementItems; }
-			set { _measurementItems = value; }
+			set
+			{
+				// The handler moves to the new collection, so its changes keep the figures up to date.
+				_measurementItems.CollectionChanged -= MeasurementItems_CollectionChanged;
+				_measurementItems = value;
+				_measurementItems.CollectionChanged += MeasurementItems_CollectionChanged;
+			}
 		}
 	}
 }

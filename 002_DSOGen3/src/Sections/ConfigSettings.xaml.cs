@@ -1145,7 +1145,9 @@ namespace DSOGen3.Sections
             App.Context.Controls.ApplyCancelVisible = Visibility.Visible;
 
             // Don't follow with the event if we are in the middle of loading the device
-            if (App.Context.DSODevice == null || string.IsNullOrEmpty(cmbInputFreq.ComboboxText) || e.AddedItems.Count <= 0 || e.AddedItems[0].ToString() == "") return;
+            // Text typed into the box that is no number yet (e.g. "5a") is left for the user to
+            // finish.
+            if (App.Context.DSODevice == null || string.IsNullOrEmpty(cmbInputFreq.ComboboxText) || e.AddedItems.Count <= 0 || !double.TryParse(e.AddedItems[0].ToString(), out double lineRate)) return;
 
             // Writes the text and selected item back, so a rate typed and passed in by
             // cmbLineRate_KeyUp becomes the combo box's selection.
@@ -1154,21 +1156,21 @@ namespace DSOGen3.Sections
             
             if(cmbInputFreq.ComboboxText != "User-Defined")
             {
-                tbUserDefinedInputFreq.TextBoxContent = Common.GetInputFreqFromString(cmbInputFreq.ComboboxText, double.Parse(e.AddedItems[0].ToString())).ToString();
+                tbUserDefinedInputFreq.TextBoxContent = Common.GetInputFreqFromString(cmbInputFreq.ComboboxText, lineRate).ToString();
             }
             else
             {
                 // With User-Defined and no divider, the frequency is left as it is.
                 if (tbUserDefinedInputFreqDiv.TextBoxContent == string.Empty) return;
 
-                tbUserDefinedInputFreq.TextBoxContent = ((double.Parse(e.AddedItems[0].ToString()) * 1000.0) / double.Parse(tbUserDefinedInputFreqDiv.TextBoxContent)).ToString();
+                tbUserDefinedInputFreq.TextBoxContent = ((lineRate * 1000.0) / double.Parse(tbUserDefinedInputFreqDiv.TextBoxContent)).ToString();
             }            
         }
 
         /// <summary>
         /// Wraps the current text in a synthetic selection change, so every key release runs
-        /// through the same recalculation as a list pick. Blank text is stopped by the early return
-        /// in the handler.
+        /// through the same recalculation as a list pick. Blank or non-numeric text is stopped by
+        /// the early return in the handler.
         /// </summary>
         private void cmbLineRate_KeyUp(object sender, KeyEventArgs e)
         {

@@ -78,7 +78,14 @@ namespace DSOGen3.Measurements.Measurement_Config_Window
             switch (MLtxtbox.LabelContent.ToString())
             {
                 case "Mask Margin (%)":
-                    maskConfig.marginPercent = Convert.ToDouble(MLtxtbox.TextBoxContent);
+                    // Text that is no number is refused the same way as a bad hit ratio below.
+                    if (!double.TryParse(MLtxtbox.TextBoxContent, out double margin))
+                    {
+                        MLMsgBox.Show("Invalid Input");
+                        MLtxtbox.Focus();
+                        return;
+                    }
+                    maskConfig.marginPercent = margin;
                     break;
 
                 case "Target Hit Ratio:":
