@@ -25,6 +25,11 @@ namespace DSO.Tests
             Assert.Equal(1, grid[14, 14]);
             Assert.Equal(0, grid[10, 10]);
             Assert.Equal(0, grid[5, 14]);
+
+            // The same samples 100 further right give the same grid.
+            double[,] shifted = new double[20, 20];
+            GenerateHistogram.getHistogramGrid(ref shifted, x.Select(v => v + 100).ToList(), y);
+            Assert.Equal(grid, shifted);
         }
 
         // 4 rows (Y 0..4) x 5 columns (X 0..5); the markers X 1..4, Y 1..3 keep columns 1-3, rows 1-2.
@@ -44,6 +49,9 @@ namespace DSO.Tests
             Assert.Equal(new Dictionary<double, double> { { 1, 1 }, { 2, 0 }, { 3, 1 } }, h);
             // As ZedGraphGraph.UpdateXHistogram weights it: by the histogram's own total.
             Assert.Equal(1, MathFunctions.Weighted_Std(h.Keys.ToList(), h.Values.ToList(), h.Values.Sum()), 12);
+
+            // Y markers reversed, the first above maxY: rows 1 to 3.
+            Assert.Equal(new Dictionary<double, double> { { 1, 10 }, { 2, 9 }, { 3, 10 } }, GenerateHistogram.UpdateXHistogram(0, 5, 0, 4, 4, 1, 5, 1, Grid));
         }
 
         [Fact]
@@ -53,6 +61,9 @@ namespace DSO.Tests
 
             Assert.Equal(new Dictionary<double, double> { { 1, 1 }, { 2, 1 } }, h);
             Assert.Equal(0.5, MathFunctions.Weighted_Std(h.Keys.ToList(), h.Values.ToList(), h.Values.Sum()), 12);
+
+            // Y markers reversed, the first above maxY and the second below minY: rows 0 to 3.
+            Assert.Equal(new Dictionary<double, double> { { 0, 27 }, { 1, 1 }, { 2, 1 }, { 3, 27 } }, GenerateHistogram.UpdateYHistogram(0, 5, 0, 4, 1, 4, 5, -1, Grid));
         }
 
         [Fact]

@@ -29,7 +29,8 @@ namespace DSOGraphManager {
 
             double dX = maxX - minX;
             // dX is the full X span, so in most cases intervalCount is 1 or 2. If every X is
-            // equal, dX is 0 and the divisions produce NaN.
+            // equal, dX is 0 and the divisions produce NaN. Each sample is shifted by whole spans
+            // from its own X, so j = 0 keeps it where it is.
             double intervalStart = Math.Floor(minX / dX) * dX;
             int intervalCount = Convert.ToInt32(Math.Ceiling((Math.Ceiling(maxX / dX) * dX - intervalStart) / dX));
             //deepCopy Static variables 
@@ -41,9 +42,11 @@ namespace DSOGraphManager {
             for (int i = 0; i < X.Length; i++)
                 if (Y[i] <= maxY & Y[i] >= minY) {
 
-                    int partitionY = (int)((Y[i] - minY) * V_PARTITIONS / widthY);
+                    // A wide range loses the tiny offset in widthY, so maxY is kept on the last
+                    // row.
+                    int partitionY = Math.Min((int)((Y[i] - minY) * V_PARTITIONS / widthY), V_PARTITIONS - 1);
                     for (int j = 0; j < intervalCount; j++) {
-                        double intervalSum = intervalStart + dX * j + X[i];
+                        double intervalSum = dX * j + X[i];
                         // The strict bounds drop samples that lie exactly at minX or maxX.
                         if (intervalSum > minX && intervalSum < maxX) {
                             int partitionX = (int)((intervalSum - minX) * H_PARTITIONS / widthX);
@@ -71,9 +74,8 @@ namespace DSOGraphManager {
                             int yi0 = y + j;
                             int xi0 = x + i;
                             // The 4x4 window is offset toward the negative side, covering -2 to
-                            // +1, and also skips row 0 and column 0. Cell (0,0) therefore has no
-                            // neighbours, and 0/0 gives NaN there.
-                            if (yi0 < sizeY && yi0 > 0 && xi0 < sizeX && xi0 > 0) {
+                            // +1; row 0 and column 0 count like any other.
+                            if (yi0 < sizeY && yi0 >= 0 && xi0 < sizeX && xi0 >= 0) {
                                 arroundCount += 1;
                                 sumArround += grid[yi0, xi0];
                             }
@@ -106,8 +108,9 @@ namespace DSOGraphManager {
 
             Dictionary<double, double> pointValuesAndFrequency = new Dictionary<double, double>();
 
-            markerY1 = (markerY1 < minY) ? minY : markerY1;
-            markerY2 = (markerY2 > maxY) ? maxY : markerY2;
+            // Both markers are kept inside minY..maxY, whichever order they come in.
+            markerY1 = Math.Min(Math.Max(markerY1, minY), maxY);
+            markerY2 = Math.Min(Math.Max(markerY2, minY), maxY);
 
             double widthX = maxX - minX;
             double widthY = maxY - minY;
@@ -174,8 +177,9 @@ namespace DSOGraphManager {
 
             Dictionary<double, double> pointValuesAndFrequency = new Dictionary<double, double>();
 
-            markerY1 = (markerY1 < minY) ? minY : markerY1;
-            markerY2 = (markerY2 > maxY) ? maxY : markerY2;
+            // Both markers are kept inside minY..maxY, whichever order they come in.
+            markerY1 = Math.Min(Math.Max(markerY1, minY), maxY);
+            markerY2 = Math.Min(Math.Max(markerY2, minY), maxY);
 
             double widthX = maxX - minX;
             double widthY = maxY - minY;

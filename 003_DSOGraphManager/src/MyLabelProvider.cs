@@ -28,8 +28,8 @@ namespace DSOGraphManager {
                 case 7: prefix = "zs"; break;
                 case 8: prefix = "ys"; break;
             }
-            // Beyond a power of 8 no unit is appended.
-            return (val * Math.Pow(1000, power)) + prefix;
+            // Beyond a power of 8 no unit is appended. At most two decimals are shown.
+            return (val * Math.Pow(1000, power)).ToString("#.##") + prefix;
         }
     }
 

@@ -721,7 +721,9 @@ namespace DSOGraphManager
                 // legend. The match against CurveList below leaves SelectedCurve null in that
                 // case.
                 zedGraph.MasterPane.PaneList[0].FindNearestObject(p, g, out object nearestCurve, out int npp);
-                LineItem curve = gp.CurveList.Cast<LineItem>().Where(d => d == nearestCurve).FirstOrDefault();
+                g.Dispose();
+                // Bar series on the pane are no LineItem and are skipped.
+                LineItem curve = gp.CurveList.OfType<LineItem>().Where(d => d == nearestCurve).FirstOrDefault();
                 SelectedCurve = curve;
                 if (curve != null)
                 {
@@ -735,10 +737,12 @@ namespace DSOGraphManager
 
             if (gp != null && PointSelectionEnabled)
             {
-                zedGraph.GraphPane.FindNearestObject(new System.Drawing.PointF(e.X, e.Y), zedGraph.CreateGraphics(), out object nearestObject, out int npp);
+                System.Drawing.Graphics g = zedGraph.CreateGraphics();
+                zedGraph.GraphPane.FindNearestObject(new System.Drawing.PointF(e.X, e.Y), g, out object nearestObject, out int npp);
+                g.Dispose();
                 if (nearestObject != null)
                 {
-                    LineItem curve = gp.CurveList.Cast<LineItem>().Where(d => d == nearestObject).FirstOrDefault();
+                    LineItem curve = gp.CurveList.OfType<LineItem>().Where(d => d == nearestObject).FirstOrDefault();
                     return true;
                 }
             }
@@ -881,14 +885,14 @@ namespace DSOGraphManager
             double MinX = X.Min(), MaxX = X.Max(), MinY = Y.Min(), MaxY = Y.Max();
             // The 1e-10 added to each range keeps the maximum value's index below the partition
             // count. For example, X at MaxX maps to floor(1000 * range / (range + 1e-10)) = 999
-            // rather than 1000.
+            // rather than 1000. A wide range loses the 1e-10, so the index is also capped.
             double rangeX = (MaxX - MinX) + 1e-10, rangeY = (MaxY - MinY) + 1e-10;
 
 
             for (int i = 0; i < X.Count && i < Y.Count; i++)
             {
-                int x = (int)Math.Floor((X[i] - MinX) * HistogramXPartition / rangeX);
-                int y = (int)Math.Floor((Y[i] - MinY) * HistogramYPartition / rangeY);
+                int x = Math.Min((int)Math.Floor((X[i] - MinX) * HistogramXPartition / rangeX), HistogramXPartition - 1);
+                int y = Math.Min((int)Math.Floor((Y[i] - MinY) * HistogramYPartition / rangeY), HistogramYPartition - 1);
                 if (grid[x, y] > 0)
                 {
                     newX.Add(X[i]);
@@ -1074,10 +1078,9 @@ namespace DSOGraphManager
             {
                 List<double> allX = new List<double>();
                 List<double> allY = new List<double>();
-                // X values come from curve 0 only and Y values from curveIndex only, repeated once
-                // per curve in the list. The repetition does not change Min or Max.
-                allX = GP.CurveList.SelectMany(c => ((PointPairList)GP.CurveList[0].Points).Select(p => p.X)).ToList();
-                allY = GP.CurveList.SelectMany(c => ((PointPairList)GP.CurveList[curveIndex].Points).Select(p => p.Y)).ToList();
+                // X values come from curve 0 only and Y values from curveIndex only.
+                allX = ((PointPairList)GP.CurveList[0].Points).Select(p => p.X).ToList();
+                allY = ((PointPairList)GP.CurveList[curveIndex].Points).Select(p => p.Y).ToList();
 
                 if (allY.Count() > 0 && allX.Count() > 0)
                 {
@@ -1466,9 +1469,12 @@ namespace DSOGraphManager
         public void GetGraphHeightWidth(ref double height, ref double width)
         {
             // GetImage renders the pane to a bitmap just to read its size, so this is relatively
-            // costly.
-            height = zedGraph.MasterPane.PaneList[0].GetImage().Height;
-            width = zedGraph.MasterPane.PaneList[0].GetImage().Width;
+            // costly; the bitmap is disposed at once.
+            using (Bitmap image = zedGraph.MasterPane.PaneList[0].GetImage())
+            {
+                height = image.Height;
+                width = image.Width;
+            }
         }
 
         public int NumberOfSeriesStartingWith(string curveName)
@@ -1891,18 +1897,22 @@ namespace DSOGraphManager
             {
                 var series = zedGraph.MasterPane.PaneList[0].CurveList[CurveIndex];
                 zedGraph.MasterPane.PaneList[0].CurveList.Remove(series);
-                zedGraph.MasterPane.PaneList[0].YAxisList[CurveIndex].Title.Text = "";
-                if (zedGraph.MasterPane.PaneList[0].YAxisList.Count > 1)
+                // As in RemoveCurve, the curve's axis is cleared and dropped only when no other
+                // curve still uses it, and a lone primary axis is kept.
+                bool axisFree = !zedGraph.MasterPane.PaneList[0].CurveList.Any(c => c.YAxisIndex == series.YAxisIndex);
+                bool axisRemoved = axisFree && zedGraph.MasterPane.PaneList[0].YAxisList.Count > 1;
+                if (axisFree)
+                    zedGraph.MasterPane.PaneList[0].YAxisList[series.YAxisIndex].Title.Text = "";
+                if (axisRemoved)
                 {
                     zedGraph.MasterPane.PaneList[0].YAxisList.RemoveAt(series.YAxisIndex);
                 }
-                for (int i = CurveIndex; i < zedGraph.MasterPane.PaneList[0].CurveList.Count; i++)
+                for (int i = 0; i < zedGraph.MasterPane.PaneList[0].CurveList.Count; i++)
                 {
                  
-                    // Later curves on higher axes than the removed one shift their YAxisIndex down
-                    // by one to match the shortened axis list; with only the primary axis none
-                    // moves. The Y axis at index CurveIndex is assumed to belong to this curve.
-                    if (zedGraph.MasterPane.PaneList[0].CurveList[i].YAxisIndex > series.YAxisIndex)
+                    // Curves on higher axes than the removed one shift their YAxisIndex down by
+                    // one to match the shortened axis list; when the axis stays, none moves.
+                    if (axisRemoved && zedGraph.MasterPane.PaneList[0].CurveList[i].YAxisIndex > series.YAxisIndex)
                         zedGraph.MasterPane.PaneList[0].CurveList[i].YAxisIndex = zedGraph.MasterPane.PaneList[0].CurveList[i].YAxisIndex - 1;
                 }
             }
@@ -2489,12 +2499,18 @@ namespace DSOGraphManager
 
         public double GetActualGraphWidth()
         {
-            return zedGraph.MasterPane.PaneList[0].GetImage().Width;
+            using (Bitmap image = zedGraph.MasterPane.PaneList[0].GetImage())
+            {
+                return image.Width;
+            }
         }
 
         public double GetActualGraphHeight()
         {
-            return zedGraph.MasterPane.PaneList[0].GetImage().Height;
+            using (Bitmap image = zedGraph.MasterPane.PaneList[0].GetImage())
+            {
+                return image.Height;
+            }
         }
 
         public void Draw(string curveName, double[] x, double[] y, InitialGraphType initialGraphType, bool orderXValues = false, Color? c = null, double[,] densityGrid = null, bool flashOldData = true)
