@@ -1,4 +1,4 @@
-// Stand-in for the native DSO configuration manager of the simulated device behind 001_Fenlato:
+// Stand-in for the native DSO configuration manager of the simulated device behind Fenlato:
 // the struct Fenlato.DSO.Configuration.Manager and the Module1 functions that
 // Fenlato.DSO.DotNet.Configuration.Manager calls. The native labels were handed out in order, so
 // each function here stores by the meaning of the public member that calls it (e.g. GetFlagOne

@@ -1,4 +1,4 @@
-// Stand-in for the native per-channel device configuration behind 001_Fenlato's DeviceConfiguration
+// Stand-in for the native per-channel device configuration behind Fenlato's DeviceConfiguration
 // (the struct Fenlato.DSO.DeviceConfiguration, its measurements block and the Module1 functions the
 // wrapper calls). Values are stored by meaning: each public getter of the wrapper returns what its
 // public setter stored, whatever labels the two calls carry. Defaults are those of the simulated DSO.

@@ -1,4 +1,4 @@
-// Stand-in for the native S-parameter side behind 001_Fenlato's Fenlato.DSP.DotNet wrappers
+// Stand-in for the native S-parameter side behind Fenlato's Fenlato.DSP.DotNet wrappers
 // (SParamSetup, Circuit, Component, SParamStateMachine, SParamDataSource): their native structs
 // and the live half of Module1. A circuit keeps its components in order, as the wrapper does.
 namespace Fenlato.DSP

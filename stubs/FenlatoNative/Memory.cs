@@ -1,4 +1,4 @@
-// Stand-in for the native engine's memory helpers behind 001_Fenlato (the live half of Module1):
+// Stand-in for the native engine's memory helpers behind Fenlato (the live half of Module1):
 // every block comes from the unmanaged heap, zero-filled, so FreeBlock and delete accept blocks
 // from @new and AllocateAligned alike.
 using System;

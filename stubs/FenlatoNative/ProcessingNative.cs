@@ -1,4 +1,4 @@
-// Stand-in for the native capture/processing engine behind 001_Fenlato's DataProcessing.Engine,
+// Stand-in for the native capture/processing engine behind Fenlato's DataProcessing.Engine,
 // Signal, SignalData, FiltersTemplate and the filter parameters (their native structs and the
 // live half of Module1). The DSO is simulated: a capture is a synthetic PRBS waveform (NRZ, or
 // PAM4 when the coding is Pam4 or P225G_PAM4) at the line rate, pattern length and samples per
