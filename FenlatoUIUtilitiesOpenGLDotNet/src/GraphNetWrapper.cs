@@ -55,7 +55,7 @@ namespace Fenlato.UIUtilities.OpenGL.DotNet
 
         public byte[] GetBackgroundLayer()
         {
-            byte* backgroundImageBuffer = Module1.GetGraphData(_nativeGraph);
+            byte* backgroundImageBuffer = Module1.GetBackgroundLayer(_nativeGraph);
             // Four bytes per pixel, so a 200 by 100 surface gives 80,000 bytes; width times height
             // is computed as uint before the cast to int.
             var backgroundImageData = new byte[(int)(_height * _width) * 4];
@@ -73,7 +73,7 @@ namespace Fenlato.UIUtilities.OpenGL.DotNet
         {
             if (_nativeGraph != null)
             {
-                Module1.SetGraphScale(_nativeGraph, value);
+                Module1.SetLineWidth(_nativeGraph, value);
             }
         }
 
@@ -89,7 +89,7 @@ namespace Fenlato.UIUtilities.OpenGL.DotNet
 
         public byte[] Draw([MarshalAs(UnmanagedType.U1)] bool regenerate)
         {
-            byte* imageBuffer = Module1.GetGraphBufferWithFlag(_nativeGraph, regenerate);
+            byte* imageBuffer = Module1.Draw(_nativeGraph, regenerate);
 
             var imageData = new byte[(int)(_height * _width) * 4];
             Marshal.Copy((IntPtr)imageBuffer, imageData, 0, (int)(_height * _width) * 4);
@@ -102,7 +102,7 @@ namespace Fenlato.UIUtilities.OpenGL.DotNet
         public byte[] Draw()
         {
             // Same as Draw(true): the image is always regenerated.
-            byte* imageBuffer = Module1.GetGraphBufferWithFlag(_nativeGraph, true);
+            byte* imageBuffer = Module1.Draw(_nativeGraph, true);
             var imageData = new byte[(int)(_height * _width) * 4];
 
             Marshal.Copy((IntPtr)imageBuffer, imageData, 0, (int)(_height * _width) * 4);

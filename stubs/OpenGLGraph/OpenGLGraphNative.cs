@@ -51,7 +51,7 @@ namespace Fenlato.UIUtilities.OpenGL.DotNet
             *graph = default(Graph);
         }
 
-        public static void SetGraphScale(Graph* graph, double lineWidth)
+        public static void SetLineWidth(Graph* graph, double lineWidth)
         {
             graph->LineWidth = lineWidth;
         }
@@ -62,12 +62,12 @@ namespace Fenlato.UIUtilities.OpenGL.DotNet
             graph->Height = height;
         }
 
-        public static byte* GetGraphData(Graph* graph)
+        public static byte* GetBackgroundLayer(Graph* graph)
         {
             return Render(graph);
         }
 
-        public static byte* GetGraphBufferWithFlag(Graph* graph, bool regenerate)
+        public static byte* Draw(Graph* graph, bool regenerate)
         {
             return Render(graph);
         }
