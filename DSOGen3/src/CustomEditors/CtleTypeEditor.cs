@@ -24,16 +24,16 @@ namespace DSOGen3.CustomEditors
         /// When the parameterless constructor is used, this keeps the default SignalCodingEnum
         /// value.
         /// </summary>
-        private SignalCodingEnum _sc;
+        private SignalCodingEnum _signalCoding;
 
         public CtleTypeEditor()
         {
 
         }
 
-        public CtleTypeEditor(SignalCodingEnum sc)
+        public CtleTypeEditor(SignalCodingEnum signalCoding)
         {
-            this._sc = sc;
+            this._signalCoding = signalCoding;
         }
 
         public void Attach(PropertyViewItem property, PropertyItem info)
@@ -83,7 +83,7 @@ namespace DSOGen3.CustomEditors
             {
                 // Only the pair NRZ with MODERN_CDR is excluded. Under NRZ the list holds every
                 // type except MODERN_CDR; under any other coding it holds every type.
-                if (!(this._sc == SignalCodingEnum.NRZ && ctleTypes[i] == CtleType.MODERN_CDR))
+                if (!(this._signalCoding == SignalCodingEnum.NRZ && ctleTypes[i] == CtleType.MODERN_CDR))
                 {
                     allowedTypes.Add(ctleTypes[i]);
                 }
