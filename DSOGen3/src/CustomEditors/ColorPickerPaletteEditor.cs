@@ -37,7 +37,6 @@ namespace DSOGen3.CustomEditors
             }
             databinding.Source = info;
             databinding.ValidatesOnDataErrors = true;
-            databinding.ValidatesOnDataErrors = true;
             // The converter translates between the property's brush and the palette's Color in
             // both directions.
             databinding.Converter = new SolidColorBrushToColorConverter();
