@@ -104,7 +104,7 @@ namespace DSOGen3.CustomEditors
             // For 3.3, 0.6 + 0.5 = 1.1 gives k = 1 and the result 3.5; 3.2 gives 0.9, so k = 0 and
             // the result 3.0; 3.8 gives 2.1, so k = 2 and the result 4.0.
             var k = (int)((value - (int)value) * 2 + 0.5);
-            (sender as DoubleTextBox).Value = ((int)value) + (double)k / 2.0;
+            (sender as DoubleTextBox).Value = ((int)value) + k / 2.0;
         }
 
         public void Detach(PropertyViewItem property)
