@@ -36,8 +36,7 @@ namespace DSOGen3.Measurements
 			{
 				sumOfSquaresOfDifferences += System.Math.Pow((average - val.DisplayValue[0]), 2);
 			}
-			sumOfSquaresOfDifferences = System.Math.Sqrt(sumOfSquaresOfDifferences / _measurementItems.Count);
-			return sumOfSquaresOfDifferences;
+			return System.Math.Sqrt(sumOfSquaresOfDifferences / _measurementItems.Count);
 		}
 
 		private void MeasurementItems_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
