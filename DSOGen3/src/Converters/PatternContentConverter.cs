@@ -111,11 +111,11 @@ namespace DSOGen3.Converters
         /// <returns>PATTERN as object</returns>
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            string result = value as string;
-            if (result != null)
+            string name = value as string;
+            if (name != null)
             {
                 bool isPAM4 = (bool?)parameter == true;
-                return ParsePatternValue(result, isPAM4, culture);
+                return ParsePatternValue(name, isPAM4, culture);
             }
             else throw new ArgumentException("Invalid value");
         }
