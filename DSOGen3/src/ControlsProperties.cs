@@ -50,7 +50,7 @@ namespace DSOGen3
         private bool _isUserDefinedInputFreqReadOnly;
         private MLTextBox.Validation _inputFrequencyDividerType;
         private bool _isPhaseShifterProcessing;
-        private int _temp;
+        private int _temperature;
         private double _aop;
         private int _firstOpticalChannelIndex;
         private string _playPauseImage = "/Images/Dark/PlayIconGray.png";
@@ -401,9 +401,9 @@ namespace DSOGen3
 
         public int Temperature
         {
-            get { return _temp; }
+            get { return _temperature; }
             // Stored as given, without the clamping that AOP applies.
-            set { _temp = value; NotifyPropertyChanged("Temperature"); }
+            set { _temperature = value; NotifyPropertyChanged("Temperature"); }
         }
 
         public ObservableCollection<TemperatureEntry> Temps
@@ -485,8 +485,8 @@ namespace DSOGen3
                 // Position of the first true entry, falling back to 0 when there is no collection
                 // or no true entry. For example, [false, true, true] gives 1 and [false, false]
                 // gives 0.
-                int charIndex = _cdrLock == null ? -1 : _cdrLock.IndexOf(true);
-                return _cdrLock == null || charIndex == -1 ? 0 : charIndex;
+                int lockedIndex = _cdrLock == null ? -1 : _cdrLock.IndexOf(true);
+                return _cdrLock == null || lockedIndex == -1 ? 0 : lockedIndex;
             }
         }
 
