@@ -598,9 +598,9 @@ namespace DSOGen3.Sections
         private void hlkSettings_OnActionTriggered(object sender, EventArgs e)
         {
             MLHyperLink mlHyperLink = sender as MLHyperLink;
-            ContextMenu sizeMenu = mlHyperLink.ContextMenu;
-            sizeMenu.PlacementTarget = mlHyperLink;
-            sizeMenu.IsOpen = true;
+            ContextMenu settingsMenu = mlHyperLink.ContextMenu;
+            settingsMenu.PlacementTarget = mlHyperLink;
+            settingsMenu.IsOpen = true;
         }
 
         private void hlkChannelSelection_OnActionTriggered(object sender, EventArgs e)
@@ -1259,7 +1259,7 @@ namespace DSOGen3.Sections
             {
                 // Runs on Enter only. It performs the same divider sync and label selection as
                 // tbUserDefinedInputFreq_LostFocus.
-                MLTextBox tbREsSender = sender as MLTextBox;
+                MLTextBox tbfreq = sender as MLTextBox;
 
                 // Fire up the div here, to make sure that the div and the freq boxes are sync (for the request in jira to sync them before fireing)
                 tbUserDefinedInputFreqDiv_KeyDown(tbUserDefinedInputFreqDiv, new KeyEventArgs(InputManager.Current.PrimaryKeyboardDevice, InputManager.Current.PrimaryKeyboardDevice.ActiveSource, 0, Key.Return));
@@ -1267,7 +1267,7 @@ namespace DSOGen3.Sections
                 string itemToSelect = string.Empty;
                 if (!cmbLineRate.ComboboxText.Equals(string.Empty))
                 {
-                    itemToSelect = Common.ConvertInputFreqToString(double.Parse(tbREsSender.TextBoxContent.ToString()), double.Parse(cmbLineRate.ComboboxText));
+                    itemToSelect = Common.ConvertInputFreqToString(double.Parse(tbfreq.TextBoxContent.ToString()), double.Parse(cmbLineRate.ComboboxText));
                 }
 
                 cmbInputFreq.ComboboxText = (cmbInputFreq.ItemsSource as List<string>).Contains(itemToSelect) == true ? itemToSelect : "User-Defined";
