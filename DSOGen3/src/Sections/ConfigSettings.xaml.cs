@@ -419,11 +419,11 @@ namespace DSOGen3.Sections
                 // Bit i of the mask means channel i is enabled. For example, mask 5 (binary 101)
                 // with ChannelCount 4 gives Channel 0 on, Channel 1 off, Channel 2 on and Channel
                 // 3 off.
-                var enabledChannnelsMask = App.Context.DSODevice.ConfigurationData.EnabledChannels;
+                var enabledChannelsMask = App.Context.DSODevice.ConfigurationData.EnabledChannels;
                 ocEnabledChannels.Clear();
                 for (int i = 0; i < App.Context.DSODevice.ConfigurationData.ChannelCount; i++)
                 {
-                    var enabled = (((1 << i) & enabledChannnelsMask) != 0);
+                    var enabled = (((1 << i) & enabledChannelsMask) != 0);
                     ocEnabledChannels.Add(new ChannelSelectorItem() { Enabled = enabled, Name = $"Channel {i}"});
                 }
 
@@ -521,17 +521,17 @@ namespace DSOGen3.Sections
 
                 // "SSPRQ" maps to 65535, the same length Apply writes for it. Any other entry must
                 // parse as an int, so "127" gives 127 and non-numeric text throws here.
-                int nSelectedPattenLength = e.AddedItems[0].ToString() != "SSPRQ" ? int.Parse(e.AddedItems[0].ToString()) : 65535;
+                int nSelectedPatternLength = e.AddedItems[0].ToString() != "SSPRQ" ? int.Parse(e.AddedItems[0].ToString()) : 65535;
 
                 if (e.AddedItems.Count > 0 && e.AddedItems[0] != null)
                 {
-                    UpdatePNQDoubledCheckboxVisibility(nSelectedPattenLength);
+                    UpdatePNQDoubledCheckboxVisibility(nSelectedPatternLength);
 
                     if(App.Context.DSODevice != null)
                     {
                         // The new limits depend on UsePhaseShifter, the chosen length and the
                         // hardware-average value currently in the horizontal panel.
-                        App.Context.UpdateHorizontalSettingsLimits(App.Context.DSODevice.ConfigurationData.UsePhaseShifter, nSelectedPattenLength, (int)mc.HorizontalSettingsPanelObj.ntbNbOfHWAverages.Value);
+                        App.Context.UpdateHorizontalSettingsLimits(App.Context.DSODevice.ConfigurationData.UsePhaseShifter, nSelectedPatternLength, (int)mc.HorizontalSettingsPanelObj.ntbNbOfHWAverages.Value);
                     }
                 }
 
@@ -543,7 +543,7 @@ namespace DSOGen3.Sections
                     {
                         // The sample count uses the PhaseShifterSteps already applied to
                         // ConfigurationData, not the value being edited in the horizontal panel.
-                        mc.HorizontalSettingsPanelObj.UpdateNumberOfSamples(nSelectedPattenLength, App.Context.DSODevice.ConfigurationData.PhaseShifterSteps);
+                        mc.HorizontalSettingsPanelObj.UpdateNumberOfSamples(nSelectedPatternLength, App.Context.DSODevice.ConfigurationData.PhaseShifterSteps);
                     }
                 }
             }
@@ -1405,13 +1405,13 @@ namespace DSOGen3.Sections
         private void cmbPattern_PreviewKeyUp(object sender, KeyEventArgs e)
         {
             if((sender as MLComboBox).ComboboxText == "") return;
-            int nSelectedPattenLength;
-            if (!int.TryParse((sender as MLComboBox).ComboboxText, out nSelectedPattenLength)) return;
-            UpdatePNQDoubledCheckboxVisibility(nSelectedPattenLength);
+            int nSelectedPatternLength;
+            if (!int.TryParse((sender as MLComboBox).ComboboxText, out nSelectedPatternLength)) return;
+            UpdatePNQDoubledCheckboxVisibility(nSelectedPatternLength);
 
             if (App.Context.DSODevice != null)
             {
-                App.Context.UpdateHorizontalSettingsLimits(App.Context.DSODevice.ConfigurationData.UsePhaseShifter, nSelectedPattenLength, (int)MainController.GetManager().HorizontalSettingsPanelObj.ntbNbOfHWAverages.Value);
+                App.Context.UpdateHorizontalSettingsLimits(App.Context.DSODevice.ConfigurationData.UsePhaseShifter, nSelectedPatternLength, (int)MainController.GetManager().HorizontalSettingsPanelObj.ntbNbOfHWAverages.Value);
             }
          
             return;
