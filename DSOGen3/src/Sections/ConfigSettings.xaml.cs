@@ -59,7 +59,7 @@ namespace DSOGen3.Sections
         /// cmbLineRate binds to after connecting.
         /// </summary>
         public static readonly DependencyProperty LineRateProperty = DependencyProperty.Register("LineRate", typeof(double), typeof(ConfigSettings), new PropertyMetadata(25.0));
-        public static readonly DependencyProperty InputFrequencyProperty = DependencyProperty.Register("InputFrequency", typeof(double), typeof(ConfigSettings), new PropertyMetadata((double)0.0));
+        public static readonly DependencyProperty InputFrequencyProperty = DependencyProperty.Register("InputFrequency", typeof(double), typeof(ConfigSettings), new PropertyMetadata(0.0));
         /// <summary>
         /// The default collection in PropertyMetadata is one instance shared by every
         /// ConfigSettings that never sets its own value. The constructor clears it before adding
@@ -649,7 +649,7 @@ namespace DSOGen3.Sections
         /// BindsTwoWayByDefault makes bindings to this property two-way unless they state
         /// otherwise.
         /// </summary>
-        private static readonly DependencyProperty IsSciGraphRenderingProperty = DependencyProperty.Register("IsSciGraphRendering", typeof(bool), typeof(ConfigSettings), new FrameworkPropertyMetadata((bool)false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+        private static readonly DependencyProperty IsSciGraphRenderingProperty = DependencyProperty.Register("IsSciGraphRendering", typeof(bool), typeof(ConfigSettings), new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
 
         /// <summary>
         /// RunStatus starts as "Run".
@@ -709,7 +709,7 @@ namespace DSOGen3.Sections
         {
             DropDownMenuItem clickedItem = sender as DropDownMenuItem;
 
-            userSettingsData.CaptureMode = (CaptureModes)Enum.Parse(typeof(CaptureModes), ((DropDownMenuItem)clickedItem).Header.ToString());
+            userSettingsData.CaptureMode = (CaptureModes)Enum.Parse(typeof(CaptureModes), clickedItem.Header.ToString());
             App.Context.SaveUserSettings();
         }
 
