@@ -1338,9 +1338,7 @@ namespace DSOGen3.Sections
         {
             MenuItem menuItem = sender as MenuItem;
 
-            OtoEConverter converter = new OtoEConverter();
-
-            menuItem.SetBinding(MenuItem.IsCheckedProperty, new Binding(nameof(App.Context.UserSettings.SelectedOtoE)) { Source = App.Context.UserSettings, Converter = converter, ConverterParameter = menuItem.Tag });
+            menuItem.SetBinding(MenuItem.IsCheckedProperty, new Binding(nameof(App.Context.UserSettings.SelectedOtoE)) { Source = App.Context.UserSettings, Converter = new OtoEConverter(), ConverterParameter = menuItem.Tag });
         }
 
         /// <summary>
@@ -1350,9 +1348,7 @@ namespace DSOGen3.Sections
         {
             MenuItem menuItem = sender as MenuItem;
 
-            OtoEConverter converter = new OtoEConverter();
-
-            menuItem.SetBinding(MenuItem.IsCheckedProperty, new Binding(nameof(App.Context.UserSettings.SelectedOtoE)) { Source = App.Context.UserSettings, Converter = converter, ConverterParameter = menuItem.Tag });
+            menuItem.SetBinding(MenuItem.IsCheckedProperty, new Binding(nameof(App.Context.UserSettings.SelectedOtoE)) { Source = App.Context.UserSettings, Converter = new OtoEConverter(), ConverterParameter = menuItem.Tag });
         }
 
         /// <summary>
