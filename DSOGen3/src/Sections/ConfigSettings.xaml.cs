@@ -59,7 +59,7 @@ namespace DSOGen3.Sections
         /// cmbLineRate binds to after connecting.
         /// </summary>
         public static readonly DependencyProperty LineRateProperty = DependencyProperty.Register("LineRate", typeof(double), typeof(ConfigSettings), new PropertyMetadata(25.0));
-        public static readonly DependencyProperty InputFrequencyProperty = DependencyProperty.Register("InputFrequency", typeof(double), typeof(ConfigSettings), new PropertyMetadata((double)0.0));
+        public static readonly DependencyProperty InputFrequencyProperty = DependencyProperty.Register("InputFrequency", typeof(double), typeof(ConfigSettings), new PropertyMetadata(0.0));
         /// <summary>
         /// The default collection in PropertyMetadata is one instance shared by every
         /// ConfigSettings that never sets its own value. The constructor clears it before adding
@@ -419,11 +419,11 @@ namespace DSOGen3.Sections
                 // Bit i of the mask means channel i is enabled. For example, mask 5 (binary 101)
                 // with ChannelCount 4 gives Channel 0 on, Channel 1 off, Channel 2 on and Channel
                 // 3 off.
-                var enabledChannnelsMask = App.Context.DSODevice.ConfigurationData.EnabledChannels;
+                var enabledChannelsMask = App.Context.DSODevice.ConfigurationData.EnabledChannels;
                 ocEnabledChannels.Clear();
                 for (int i = 0; i < App.Context.DSODevice.ConfigurationData.ChannelCount; i++)
                 {
-                    var enabled = (((1 << i) & enabledChannnelsMask) != 0);
+                    var enabled = (((1 << i) & enabledChannelsMask) != 0);
                     ocEnabledChannels.Add(new ChannelSelectorItem() { Enabled = enabled, Name = $"Channel {i}"});
                 }
 
@@ -521,17 +521,17 @@ namespace DSOGen3.Sections
 
                 // "SSPRQ" maps to 65535, the same length Apply writes for it. Any other entry must
                 // parse as an int, so "127" gives 127 and non-numeric text throws here.
-                int nSelectedPattenLength = e.AddedItems[0].ToString() != "SSPRQ" ? int.Parse(e.AddedItems[0].ToString()) : 65535;
+                int nSelectedPatternLength = e.AddedItems[0].ToString() != "SSPRQ" ? int.Parse(e.AddedItems[0].ToString()) : 65535;
 
                 if (e.AddedItems.Count > 0 && e.AddedItems[0] != null)
                 {
-                    UpdatePNQDoubledCheckboxVisibility(nSelectedPattenLength);
+                    UpdatePNQDoubledCheckboxVisibility(nSelectedPatternLength);
 
                     if(App.Context.DSODevice != null)
                     {
                         // The new limits depend on UsePhaseShifter, the chosen length and the
                         // hardware-average value currently in the horizontal panel.
-                        App.Context.UpdateHorizontalSettingsLimits(App.Context.DSODevice.ConfigurationData.UsePhaseShifter, nSelectedPattenLength, (int)mc.HorizontalSettingsPanelObj.ntbNbOfHWAverages.Value);
+                        App.Context.UpdateHorizontalSettingsLimits(App.Context.DSODevice.ConfigurationData.UsePhaseShifter, nSelectedPatternLength, (int)mc.HorizontalSettingsPanelObj.ntbNbOfHWAverages.Value);
                     }
                 }
 
@@ -543,7 +543,7 @@ namespace DSOGen3.Sections
                     {
                         // The sample count uses the PhaseShifterSteps already applied to
                         // ConfigurationData, not the value being edited in the horizontal panel.
-                        mc.HorizontalSettingsPanelObj.UpdateNumberOfSamples(nSelectedPattenLength, App.Context.DSODevice.ConfigurationData.PhaseShifterSteps);
+                        mc.HorizontalSettingsPanelObj.UpdateNumberOfSamples(nSelectedPatternLength, App.Context.DSODevice.ConfigurationData.PhaseShifterSteps);
                     }
                 }
             }
@@ -598,9 +598,9 @@ namespace DSOGen3.Sections
         private void hlkSettings_OnActionTriggered(object sender, EventArgs e)
         {
             MLHyperLink mlHyperLink = sender as MLHyperLink;
-            ContextMenu sizeMenu = mlHyperLink.ContextMenu;
-            sizeMenu.PlacementTarget = mlHyperLink;
-            sizeMenu.IsOpen = true;
+            ContextMenu settingsMenu = mlHyperLink.ContextMenu;
+            settingsMenu.PlacementTarget = mlHyperLink;
+            settingsMenu.IsOpen = true;
         }
 
         private void hlkChannelSelection_OnActionTriggered(object sender, EventArgs e)
@@ -649,7 +649,7 @@ namespace DSOGen3.Sections
         /// BindsTwoWayByDefault makes bindings to this property two-way unless they state
         /// otherwise.
         /// </summary>
-        private static readonly DependencyProperty IsSciGraphRenderingProperty = DependencyProperty.Register("IsSciGraphRendering", typeof(bool), typeof(ConfigSettings), new FrameworkPropertyMetadata((bool)false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+        private static readonly DependencyProperty IsSciGraphRenderingProperty = DependencyProperty.Register("IsSciGraphRendering", typeof(bool), typeof(ConfigSettings), new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
 
         /// <summary>
         /// RunStatus starts as "Run".
@@ -709,7 +709,7 @@ namespace DSOGen3.Sections
         {
             DropDownMenuItem clickedItem = sender as DropDownMenuItem;
 
-            userSettingsData.CaptureMode = (CaptureModes)Enum.Parse(typeof(CaptureModes), ((DropDownMenuItem)clickedItem).Header.ToString());
+            userSettingsData.CaptureMode = (CaptureModes)Enum.Parse(typeof(CaptureModes), clickedItem.Header.ToString());
             App.Context.SaveUserSettings();
         }
 
@@ -1259,7 +1259,7 @@ namespace DSOGen3.Sections
             {
                 // Runs on Enter only. It performs the same divider sync and label selection as
                 // tbUserDefinedInputFreq_LostFocus.
-                MLTextBox tbREsSender = sender as MLTextBox;
+                MLTextBox tbfreq = sender as MLTextBox;
 
                 // Fire up the div here, to make sure that the div and the freq boxes are sync (for the request in jira to sync them before fireing)
                 tbUserDefinedInputFreqDiv_KeyDown(tbUserDefinedInputFreqDiv, new KeyEventArgs(InputManager.Current.PrimaryKeyboardDevice, InputManager.Current.PrimaryKeyboardDevice.ActiveSource, 0, Key.Return));
@@ -1267,7 +1267,7 @@ namespace DSOGen3.Sections
                 string itemToSelect = string.Empty;
                 if (!cmbLineRate.ComboboxText.Equals(string.Empty))
                 {
-                    itemToSelect = Common.ConvertInputFreqToString(double.Parse(tbREsSender.TextBoxContent.ToString()), double.Parse(cmbLineRate.ComboboxText));
+                    itemToSelect = Common.ConvertInputFreqToString(double.Parse(tbfreq.TextBoxContent.ToString()), double.Parse(cmbLineRate.ComboboxText));
                 }
 
                 cmbInputFreq.ComboboxText = (cmbInputFreq.ItemsSource as List<string>).Contains(itemToSelect) == true ? itemToSelect : "User-Defined";
@@ -1338,9 +1338,7 @@ namespace DSOGen3.Sections
         {
             MenuItem menuItem = sender as MenuItem;
 
-            OtoEConverter converter = new OtoEConverter();
-
-            menuItem.SetBinding(MenuItem.IsCheckedProperty, new Binding(nameof(App.Context.UserSettings.SelectedOtoE)) { Source = App.Context.UserSettings, Converter = converter, ConverterParameter = menuItem.Tag });
+            menuItem.SetBinding(MenuItem.IsCheckedProperty, new Binding(nameof(App.Context.UserSettings.SelectedOtoE)) { Source = App.Context.UserSettings, Converter = new OtoEConverter(), ConverterParameter = menuItem.Tag });
         }
 
         /// <summary>
@@ -1350,9 +1348,7 @@ namespace DSOGen3.Sections
         {
             MenuItem menuItem = sender as MenuItem;
 
-            OtoEConverter converter = new OtoEConverter();
-
-            menuItem.SetBinding(MenuItem.IsCheckedProperty, new Binding(nameof(App.Context.UserSettings.SelectedOtoE)) { Source = App.Context.UserSettings, Converter = converter, ConverterParameter = menuItem.Tag });
+            menuItem.SetBinding(MenuItem.IsCheckedProperty, new Binding(nameof(App.Context.UserSettings.SelectedOtoE)) { Source = App.Context.UserSettings, Converter = new OtoEConverter(), ConverterParameter = menuItem.Tag });
         }
 
         /// <summary>
@@ -1405,13 +1401,13 @@ namespace DSOGen3.Sections
         private void cmbPattern_PreviewKeyUp(object sender, KeyEventArgs e)
         {
             if((sender as MLComboBox).ComboboxText == "") return;
-            int nSelectedPattenLength;
-            if (!int.TryParse((sender as MLComboBox).ComboboxText, out nSelectedPattenLength)) return;
-            UpdatePNQDoubledCheckboxVisibility(nSelectedPattenLength);
+            int nSelectedPatternLength;
+            if (!int.TryParse((sender as MLComboBox).ComboboxText, out nSelectedPatternLength)) return;
+            UpdatePNQDoubledCheckboxVisibility(nSelectedPatternLength);
 
             if (App.Context.DSODevice != null)
             {
-                App.Context.UpdateHorizontalSettingsLimits(App.Context.DSODevice.ConfigurationData.UsePhaseShifter, nSelectedPattenLength, (int)MainController.GetManager().HorizontalSettingsPanelObj.ntbNbOfHWAverages.Value);
+                App.Context.UpdateHorizontalSettingsLimits(App.Context.DSODevice.ConfigurationData.UsePhaseShifter, nSelectedPatternLength, (int)MainController.GetManager().HorizontalSettingsPanelObj.ntbNbOfHWAverages.Value);
             }
          
             return;
