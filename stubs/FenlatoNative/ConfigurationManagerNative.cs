@@ -1,8 +1,7 @@
 // Stand-in for the native DSO configuration manager of the simulated device behind Fenlato:
 // the struct Fenlato.DSO.Configuration.Manager and the Module1 functions that
-// Fenlato.DSO.DotNet.Configuration.Manager calls. The native labels were handed out in order, so
-// each function here stores by the meaning of the public member that calls it (e.g. GetFlagOne
-// and SetFlagTwo are both the CTS capability). Scalars live in the struct; per-index values and
+// Fenlato.DSO.DotNet.Configuration.Manager calls. Each function here is named after, and stores by
+// the meaning of, the public member that calls it. Scalars live in the struct; per-index values and
 // tables live in a managed table keyed by the struct's address. The device is simulated: writing
 // configurations, board registers, flash commits and DC chip resets send nothing anywhere.
 using System;
@@ -90,11 +89,11 @@ internal unsafe partial class Module1
     }
 
     // CDR and DC chip
-    internal static byte GetByteSetting(NativeManager* m) => m->CdrRxLock;
-    internal static ushort GetUShortSetting(NativeManager* m) => m->CdrTemperature;
-    internal static double GetDoubleSetting(NativeManager* m, int channel) => ManagerCell(m, "CdrSNR", channel);
-    internal static void SetFlagOne(NativeManager* m, bool value) => m->UseCDRClock = value;
-    internal static void ResetSettings(NativeManager* m)
+    internal static byte GetCdrRxLock(NativeManager* m) => m->CdrRxLock;
+    internal static ushort GetCdrTemperature(NativeManager* m) => m->CdrTemperature;
+    internal static double GetCdrSNR(NativeManager* m, int channel) => ManagerCell(m, "CdrSNR", channel);
+    internal static void SetUseCDRClock(NativeManager* m, bool value) => m->UseCDRClock = value;
+    internal static void ResetDcChip(NativeManager* m)
     {
         m->UseCDRClock = false;
         m->CdrRxLock = 1;
@@ -102,123 +101,123 @@ internal unsafe partial class Module1
     }
 
     // Capabilities
-    internal static bool GetFlagOne(NativeManager* m) => m->HasCTS;
-    internal static void SetFlagTwo(NativeManager* m, bool value) => m->HasCTS = value;
-    internal static bool GetFlagTwo(NativeManager* m) => m->HasSRC;
-    internal static void SetFlagThree(NativeManager* m, bool value) => m->HasSRC = value;
-    internal static bool GetFlagThree(NativeManager* m) => m->HasPTB;
-    internal static void SetFlagFour(NativeManager* m, bool value) => m->HasPTB = value;
-    internal static bool GetFlagFour(NativeManager* m) => m->HasTDECQ;
-    internal static void SetFlagFive(NativeManager* m, bool value) => m->HasTDECQ = value;
-    internal static bool GetFlagFive(NativeManager* m) => m->HasSParam;
-    internal static void SetFlagSix(NativeManager* m, bool value) => m->HasSParam = value;
-    internal static bool GetFlagSix(NativeManager* m) => m->HasPam4;
-    internal static void SetFlagSeven(NativeManager* m, bool value) => m->HasPam4 = value;
-    internal static bool GetFlagSeven(NativeManager* m) => m->HasCDR;
-    internal static void SetFlagEight(NativeManager* m, bool value) => m->HasCDR = value;
-    internal static bool IsModeActive(NativeManager* m) => m->HasPhaseShifter;
-    internal static bool IsModeReady(NativeManager* m) => m->HasPLL;
-    internal static byte GetByteState(NativeManager* m) => m->IsOptical;
-    internal static void SetByteState(NativeManager* m, byte value) => m->IsOptical = value;
-    internal static byte GetByteStep(NativeManager* m) => m->ActiveChannels;
-    internal static void SetByteStep(NativeManager* m, byte value) => m->ActiveChannels = value;
+    internal static bool GetHasCTS(NativeManager* m) => m->HasCTS;
+    internal static void SetHasCTS(NativeManager* m, bool value) => m->HasCTS = value;
+    internal static bool GetHasSRC(NativeManager* m) => m->HasSRC;
+    internal static void SetHasSRC(NativeManager* m, bool value) => m->HasSRC = value;
+    internal static bool GetHasPTB(NativeManager* m) => m->HasPTB;
+    internal static void SetHasPTB(NativeManager* m, bool value) => m->HasPTB = value;
+    internal static bool GetHasTDECQ(NativeManager* m) => m->HasTDECQ;
+    internal static void SetHasTDECQ(NativeManager* m, bool value) => m->HasTDECQ = value;
+    internal static bool GetHasSParam(NativeManager* m) => m->HasSParam;
+    internal static void SetHasSParam(NativeManager* m, bool value) => m->HasSParam = value;
+    internal static bool GetHasPam4(NativeManager* m) => m->HasPam4;
+    internal static void SetHasPam4(NativeManager* m, bool value) => m->HasPam4 = value;
+    internal static bool GetHasCDR(NativeManager* m) => m->HasCDR;
+    internal static void SetHasCDR(NativeManager* m, bool value) => m->HasCDR = value;
+    internal static bool GetHasPhaseShifter(NativeManager* m) => m->HasPhaseShifter;
+    internal static bool GetHasPLL(NativeManager* m) => m->HasPLL;
+    internal static byte GetIsOptical(NativeManager* m) => m->IsOptical;
+    internal static void SetIsOptical(NativeManager* m, byte value) => m->IsOptical = value;
+    internal static byte GetActiveChannels(NativeManager* m) => m->ActiveChannels;
+    internal static void SetActiveChannels(NativeManager* m, byte value) => m->ActiveChannels = value;
 
     // One O/E type per pair of channels; the wrapper passes no length.
-    internal static void SetBytePointer(NativeManager* m, byte* types)
+    internal static void SetOToETypes(NativeManager* m, byte* types)
     {
         for (int i = 0; i < m->NumberOfChannels / 2; i++)
             SetManagerCell(m, "OToEType", i, 0, types[i]);
     }
 
     // Device
-    internal static void ClearSettings(NativeManager* m) => m->ConfigurationWrites++;
-    internal static void ClearDoubleArray(NativeManager* m) => m->FlashCommits++;
-    internal static void SetUShortTriple(NativeManager* m, ushort index, ushort reg, ushort value) => SetManagerCell(m, "BoardRegister", index, reg, value);
-    internal static ushort GetUShortOption(NativeManager* m) => m->SilabCount;
-    internal static void SetUShortOption(NativeManager* m, ushort value) => m->SilabCount = value;
-    internal static ushort GetUShortValue(NativeManager* m) => m->TiCount;
-    internal static void SetUShortValue(NativeManager* m, ushort value) => m->TiCount = value;
-    internal static bool IsEnabled(NativeManager* m) => m->PTBEnabled;
-    internal static void SetEnabled(NativeManager* m, bool value) => m->PTBEnabled = value;
-    internal static double GetDoubleOption(NativeManager* m) => m->LineRate;
-    internal static void SetDoubleOption(NativeManager* m, double value) => m->LineRate = value;
-    internal static double GetDoubleValue(NativeManager* m) => m->InputFrequency;
-    internal static void SetDoubleValue(NativeManager* m, double value) => m->InputFrequency = value;
-    internal static double GetDoubleLimit(NativeManager* m) => m->SamplingFrequency;
-    internal static void SetDoubleLimit(NativeManager* m, double value) => m->SamplingFrequency = value;
+    internal static void WriteDeviceConfigurations(NativeManager* m) => m->ConfigurationWrites++;
+    internal static void CommitToFlash(NativeManager* m) => m->FlashCommits++;
+    internal static void SetBoardRegister(NativeManager* m, ushort index, ushort reg, ushort value) => SetManagerCell(m, "BoardRegister", index, reg, value);
+    internal static ushort GetSilabCount(NativeManager* m) => m->SilabCount;
+    internal static void SetSilabCount(NativeManager* m, ushort value) => m->SilabCount = value;
+    internal static ushort GetTiCount(NativeManager* m) => m->TiCount;
+    internal static void SetTiCount(NativeManager* m, ushort value) => m->TiCount = value;
+    internal static bool GetPTBEnabled(NativeManager* m) => m->PTBEnabled;
+    internal static void SetPTBEnabled(NativeManager* m, bool value) => m->PTBEnabled = value;
+    internal static double GetLineRate(NativeManager* m) => m->LineRate;
+    internal static void SetLineRate(NativeManager* m, double value) => m->LineRate = value;
+    internal static double GetInputFrequency(NativeManager* m) => m->InputFrequency;
+    internal static void SetInputFrequency(NativeManager* m, double value) => m->InputFrequency = value;
+    internal static double GetSamplingFrequency(NativeManager* m) => m->SamplingFrequency;
+    internal static void SetSamplingFrequency(NativeManager* m, double value) => m->SamplingFrequency = value;
 
     // One clock divider per lane; the wrapper passes no length.
-    internal static byte SwapByteOption(NativeManager* m, byte lane) => (byte)ManagerCell(m, "ClockDivider", lane);
-    internal static void ReadByteBuffer(NativeManager* m, byte* dividers)
+    internal static byte GetClockDivider(NativeManager* m, byte lane) => (byte)ManagerCell(m, "ClockDivider", lane);
+    internal static void SetClockDividers(NativeManager* m, byte* dividers)
     {
         for (int i = 0; i < m->NumberOfChannels; i++)
             SetManagerCell(m, "ClockDivider", i, 0, dividers[i]);
     }
 
-    internal static ushort GetIndexedUShort(NativeManager* m, int lane) => (ushort)ManagerCell(m, "GainCtrl", lane);
-    internal static void SetIndexedUShort(NativeManager* m, int lane, ushort value) => SetManagerCell(m, "GainCtrl", lane, 0, value);
-    internal static bool HasIndexedValue(NativeManager* m, int lane) => ManagerCell(m, "ResolutionSel", lane) != 0;
-    internal static void SetIndexedFlag(NativeManager* m, int lane, bool value) => SetManagerCell(m, "ResolutionSel", lane, 0, value ? 1 : 0);
-    internal static bool IsReady(NativeManager* m) => m->Mon;
-    internal static int GetIntSetting(NativeManager* m) => m->PatternLength;
-    internal static void SetIntSetting(NativeManager* m, int value) => m->PatternLength = value;
-    internal static int GetIntValue(NativeManager* m) => m->CaptureDataLength;
-    internal static void SetIntValue(NativeManager* m, int value) => m->CaptureDataLength = value;
-    internal static byte GetByteValue(NativeManager* m) => m->ScopeStatus;
-    internal static void SetByteValue(NativeManager* m, byte value) => m->ScopeStatus = value;
-    internal static int GetIntLimit(NativeManager* m) => m->ScopeTemperature;
-    internal static void SetIntLimit(NativeManager* m, int value) => m->ScopeTemperature = value;
-    internal static ushort GetUShortLimit(NativeManager* m) => m->PhaseStepNumber;
-    internal static void SetUShortLimit(NativeManager* m, ushort value) => m->PhaseStepNumber = value;
-    internal static byte GetByteLimit(NativeManager* m) => m->NumberOfChannels;
-    internal static void SetByteLimit(NativeManager* m, byte value) => m->NumberOfChannels = value;
-    internal static byte GetByteMode(NativeManager* m) => m->HardwareAverages;
-    internal static void SetByteMode(NativeManager* m, byte value) => m->HardwareAverages = value;
-    internal static ushort GetUShortAt(NativeManager* m, int channel) => (ushort)ManagerCell(m, "AOP", channel);
-    internal static ushort GetUShortIndex(NativeManager* m, int index) => (ushort)ManagerCell(m, "PhaseStepIndex", index);
-    internal static void SetUShortAt(NativeManager* m, int index, ushort value) => SetManagerCell(m, "PhaseStepIndex", index, 0, value);
+    internal static ushort GetGain_Ctrl(NativeManager* m, int lane) => (ushort)ManagerCell(m, "GainCtrl", lane);
+    internal static void SetGain_Ctrl(NativeManager* m, int lane, ushort value) => SetManagerCell(m, "GainCtrl", lane, 0, value);
+    internal static bool GetResolutionSel(NativeManager* m, int lane) => ManagerCell(m, "ResolutionSel", lane) != 0;
+    internal static void SetResolutionSel(NativeManager* m, int lane, bool value) => SetManagerCell(m, "ResolutionSel", lane, 0, value ? 1 : 0);
+    internal static bool GetMon(NativeManager* m) => m->Mon;
+    internal static int GetPatternLength(NativeManager* m) => m->PatternLength;
+    internal static void SetPatternLength(NativeManager* m, int value) => m->PatternLength = value;
+    internal static int GetCaptureDataLength(NativeManager* m) => m->CaptureDataLength;
+    internal static void SetCaptureDataLength(NativeManager* m, int value) => m->CaptureDataLength = value;
+    internal static byte GetScopeStatus(NativeManager* m) => m->ScopeStatus;
+    internal static void SetScopeStatus(NativeManager* m, byte value) => m->ScopeStatus = value;
+    internal static int GetScopeTemperature(NativeManager* m) => m->ScopeTemperature;
+    internal static void SetScopeTemperature(NativeManager* m, int value) => m->ScopeTemperature = value;
+    internal static ushort GetPhaseStepNumber(NativeManager* m) => m->PhaseStepNumber;
+    internal static void SetPhaseStepNumber(NativeManager* m, ushort value) => m->PhaseStepNumber = value;
+    internal static byte GetNumberOfChannels(NativeManager* m) => m->NumberOfChannels;
+    internal static void SetNumberOfChannels(NativeManager* m, byte value) => m->NumberOfChannels = value;
+    internal static byte GetHardwareAverages(NativeManager* m) => m->HardwareAverages;
+    internal static void SetHardwareAverages(NativeManager* m, byte value) => m->HardwareAverages = value;
+    internal static ushort GetAOP(NativeManager* m, int channel) => (ushort)ManagerCell(m, "AOP", channel);
+    internal static ushort GetPhaseStepIndex(NativeManager* m, int index) => (ushort)ManagerCell(m, "PhaseStepIndex", index);
+    internal static void SetPhaseStepIndex(NativeManager* m, int index, ushort value) => SetManagerCell(m, "PhaseStepIndex", index, 0, value);
 
     // Calibration: A/B factors per index, Vrms matrix columns 0-2
-    internal static double GetDoubleAt(NativeManager* m, int i) => ManagerCell(m, "A", i);
-    internal static void SetDoubleAt(NativeManager* m, int i, double value) => SetManagerCell(m, "A", i, 0, value);
-    internal static double GetDoubleCell(NativeManager* m, int i) => ManagerCell(m, "AOPG1.A", i);
-    internal static void SetDoubleCell(NativeManager* m, int i, double value) => SetManagerCell(m, "AOPG1.A", i, 0, value);
-    internal static double GetDoubleEntry(NativeManager* m, int i) => ManagerCell(m, "AOPG2.A", i);
-    internal static void SetDoubleEntry(NativeManager* m, int i, double value) => SetManagerCell(m, "AOPG2.A", i, 0, value);
-    internal static double GetDoubleItem(NativeManager* m, int i) => ManagerCell(m, "AOPG3.A", i);
-    internal static void SetDoubleItem(NativeManager* m, int i, double value) => SetManagerCell(m, "AOPG3.A", i, 0, value);
-    internal static double GetDoubleSlot(NativeManager* m, int i) => ManagerCell(m, "B", i);
-    internal static void SetDoubleSlot(NativeManager* m, int i, double value) => SetManagerCell(m, "B", i, 0, value);
-    internal static double GetDoubleField(NativeManager* m, int i) => ManagerCell(m, "AOPG1.B", i);
-    internal static void SetDoubleField(NativeManager* m, int i, double value) => SetManagerCell(m, "AOPG1.B", i, 0, value);
-    internal static double GetDoubleMember(NativeManager* m, int i) => ManagerCell(m, "AOPG2.B", i);
-    internal static void SetDoubleMember(NativeManager* m, int i, double value) => SetManagerCell(m, "AOPG2.B", i, 0, value);
-    internal static double GetDoubleProperty(NativeManager* m, int i) => ManagerCell(m, "AOPG3.B", i);
-    internal static void SetDoubleProperty(NativeManager* m, int i, double value) => SetManagerCell(m, "AOPG3.B", i, 0, value);
-    internal static double GetDoubleTerm(NativeManager* m, int i) => ManagerCell(m, "AMPG1.A", i);
-    internal static void SetDoubleTerm(NativeManager* m, int i, double value) => SetManagerCell(m, "AMPG1.A", i, 0, value);
-    internal static double GetDoubleTail(NativeManager* m, int i) => ManagerCell(m, "AMPG2.A", i);
-    internal static void SetDoubleTail(NativeManager* m, int i, double value) => SetManagerCell(m, "AMPG2.A", i, 0, value);
-    internal static double GetDoubleHead(NativeManager* m, int i) => ManagerCell(m, "AMPG3.A", i);
-    internal static void SetDoubleHead(NativeManager* m, int i, double value) => SetManagerCell(m, "AMPG3.A", i, 0, value);
-    internal static double GetDoubleRange(NativeManager* m, int i) => ManagerCell(m, "AMPG1.B", i);
-    internal static void SetDoubleRange(NativeManager* m, int i, double value) => SetManagerCell(m, "AMPG1.B", i, 0, value);
-    internal static double GetDoubleBound(NativeManager* m, int i) => ManagerCell(m, "AMPG2.B", i);
-    internal static void SetDoubleBound(NativeManager* m, int i, double value) => SetManagerCell(m, "AMPG2.B", i, 0, value);
-    internal static double GetDoubleOffset(NativeManager* m, int i) => ManagerCell(m, "AMPG3.B", i);
-    internal static void SetDoubleOffset(NativeManager* m, int i, double value) => SetManagerCell(m, "AMPG3.B", i, 0, value);
-    internal static double GetDoubleMatrix(NativeManager* m, int i, int column) => ManagerCell(m, "Vrms", i, column);
-    internal static void SetDoubleMatrix(NativeManager* m, int i, int column, double value) => SetManagerCell(m, "Vrms", i, column, value);
-    internal static double GetDoubleSeries(NativeManager* m, int channel) => ManagerCell(m, "SircReferenceRate", channel);
-    internal static void SetDoubleSeries(NativeManager* m, int channel, double value) => SetManagerCell(m, "SircReferenceRate", channel, 0, value);
+    internal static double GetACalibrationFactor(NativeManager* m, int i) => ManagerCell(m, "A", i);
+    internal static void SetACalibrationFactor(NativeManager* m, int i, double value) => SetManagerCell(m, "A", i, 0, value);
+    internal static double GetACalibrationFactorAOPG1(NativeManager* m, int i) => ManagerCell(m, "AOPG1.A", i);
+    internal static void SetACalibrationFactorAOPG1(NativeManager* m, int i, double value) => SetManagerCell(m, "AOPG1.A", i, 0, value);
+    internal static double GetACalibrationFactorAOPG2(NativeManager* m, int i) => ManagerCell(m, "AOPG2.A", i);
+    internal static void SetACalibrationFactorAOPG2(NativeManager* m, int i, double value) => SetManagerCell(m, "AOPG2.A", i, 0, value);
+    internal static double GetACalibrationFactorAOPG3(NativeManager* m, int i) => ManagerCell(m, "AOPG3.A", i);
+    internal static void SetACalibrationFactorAOPG3(NativeManager* m, int i, double value) => SetManagerCell(m, "AOPG3.A", i, 0, value);
+    internal static double GetBCalibrationFactor(NativeManager* m, int i) => ManagerCell(m, "B", i);
+    internal static void SetBCalibrationFactor(NativeManager* m, int i, double value) => SetManagerCell(m, "B", i, 0, value);
+    internal static double GetBCalibrationFactorAOPG1(NativeManager* m, int i) => ManagerCell(m, "AOPG1.B", i);
+    internal static void SetBCalibrationFactorAOPG1(NativeManager* m, int i, double value) => SetManagerCell(m, "AOPG1.B", i, 0, value);
+    internal static double GetBCalibrationFactorAOPG2(NativeManager* m, int i) => ManagerCell(m, "AOPG2.B", i);
+    internal static void SetBCalibrationFactorAOPG2(NativeManager* m, int i, double value) => SetManagerCell(m, "AOPG2.B", i, 0, value);
+    internal static double GetBCalibrationFactorAOPG3(NativeManager* m, int i) => ManagerCell(m, "AOPG3.B", i);
+    internal static void SetBCalibrationFactorAOPG3(NativeManager* m, int i, double value) => SetManagerCell(m, "AOPG3.B", i, 0, value);
+    internal static double GetACalibrationFactorAMPG1(NativeManager* m, int i) => ManagerCell(m, "AMPG1.A", i);
+    internal static void SetACalibrationFactorAMPG1(NativeManager* m, int i, double value) => SetManagerCell(m, "AMPG1.A", i, 0, value);
+    internal static double GetACalibrationFactorAMPG2(NativeManager* m, int i) => ManagerCell(m, "AMPG2.A", i);
+    internal static void SetACalibrationFactorAMPG2(NativeManager* m, int i, double value) => SetManagerCell(m, "AMPG2.A", i, 0, value);
+    internal static double GetACalibrationFactorAMPG3(NativeManager* m, int i) => ManagerCell(m, "AMPG3.A", i);
+    internal static void SetACalibrationFactorAMPG3(NativeManager* m, int i, double value) => SetManagerCell(m, "AMPG3.A", i, 0, value);
+    internal static double GetBCalibrationFactorAMPG1(NativeManager* m, int i) => ManagerCell(m, "AMPG1.B", i);
+    internal static void SetBCalibrationFactorAMPG1(NativeManager* m, int i, double value) => SetManagerCell(m, "AMPG1.B", i, 0, value);
+    internal static double GetBCalibrationFactorAMPG2(NativeManager* m, int i) => ManagerCell(m, "AMPG2.B", i);
+    internal static void SetBCalibrationFactorAMPG2(NativeManager* m, int i, double value) => SetManagerCell(m, "AMPG2.B", i, 0, value);
+    internal static double GetBCalibrationFactorAMPG3(NativeManager* m, int i) => ManagerCell(m, "AMPG3.B", i);
+    internal static void SetBCalibrationFactorAMPG3(NativeManager* m, int i, double value) => SetManagerCell(m, "AMPG3.B", i, 0, value);
+    internal static double GetVrms(NativeManager* m, int i, int column) => ManagerCell(m, "Vrms", i, column);
+    internal static void SetVrms(NativeManager* m, int i, int column, double value) => SetManagerCell(m, "Vrms", i, column, value);
+    internal static double GetSircReferenceRate(NativeManager* m, int channel) => ManagerCell(m, "SircReferenceRate", channel);
+    internal static void SetSircReferenceRate(NativeManager* m, int channel, double value) => SetManagerCell(m, "SircReferenceRate", channel, 0, value);
 
     // Calibration tables: getters hand back fresh blocks the wrapper frees with FreeBlock
-    internal static double* GetDoubleArray(NativeManager* m) => ManagerTable(m, "TimeCalibration", 0, 0, 4096);
-    internal static void SetDoubleArray(NativeManager* m, double* values, int count) => SetManagerTable(m, "TimeCalibration", 0, 0, values, count);
-    internal static double* GetDoublePointer(NativeManager* m, int slot, int channel) => ManagerTable(m, "SircGain", channel, slot, 6400);
-    internal static void SetDoubleRangeFromPointer(NativeManager* m, int slot, int channel, double* values, int count) => SetManagerTable(m, "SircGain", channel, slot, values, count);
-    internal static double* GetDoubleBuffer(NativeManager* m, int channel) => ManagerTable(m, "SircElectrical", channel, 0, 6400);
-    internal static void SetDoubleBuffer(NativeManager* m, int channel, double* values, int count) => SetManagerTable(m, "SircElectrical", channel, 0, values, count);
-    internal static double* GetDoubleVector(NativeManager* m, int channel) => ManagerTable(m, "DCA", channel, 0, 6400);
-    internal static void SetDoubleVector(NativeManager* m, double* values, int count, int channel) => SetManagerTable(m, "DCA", channel, 0, values, count);
+    internal static double* GetTimeCalibration(NativeManager* m) => ManagerTable(m, "TimeCalibration", 0, 0, 4096);
+    internal static void SetTimeCalibration(NativeManager* m, double* values, int count) => SetManagerTable(m, "TimeCalibration", 0, 0, values, count);
+    internal static double* GetSIRCGain(NativeManager* m, int slot, int channel) => ManagerTable(m, "SircGain", channel, slot, 6400);
+    internal static void SetSIRCGain(NativeManager* m, int slot, int channel, double* values, int count) => SetManagerTable(m, "SircGain", channel, slot, values, count);
+    internal static double* GetSIRCElectrical(NativeManager* m, int channel) => ManagerTable(m, "SircElectrical", channel, 0, 6400);
+    internal static void SetSIRCElectrical(NativeManager* m, int channel, double* values, int count) => SetManagerTable(m, "SircElectrical", channel, 0, values, count);
+    internal static double* GetDCA(NativeManager* m, int channel) => ManagerTable(m, "DCA", channel, 0, 6400);
+    internal static void SetDCA(NativeManager* m, double* values, int count, int channel) => SetManagerTable(m, "DCA", channel, 0, values, count);
 }

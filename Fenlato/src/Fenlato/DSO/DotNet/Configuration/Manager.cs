@@ -45,7 +45,7 @@ namespace Fenlato.DSO.DotNet.Configuration
             if (_nativeManager == null)
                 return 0;
 
-            return Module1.GetByteSetting(_nativeManager);
+            return Module1.GetCdrRxLock(_nativeManager);
         }
         /// <summary>
         /// Gets CDR147 temperature
@@ -57,7 +57,7 @@ namespace Fenlato.DSO.DotNet.Configuration
             if (_nativeManager == null)
                 return 0;
 
-            return Module1.GetUShortSetting(_nativeManager);
+            return Module1.GetCdrTemperature(_nativeManager);
         }
         #endregion
 
@@ -68,7 +68,7 @@ namespace Fenlato.DSO.DotNet.Configuration
         public void ResetDcChip()
         {
             if (_nativeManager != null)
-                Module1.ResetSettings(_nativeManager);
+                Module1.ResetDcChip(_nativeManager);
         }
         /// <summary>
         /// The native call is skipped when there is no manager, so the flag is lost rather than
@@ -77,7 +77,7 @@ namespace Fenlato.DSO.DotNet.Configuration
         public void SetUseCDRClock([MarshalAs(UnmanagedType.U1)] bool value)
         {
             if (_nativeManager != null)
-                Module1.SetFlagOne(_nativeManager, value);
+                Module1.SetUseCDRClock(_nativeManager, value);
         }
         /// <summary>
         /// Returns -1 without a manager, a value a real SNR read would not normally give. Callers
@@ -88,7 +88,7 @@ namespace Fenlato.DSO.DotNet.Configuration
             // ChannelIndex goes to native code unchecked.
             if (_nativeManager == null)
                 return -1;
-            return Module1.GetDoubleSetting(_nativeManager, ChannelIndex);
+            return Module1.GetCdrSNR(_nativeManager, ChannelIndex);
         }
         #endregion
 
@@ -105,12 +105,12 @@ namespace Fenlato.DSO.DotNet.Configuration
             // others default to false.
             if (_nativeManager == null)
                 return true;
-            return Module1.GetFlagOne(_nativeManager);
+            return Module1.GetHasCTS(_nativeManager);
         }
         public void SetHasCTS([MarshalAs(UnmanagedType.U1)] bool value)
         {
             if (_nativeManager != null)
-                Module1.SetFlagTwo(_nativeManager, value);
+                Module1.SetHasCTS(_nativeManager, value);
         }
         /// <summary>
         /// Gets clock recover availability for current device
@@ -122,12 +122,12 @@ namespace Fenlato.DSO.DotNet.Configuration
             // Without a manager the feature reports as absent.
             if (_nativeManager == null)
                 return false;
-            return Module1.GetFlagTwo(_nativeManager);
+            return Module1.GetHasSRC(_nativeManager);
         }
         public void SetHasSRC([MarshalAs(UnmanagedType.U1)] bool value)
         {
             if (_nativeManager != null)
-                Module1.SetFlagThree(_nativeManager, value);
+                Module1.SetHasSRC(_nativeManager, value);
         }
         /// <summary>
         /// Gets Jitter module availability
@@ -138,12 +138,12 @@ namespace Fenlato.DSO.DotNet.Configuration
         {
             if (_nativeManager == null)
                 return false;
-            return Module1.GetFlagThree(_nativeManager);
+            return Module1.GetHasPTB(_nativeManager);
         }
         public void SetHasPTB([MarshalAs(UnmanagedType.U1)] bool value)
         {
             if (_nativeManager != null)
-                Module1.SetFlagFour(_nativeManager, value);
+                Module1.SetHasPTB(_nativeManager, value);
         }
         /// <summary>
         /// Gets TDECQ measurements availability 
@@ -154,12 +154,12 @@ namespace Fenlato.DSO.DotNet.Configuration
         {
             if (_nativeManager == null)
                 return false;
-            return Module1.GetFlagFour(_nativeManager);
+            return Module1.GetHasTDECQ(_nativeManager);
         }
         public void SetHasTDECQ([MarshalAs(UnmanagedType.U1)] bool value)
         {
             if (_nativeManager != null)
-                Module1.SetFlagFive(_nativeManager, value);
+                Module1.SetHasTDECQ(_nativeManager, value);
         }
         /// <summary>
         /// Gets S-Parameters measurements availability 
@@ -170,12 +170,12 @@ namespace Fenlato.DSO.DotNet.Configuration
         {
             if (_nativeManager == null)
                 return false;
-            return Module1.GetFlagFive(_nativeManager);
+            return Module1.GetHasSParam(_nativeManager);
         }
         public void SetHasSParam([MarshalAs(UnmanagedType.U1)] bool value)
         {
             if (_nativeManager != null)
-                Module1.SetFlagSix(_nativeManager, value);
+                Module1.SetHasSParam(_nativeManager, value);
         }
         /// <summary>
         /// Gets PAM4 measurements availability 
@@ -186,12 +186,12 @@ namespace Fenlato.DSO.DotNet.Configuration
         {
             if (_nativeManager == null)
                 return false;
-            return Module1.GetFlagSix(_nativeManager);
+            return Module1.GetHasPam4(_nativeManager);
         }
         public void SetHasPam4([MarshalAs(UnmanagedType.U1)] bool value)
         {
             if (_nativeManager != null)
-                Module1.SetFlagSeven(_nativeManager, value);
+                Module1.SetHasPam4(_nativeManager, value);
         }
         /// <summary>
         /// Gets PAM CDR availability
@@ -202,12 +202,12 @@ namespace Fenlato.DSO.DotNet.Configuration
         {
             if (_nativeManager == null)
                 return false;
-            return Module1.GetFlagSeven(_nativeManager);
+            return Module1.GetHasCDR(_nativeManager);
         }
         public void SetHasCDR([MarshalAs(UnmanagedType.U1)] bool value)
         {
             if (_nativeManager != null)
-                Module1.SetFlagEight(_nativeManager, value);
+                Module1.SetHasCDR(_nativeManager, value);
         }
  
         /// <summary>
@@ -220,12 +220,12 @@ namespace Fenlato.DSO.DotNet.Configuration
             // optical/electrical values.
             if (_nativeManager == null)
                 return 255;
-            return Module1.GetByteState(_nativeManager);
+            return Module1.GetIsOptical(_nativeManager);
         }
         public void SetIsOptical(byte value)
         {
             if (_nativeManager != null)
-                Module1.SetByteState(_nativeManager, value);
+                Module1.SetIsOptical(_nativeManager, value);
         }
         /// <summary>
         /// Returns the number of opened channels
@@ -235,12 +235,12 @@ namespace Fenlato.DSO.DotNet.Configuration
             // 255 is the "unknown" sentinel, kept apart from a real channel count.
             if (_nativeManager == null)
                 return 255;
-            return Module1.GetByteStep(_nativeManager);
+            return Module1.GetActiveChannels(_nativeManager);
         }
         public void SetActiveChannels(byte value)
         {
             if (_nativeManager != null)
-                Module1.SetByteStep(_nativeManager, value);
+                Module1.SetActiveChannels(_nativeManager, value);
         }
         /// <summary>
         /// Sets O2E/E2O mux configuration
@@ -270,7 +270,7 @@ namespace Fenlato.DSO.DotNet.Configuration
                 Marshal.Copy(value, 0, ptrGrouping, entryCount);
 
                 // Set values
-                Module1.SetBytePointer(_nativeManager, bValue);
+                Module1.SetOToETypes(_nativeManager, bValue);
 
                 // Release memory
                 Module1.FreeBlock(bValue);
@@ -285,7 +285,7 @@ namespace Fenlato.DSO.DotNet.Configuration
         public void WriteDeviceConfigurations()
         {
             if (_nativeManager != null)
-                Module1.ClearSettings(_nativeManager);
+                Module1.WriteDeviceConfigurations(_nativeManager);
         }
         #endregion
 
@@ -297,12 +297,12 @@ namespace Fenlato.DSO.DotNet.Configuration
         {
             if (_nativeManager == null)
                 return 0;
-            return Module1.GetUShortOption(_nativeManager);
+            return Module1.GetSilabCount(_nativeManager);
         }
         public void SetSilabCount(ushort value)
         {
             if (_nativeManager != null)
-                Module1.SetUShortOption(_nativeManager, value);
+                Module1.SetSilabCount(_nativeManager, value);
         }
         #endregion
 
@@ -314,12 +314,12 @@ namespace Fenlato.DSO.DotNet.Configuration
         {
             if (_nativeManager == null)
                 return 0;
-            return Module1.GetUShortValue(_nativeManager);
+            return Module1.GetTiCount(_nativeManager);
         }
         public void SetTiCount(ushort value)
         {
             if (_nativeManager != null)
-                Module1.SetUShortValue(_nativeManager, value);
+                Module1.SetTiCount(_nativeManager, value);
         }
         #endregion
 
@@ -333,12 +333,12 @@ namespace Fenlato.DSO.DotNet.Configuration
         {
             if (_nativeManager == null)
                 return false;
-            return Module1.IsEnabled(_nativeManager);
+            return Module1.GetPTBEnabled(_nativeManager);
         }
         public void SetPTBEnabled([MarshalAs(UnmanagedType.U1)] bool value)
         {
             if (_nativeManager != null)
-                Module1.SetEnabled(_nativeManager, value);
+                Module1.SetPTBEnabled(_nativeManager, value);
         }
         #endregion
 
@@ -352,12 +352,12 @@ namespace Fenlato.DSO.DotNet.Configuration
             // Returns 0 without a manager.
             if (_nativeManager == null)
                 return 0;
-            return Module1.GetDoubleOption(_nativeManager);
+            return Module1.GetLineRate(_nativeManager);
         }
         public void SetLineRate(double value)
         {
             if (_nativeManager != null)
-                Module1.SetDoubleOption(_nativeManager, value);
+                Module1.SetLineRate(_nativeManager, value);
         }
         #endregion
 
@@ -369,12 +369,12 @@ namespace Fenlato.DSO.DotNet.Configuration
         {
             if (_nativeManager == null)
                 return 0;
-            return Module1.GetDoubleValue(_nativeManager);
+            return Module1.GetInputFrequency(_nativeManager);
         }
         public void SetInputFrequency(double value)
         {
             if (_nativeManager != null)
-                Module1.SetDoubleValue(_nativeManager, value);
+                Module1.SetInputFrequency(_nativeManager, value);
         }
         #endregion
 
@@ -386,12 +386,12 @@ namespace Fenlato.DSO.DotNet.Configuration
         {
             if (_nativeManager == null)
                 return 0;
-            return Module1.GetDoubleLimit(_nativeManager);
+            return Module1.GetSamplingFrequency(_nativeManager);
         }
         public void SetSamplingFrequency(double value)
         {
             if (_nativeManager != null)
-                Module1.SetDoubleLimit(_nativeManager, value);
+                Module1.SetSamplingFrequency(_nativeManager, value);
         }
 
 
@@ -409,7 +409,7 @@ namespace Fenlato.DSO.DotNet.Configuration
             // index goes to native code unchecked. The valid range depends on the native table.
             if (_nativeManager == null)
                 return 0;
-            return Module1.SwapByteOption(_nativeManager, index);
+            return Module1.GetClockDivider(_nativeManager, index);
         }
         /// <summary>
         /// value points to a native byte buffer owned by the caller. Its length is not passed, so
@@ -418,7 +418,7 @@ namespace Fenlato.DSO.DotNet.Configuration
         public void SetClockDividers(byte* value)
         {
             if (_nativeManager != null)
-                Module1.ReadByteBuffer(_nativeManager, value);
+                Module1.SetClockDividers(_nativeManager, value);
         }
         #endregion
 
@@ -434,12 +434,12 @@ namespace Fenlato.DSO.DotNet.Configuration
             if (_nativeManager == null)
                 return 0;
             // channelIndex is not range-checked here.
-            return Module1.GetIndexedUShort(_nativeManager, channelIndex);
+            return Module1.GetGain_Ctrl(_nativeManager, channelIndex);
         }
         public void SetGain_Ctrl(int channelIndex, ushort value)
         {
             if (_nativeManager != null)
-                Module1.SetIndexedUShort(_nativeManager, channelIndex, value);
+                Module1.SetGain_Ctrl(_nativeManager, channelIndex, value);
         }
         /// <summary>
         /// Gets resolution per lane
@@ -452,12 +452,12 @@ namespace Fenlato.DSO.DotNet.Configuration
             if (_nativeManager == null)
                 return false;
             // The false fallback cannot be told apart from a real false selection.
-            return Module1.HasIndexedValue(_nativeManager, channelIndex);
+            return Module1.GetResolutionSel(_nativeManager, channelIndex);
         }
         public void SetResolutionSel(int channelIndex, [MarshalAs(UnmanagedType.U1)] bool value)
         {
             if (_nativeManager != null)
-                Module1.SetIndexedFlag(_nativeManager, channelIndex, value);
+                Module1.SetResolutionSel(_nativeManager, channelIndex, value);
         }
         #endregion
         #region Pattern Length
@@ -469,7 +469,7 @@ namespace Fenlato.DSO.DotNet.Configuration
         {
             if (_nativeManager == null)
                 return false;
-            return Module1.IsReady(_nativeManager);
+            return Module1.GetMon(_nativeManager);
         }
 
         /// <summary>
@@ -480,12 +480,12 @@ namespace Fenlato.DSO.DotNet.Configuration
             // Returns 0 without a manager, read as an empty pattern.
             if (_nativeManager == null)
                 return 0;
-            return Module1.GetIntSetting(_nativeManager);
+            return Module1.GetPatternLength(_nativeManager);
         }
         public void SetPatternLength(int value)
         {
             if (_nativeManager != null)
-                 Module1.SetIntSetting(_nativeManager, value);
+                 Module1.SetPatternLength(_nativeManager, value);
         }
         #endregion
 
@@ -497,12 +497,12 @@ namespace Fenlato.DSO.DotNet.Configuration
         {
             if (_nativeManager == null)
                 return 0;
-            return Module1.GetIntValue(_nativeManager);
+            return Module1.GetCaptureDataLength(_nativeManager);
         }
         public void SetCaptureDataLength(int value)
         {
             if (_nativeManager != null)
-                Module1.SetIntValue(_nativeManager, value);
+                Module1.SetCaptureDataLength(_nativeManager, value);
         }
         #endregion
 
@@ -516,12 +516,12 @@ namespace Fenlato.DSO.DotNet.Configuration
         {
             if (_nativeManager == null)
                 return 0;
-            return Module1.GetByteValue(_nativeManager);
+            return Module1.GetScopeStatus(_nativeManager);
         }
         public void SetScopeStatus(byte value)
         {
             if (_nativeManager != null)
-                 Module1.SetByteValue(_nativeManager, value);
+                 Module1.SetScopeStatus(_nativeManager, value);
         }
         #endregion
 
@@ -534,12 +534,12 @@ namespace Fenlato.DSO.DotNet.Configuration
             if (_nativeManager == null)
                 return 0;
             // Returns 0 without a manager, which is also a plausible reading.
-            return Module1.GetIntLimit(_nativeManager);
+            return Module1.GetScopeTemperature(_nativeManager);
         }
         public void SetScopeTemperature(int value)
         {
             if (_nativeManager != null)
-                Module1.SetIntLimit(_nativeManager, value);
+                Module1.SetScopeTemperature(_nativeManager, value);
         }
 
         #endregion
@@ -557,12 +557,12 @@ namespace Fenlato.DSO.DotNet.Configuration
             // Returns 0 without a manager, meaning no phase steps.
             if (_nativeManager == null)
                 return 0;
-            return Module1.GetUShortLimit(_nativeManager);
+            return Module1.GetPhaseStepNumber(_nativeManager);
         }
         public void SetPhaseStepNumber(ushort value)
         {
             if (_nativeManager != null)
-                Module1.SetUShortLimit(_nativeManager, value);
+                Module1.SetPhaseStepNumber(_nativeManager, value);
         }
         #endregion
 
@@ -575,12 +575,12 @@ namespace Fenlato.DSO.DotNet.Configuration
                 return 0;
             // This is a separate native value from ConfigurationData.ChannelCount, which the array
             // methods use for sizing.
-            return Module1.GetByteLimit(_nativeManager);
+            return Module1.GetNumberOfChannels(_nativeManager);
         }
         public void SetNumberOfChannels(byte value)
         {
             if (_nativeManager != null)
-                Module1.SetByteLimit(_nativeManager, value);
+                Module1.SetNumberOfChannels(_nativeManager, value);
         }
         #endregion
 
@@ -591,7 +591,7 @@ namespace Fenlato.DSO.DotNet.Configuration
         {
             if (_nativeManager == null)
                 return 0;
-            return Module1.GetUShortAt(_nativeManager, channelIndex);
+            return Module1.GetAOP(_nativeManager, channelIndex);
         }
 
         #region Vertical Calibration
@@ -610,7 +610,7 @@ namespace Fenlato.DSO.DotNet.Configuration
             // The table is always read as exactly 4096 doubles, whatever size was last set.
             double[] value;
             // Memory from native code
-            double* nativeValue = Module1.GetDoubleArray(_nativeManager);
+            double* nativeValue = Module1.GetTimeCalibration(_nativeManager);
 
             // Create managed array with same length
             value = new double[4096];
@@ -649,7 +649,7 @@ namespace Fenlato.DSO.DotNet.Configuration
                 Marshal.Copy(value, 0, ptrMisalignedSampleNull, value.Length);
 
                 // Set values
-                Module1.SetDoubleArray(_nativeManager, nativeValue, value.Length);
+                Module1.SetTimeCalibration(_nativeManager, nativeValue, value.Length);
 
                 // Release memory
                 Module1.FreeBlock(nativeValue);
@@ -672,48 +672,48 @@ namespace Fenlato.DSO.DotNet.Configuration
                 return 0;
 
             // index goes to native code unchecked.
-            return Module1.GetDoubleAt(_nativeManager, index);
+            return Module1.GetACalibrationFactor(_nativeManager, index);
         }
         public void SetACalibrationFactor(int index, double value)
         {
             if (_nativeManager != null)
-                 Module1.SetDoubleAt(_nativeManager, index, value);
+                 Module1.SetACalibrationFactor(_nativeManager, index, value);
         }
         public double GetACalibrationFactorAOPG1(int index)
         {
             if (_nativeManager == null)
                 return 0;
 
-            return Module1.GetDoubleCell(_nativeManager, index);
+            return Module1.GetACalibrationFactorAOPG1(_nativeManager, index);
         }
         public void SetACalibrationFactorAOPG1(int index, double value)
         {
             if (_nativeManager != null)
-                Module1.SetDoubleCell(_nativeManager, index, value);
+                Module1.SetACalibrationFactorAOPG1(_nativeManager, index, value);
         }
         public double GetACalibrationFactorAOPG2(int index)
         {
             if (_nativeManager == null)
                 return 0;
 
-            return Module1.GetDoubleEntry(_nativeManager, index);
+            return Module1.GetACalibrationFactorAOPG2(_nativeManager, index);
         }
         public void SetACalibrationFactorAOPG2(int index, double value)
         {
             if (_nativeManager != null)
-                Module1.SetDoubleEntry(_nativeManager, index, value);
+                Module1.SetACalibrationFactorAOPG2(_nativeManager, index, value);
         }
         public double GetACalibrationFactorAOPG3(int index)
         {
             if (_nativeManager == null)
                 return 0;
 
-            return Module1.GetDoubleItem(_nativeManager, index);
+            return Module1.GetACalibrationFactorAOPG3(_nativeManager, index);
         }
         public void SetACalibrationFactorAOPG3(int index, double value)
         {
             if (_nativeManager != null)
-                Module1.SetDoubleItem(_nativeManager, index, value);
+                Module1.SetACalibrationFactorAOPG3(_nativeManager, index, value);
         }
         #endregion
         #region B Factors
@@ -725,48 +725,48 @@ namespace Fenlato.DSO.DotNet.Configuration
             if (_nativeManager == null)
                 return 0;
 
-            return Module1.GetDoubleSlot(_nativeManager, index);
+            return Module1.GetBCalibrationFactor(_nativeManager, index);
         }
         public void SetBCalibrationFactor(int index, double value)
         {
             if (_nativeManager != null)
-                Module1.SetDoubleSlot(_nativeManager, index, value);
+                Module1.SetBCalibrationFactor(_nativeManager, index, value);
         }
         public double GetBCalibrationFactorAOPG1(int index)
         {
             if (_nativeManager == null)
                 return 0;
 
-            return Module1.GetDoubleField(_nativeManager, index);
+            return Module1.GetBCalibrationFactorAOPG1(_nativeManager, index);
         }
         public void SetBCalibrationFactorAOPG1(int index, double value)
         {
             if (_nativeManager != null)
-                Module1.SetDoubleField(_nativeManager, index, value);
+                Module1.SetBCalibrationFactorAOPG1(_nativeManager, index, value);
         }
         public double GetBCalibrationFactorAOPG2(int index)
         {
             if (_nativeManager == null)
                 return 0;
 
-            return Module1.GetDoubleMember(_nativeManager, index);
+            return Module1.GetBCalibrationFactorAOPG2(_nativeManager, index);
         }
         public void SetBCalibrationFactorAOPG2(int index, double value)
         {
             if (_nativeManager != null)
-                Module1.SetDoubleMember(_nativeManager, index, value);
+                Module1.SetBCalibrationFactorAOPG2(_nativeManager, index, value);
         }
         public double GetBCalibrationFactorAOPG3(int index)
         {
             if (_nativeManager == null)
                 return 0;
 
-            return Module1.GetDoubleProperty(_nativeManager, index);
+            return Module1.GetBCalibrationFactorAOPG3(_nativeManager, index);
         }
         public void SetBCalibrationFactorAOPG3(int index, double value)
         {
             if (_nativeManager != null)
-                Module1.SetDoubleProperty(_nativeManager, index, value);
+                Module1.SetBCalibrationFactorAOPG3(_nativeManager, index, value);
         }
         #endregion
         #endregion
@@ -780,36 +780,36 @@ namespace Fenlato.DSO.DotNet.Configuration
             if (_nativeManager == null)
                 return 0;
 
-            return Module1.GetDoubleTerm(_nativeManager, index);
+            return Module1.GetACalibrationFactorAMPG1(_nativeManager, index);
         }
         public void SetACalibrationFactorAMPG1(int index, double value)
         {
             if (_nativeManager != null)
-                 Module1.SetDoubleTerm(_nativeManager, index, value);
+                 Module1.SetACalibrationFactorAMPG1(_nativeManager, index, value);
         }
         public double GetACalibrationFactorAMPG2(int index)
         {
             if (_nativeManager == null)
                 return 0;
 
-            return Module1.GetDoubleTail(_nativeManager, index);
+            return Module1.GetACalibrationFactorAMPG2(_nativeManager, index);
         }
         public void SetACalibrationFactorAMPG2(int index, double value)
         {
             if (_nativeManager != null)
-                Module1.SetDoubleTail(_nativeManager, index, value);
+                Module1.SetACalibrationFactorAMPG2(_nativeManager, index, value);
         }
         public double GetACalibrationFactorAMPG3(int index)
         {
             if (_nativeManager == null)
                 return 0;
 
-            return Module1.GetDoubleHead(_nativeManager, index);
+            return Module1.GetACalibrationFactorAMPG3(_nativeManager, index);
         }
         public void SetACalibrationFactorAMPG3(int index, double value)
         {
             if (_nativeManager != null)
-                Module1.SetDoubleHead(_nativeManager, index, value);
+                Module1.SetACalibrationFactorAMPG3(_nativeManager, index, value);
         }
         #endregion
         #region B Factors
@@ -822,36 +822,36 @@ namespace Fenlato.DSO.DotNet.Configuration
             if (_nativeManager == null)
                 return 0;
 
-            return Module1.GetDoubleRange(_nativeManager, index);
+            return Module1.GetBCalibrationFactorAMPG1(_nativeManager, index);
         }
         public void SetBCalibrationFactorAMPG1(int index, double value)
         {
             if (_nativeManager != null)
-                Module1.SetDoubleRange(_nativeManager, index, value);
+                Module1.SetBCalibrationFactorAMPG1(_nativeManager, index, value);
         }
         public double GetBCalibrationFactorAMPG2(int index)
         {
             if (_nativeManager == null)
                 return 0;
 
-            return Module1.GetDoubleBound(_nativeManager, index);
+            return Module1.GetBCalibrationFactorAMPG2(_nativeManager, index);
         }
         public void SetBCalibrationFactorAMPG2(int index, double value)
         {
             if (_nativeManager != null)
-                Module1.SetDoubleBound(_nativeManager, index, value);
+                Module1.SetBCalibrationFactorAMPG2(_nativeManager, index, value);
         }
         public double GetBCalibrationFactorAMPG3(int index)
         {
             if (_nativeManager == null)
                 return 0;
 
-            return Module1.GetDoubleOffset(_nativeManager, index);
+            return Module1.GetBCalibrationFactorAMPG3(_nativeManager, index);
         }
         public void SetBCalibrationFactorAMPG3(int index, double value)
         {
             if (_nativeManager != null)
-                Module1.SetDoubleOffset(_nativeManager, index, value);
+                Module1.SetBCalibrationFactorAMPG3(_nativeManager, index, value);
         }
         #endregion
         #endregion
@@ -869,36 +869,36 @@ namespace Fenlato.DSO.DotNet.Configuration
         {
             if (_nativeManager == null)
                 return 0;
-            return Module1.GetDoubleMatrix(_nativeManager, index, 0);
+            return Module1.GetVrms(_nativeManager, index, 0);
         }
         public void SetVrms1(int index, double value)
         {
             if (_nativeManager != null)
-                Module1.SetDoubleMatrix(_nativeManager, index, 0, value);
+                Module1.SetVrms(_nativeManager, index, 0, value);
         }
         public double GetVrms2(int index)
         {
             if (_nativeManager == null)
                 return 0;
-            return Module1.GetDoubleMatrix(_nativeManager, index, 1);
+            return Module1.GetVrms(_nativeManager, index, 1);
         }
 
         public void SetVrms2(int index, double value)
         {
             if (_nativeManager != null)
-                Module1.SetDoubleMatrix(_nativeManager, index, 1, value);
+                Module1.SetVrms(_nativeManager, index, 1, value);
         }
         public double GetVrms3(int index)
         {
             if (_nativeManager == null)
                 return 0;
-            return Module1.GetDoubleMatrix(_nativeManager, index, 2);
+            return Module1.GetVrms(_nativeManager, index, 2);
         }
 
         public void SetVrms3(int index, double value)
         {
             if (_nativeManager != null)
-                Module1.SetDoubleMatrix(_nativeManager, index, 2, value);
+                Module1.SetVrms(_nativeManager, index, 2, value);
         }
 
         /// <summary>
@@ -919,7 +919,7 @@ namespace Fenlato.DSO.DotNet.Configuration
                     value[vi] = new double[6400];
 
                     // Memory from native code
-                    double* nativeValue = Module1.GetDoublePointer(_nativeManager, (int)i, (int)index);
+                    double* nativeValue = Module1.GetSIRCGain(_nativeManager, (int)i, (int)index);
 
                     // Create a IntPtr from it
                     IntPtr ptrValue = new System.IntPtr(nativeValue);
@@ -959,7 +959,7 @@ namespace Fenlato.DSO.DotNet.Configuration
                         Marshal.Copy(value[index * 3 + i], 0, ptrValue, 6400);
 
                         // Set values
-                        Module1.SetDoubleRangeFromPointer(_nativeManager, (int)i, (int)index, nativeValue, 6400);
+                        Module1.SetSIRCGain(_nativeManager, (int)i, (int)index, nativeValue, 6400);
 
                         // Release memory
                         Module1.FreeBlock(nativeValue);
@@ -981,7 +981,7 @@ namespace Fenlato.DSO.DotNet.Configuration
                 value[index] = new double[6400];
 
                 // Memory from native code
-                double* nativeValue = Module1.GetDoubleBuffer(_nativeManager, (int)index);
+                double* nativeValue = Module1.GetSIRCElectrical(_nativeManager, (int)index);
 
                 // Create a IntPtr from it
                 IntPtr ptrValue = new System.IntPtr(nativeValue);
@@ -1022,7 +1022,7 @@ namespace Fenlato.DSO.DotNet.Configuration
                     Marshal.Copy(value[pIndex], 0, ptrValue, 6400);
 
                     // Set values
-                    Module1.SetDoubleBuffer(_nativeManager, pIndex, nativeValue, 6400);
+                    Module1.SetSIRCElectrical(_nativeManager, pIndex, nativeValue, 6400);
 
                     // Release memory
                     Module1.FreeBlock(nativeValue);
@@ -1043,7 +1043,7 @@ namespace Fenlato.DSO.DotNet.Configuration
                 value[index] = new double[6400];
 
                 // Memory from native code
-                double* nativeValue = Module1.GetDoubleVector(_nativeManager, (int)index);
+                double* nativeValue = Module1.GetDCA(_nativeManager, (int)index);
 
                 // Create a IntPtr from it
                 IntPtr ptrValue = new System.IntPtr(nativeValue);
@@ -1083,7 +1083,7 @@ namespace Fenlato.DSO.DotNet.Configuration
                     Marshal.Copy(value[pIndex], 0, ptrValue, 6400);
 
                     // Set values
-                    Module1.SetDoubleVector(_nativeManager, nativeValue, 6400, pIndex);
+                    Module1.SetDCA(_nativeManager, nativeValue, 6400, pIndex);
 
                     // Release memory
                     Module1.FreeBlock(nativeValue);
@@ -1105,7 +1105,7 @@ namespace Fenlato.DSO.DotNet.Configuration
             double[] value = new double[_device.ConfigurationData.ChannelCount];
             for (index = 0; index < (ulong)_device.ConfigurationData.ChannelCount; index++)
             {
-                value[index] = Module1.GetDoubleSeries(_nativeManager, (int)index);
+                value[index] = Module1.GetSircReferenceRate(_nativeManager, (int)index);
             }
             return value;
         }
@@ -1124,7 +1124,7 @@ namespace Fenlato.DSO.DotNet.Configuration
                 {
                     int pIndex;
                     pIndex = (int)index;
-                    Module1.SetDoubleSeries(_nativeManager, pIndex, value[index]);
+                    Module1.SetSircReferenceRate(_nativeManager, pIndex, value[index]);
                 }
             }
         }
@@ -1139,12 +1139,12 @@ namespace Fenlato.DSO.DotNet.Configuration
             if (_nativeManager == null)
                 return 0;
 
-            return Module1.GetUShortIndex(_nativeManager, index);
+            return Module1.GetPhaseStepIndex(_nativeManager, index);
         }
         public void SetPhaseStepIndex(int index, ushort value)
         {
             if (_nativeManager != null)
-                Module1.SetUShortAt(_nativeManager, index, value);
+                Module1.SetPhaseStepIndex(_nativeManager, index, value);
         }
         #endregion
 
@@ -1160,7 +1160,7 @@ namespace Fenlato.DSO.DotNet.Configuration
             if (_nativeManager == null)
                 return false;
             // Returns false without a manager, the same as "no phase shifter".
-            return Module1.IsModeActive(_nativeManager);
+            return Module1.GetHasPhaseShifter(_nativeManager);
         }
 
         /// <summary>
@@ -1173,7 +1173,7 @@ namespace Fenlato.DSO.DotNet.Configuration
             if (_nativeManager == null)
                 return false;
             // Without a manager this reports false, i.e. not locked.
-            return Module1.IsModeReady(_nativeManager);
+            return Module1.GetHasPLL(_nativeManager);
         }
         #endregion
 
@@ -1181,7 +1181,7 @@ namespace Fenlato.DSO.DotNet.Configuration
         public void SetHardwareAverages(byte value)
         {
             if (_nativeManager != null)
-                Module1.SetByteMode(_nativeManager, value);
+                Module1.SetHardwareAverages(_nativeManager, value);
         }
         /// <summary>
         /// Returns 0 without a manager.
@@ -1190,7 +1190,7 @@ namespace Fenlato.DSO.DotNet.Configuration
         {
             if (_nativeManager == null)
                 return 0;
-            return Module1.GetByteMode(_nativeManager);
+            return Module1.GetHardwareAverages(_nativeManager);
         }
         #endregion
 
@@ -1213,7 +1213,7 @@ namespace Fenlato.DSO.DotNet.Configuration
         {
             // All three values go to native code unchecked.
             if (_nativeManager != null)
-                Module1.SetUShortTriple(_nativeManager, index, reg, value);
+                Module1.SetBoardRegister(_nativeManager, index, reg, value);
         }
         /// <summary>
         /// Writes manager configuration to device flash
@@ -1222,7 +1222,7 @@ namespace Fenlato.DSO.DotNet.Configuration
         {
             // Skipped without a manager, so nothing reaches flash.
             if (_nativeManager != null)
-                Module1.ClearDoubleArray(_nativeManager);
+                Module1.CommitToFlash(_nativeManager);
         }
         #endregion
         #region IDisposable Support
