@@ -1,7 +1,7 @@
 // Stand-in for the native per-channel device configuration behind Fenlato's DeviceConfiguration
 // (the struct Fenlato.DSO.DeviceConfiguration, its measurements block and the Module1 functions the
-// wrapper calls). Values are stored by meaning: each public getter of the wrapper returns what its
-// public setter stored, whatever labels the two calls carry. Defaults are those of the simulated DSO.
+// wrapper calls). Each function is named after the wrapper member that calls it, and each public
+// getter of the wrapper returns what its public setter stored. Defaults are those of the simulated DSO.
 using System;
 using Fenlato.DSO.DotNet.SystemFramework;
 
@@ -69,27 +69,17 @@ internal unsafe partial class Module1
     }
 
     // AcquisitionDataLength: the samples one acquisition holds.
-    internal static int GetConfigurationCount(Fenlato.DSO.DeviceConfiguration* config) => config->CaptureDataLength;
+    internal static int GetAcquisitionDataLength(Fenlato.DSO.DeviceConfiguration* config) => config->CaptureDataLength;
 
-    // SetACalibrationFactor
-    internal static void SetConfigurationValue(Fenlato.DSO.DeviceConfiguration* config, int channelIndex, double value) => *ConfigurationChannel(config->ACalibrationFactor, channelIndex) = value;
-    // SetBCalibrationFactor
-    internal static void SetConfigurationLimit(Fenlato.DSO.DeviceConfiguration* config, int channelIndex, double value) => *ConfigurationChannel(config->BCalibrationFactor, channelIndex) = value;
-    // SetCurrentVrmsGain
-    internal static void SetConfigurationScale(Fenlato.DSO.DeviceConfiguration* config, int channelIndex, double value) => *ConfigurationChannel(config->CurrentVrmsGain, channelIndex) = value;
-    // SetVrmsGain1
-    internal static void SetConfigurationOffset(Fenlato.DSO.DeviceConfiguration* config, int channelIndex, double value) => *ConfigurationChannel(config->VrmsGain1, channelIndex) = value;
-    // SetVrmsGain2
-    internal static void SetConfigurationGain(Fenlato.DSO.DeviceConfiguration* config, int channelIndex, double value) => *ConfigurationChannel(config->VrmsGain2, channelIndex) = value;
-    // SetVrmsGain3
-    internal static void SetConfigurationRate(Fenlato.DSO.DeviceConfiguration* config, int channelIndex, double value) => *ConfigurationChannel(config->VrmsGain3, channelIndex) = value;
+    internal static void SetACalibrationFactor(Fenlato.DSO.DeviceConfiguration* config, int channelIndex, double value) => *ConfigurationChannel(config->ACalibrationFactor, channelIndex) = value;
+    internal static void SetBCalibrationFactor(Fenlato.DSO.DeviceConfiguration* config, int channelIndex, double value) => *ConfigurationChannel(config->BCalibrationFactor, channelIndex) = value;
+    internal static void SetCurrentVrmsGain(Fenlato.DSO.DeviceConfiguration* config, int channelIndex, double value) => *ConfigurationChannel(config->CurrentVrmsGain, channelIndex) = value;
+    internal static void SetVrmsGain1(Fenlato.DSO.DeviceConfiguration* config, int channelIndex, double value) => *ConfigurationChannel(config->VrmsGain1, channelIndex) = value;
+    internal static void SetVrmsGain2(Fenlato.DSO.DeviceConfiguration* config, int channelIndex, double value) => *ConfigurationChannel(config->VrmsGain2, channelIndex) = value;
+    internal static void SetVrmsGain3(Fenlato.DSO.DeviceConfiguration* config, int channelIndex, double value) => *ConfigurationChannel(config->VrmsGain3, channelIndex) = value;
 
-    // GetCurrentVrmsGain
-    internal static double GetConfigurationValue(Fenlato.DSO.DeviceConfiguration* config, int channelIndex) => *ConfigurationChannel(config->CurrentVrmsGain, channelIndex);
-    // GetVrmsGain1
-    internal static double GetConfigurationScale(Fenlato.DSO.DeviceConfiguration* config, int channelIndex) => *ConfigurationChannel(config->VrmsGain1, channelIndex);
-    // GetVrmsGain2
-    internal static double GetConfigurationOffset(Fenlato.DSO.DeviceConfiguration* config, int channelIndex) => *ConfigurationChannel(config->VrmsGain2, channelIndex);
-    // GetVrmsGain3
-    internal static double GetConfigurationGain(Fenlato.DSO.DeviceConfiguration* config, int channelIndex) => *ConfigurationChannel(config->VrmsGain3, channelIndex);
+    internal static double GetCurrentVrmsGain(Fenlato.DSO.DeviceConfiguration* config, int channelIndex) => *ConfigurationChannel(config->CurrentVrmsGain, channelIndex);
+    internal static double GetVrmsGain1(Fenlato.DSO.DeviceConfiguration* config, int channelIndex) => *ConfigurationChannel(config->VrmsGain1, channelIndex);
+    internal static double GetVrmsGain2(Fenlato.DSO.DeviceConfiguration* config, int channelIndex) => *ConfigurationChannel(config->VrmsGain2, channelIndex);
+    internal static double GetVrmsGain3(Fenlato.DSO.DeviceConfiguration* config, int channelIndex) => *ConfigurationChannel(config->VrmsGain3, channelIndex);
 }

@@ -57,7 +57,7 @@ namespace Fenlato.DSO.DotNet
             {
                 // Computed on every read from native state rather than cached, so the value can
                 // change between reads.
-                return Module1.GetConfigurationCount(this._nativeConfig);
+                return Module1.GetAcquisitionDataLength(this._nativeConfig);
             }
         }
         /// <summary>
@@ -127,62 +127,62 @@ namespace Fenlato.DSO.DotNet
 
 
         /// <summary>
-        /// The names of these setters and getters do not match the native functions they call, for
-        /// example SetVrmsGain1 writes through SetConfigurationOffset while GetVrmsGain1 reads
-        /// SetConfigurationScale's counterpart; keep each pairing exactly as is when editing.
+        /// Each of these setters and getters calls the native function of its own name, for
+        /// example SetVrmsGain1 writes through Module1.SetVrmsGain1 and GetVrmsGain1 reads it back
+        /// through Module1.GetVrmsGain1; keep each pairing exactly as is when editing.
         /// </summary>
         public unsafe void SetACalibrationFactor(int channelIndex, double value)
 	    {
-            Module1.SetConfigurationValue(this._nativeConfig, channelIndex, value);
+            Module1.SetACalibrationFactor(this._nativeConfig, channelIndex, value);
 	    }
 
         public unsafe void SetBCalibrationFactor(int channelIndex, double value)
         {
-            Module1.SetConfigurationLimit(this._nativeConfig, channelIndex, value);
+            Module1.SetBCalibrationFactor(this._nativeConfig, channelIndex, value);
         }
 
         public unsafe void SetCurrentVrmsGain(int channelIndex, double value)
 	    {
-            Module1.SetConfigurationScale(this._nativeConfig, channelIndex, value);
+            Module1.SetCurrentVrmsGain(this._nativeConfig, channelIndex, value);
 	    }
 
         public unsafe void SetVrmsGain1(int channelIndex, double value)
         {
-            Module1.SetConfigurationOffset(this._nativeConfig, channelIndex, value);
+            Module1.SetVrmsGain1(this._nativeConfig, channelIndex, value);
         }
 
         public unsafe void SetVrmsGain2(int channelIndex, double value)
         {
-            Module1.SetConfigurationGain(this._nativeConfig, channelIndex, value);
+            Module1.SetVrmsGain2(this._nativeConfig, channelIndex, value);
         }
 
         public unsafe void SetVrmsGain3(int channelIndex, double value)
         {
-            Module1.SetConfigurationRate(this._nativeConfig, channelIndex, value);
+            Module1.SetVrmsGain3(this._nativeConfig, channelIndex, value);
         }
 
         /// <summary>
-        /// Reads GetConfigurationValue, the same native slot that SetACalibrationFactor writes, not
-        /// the one SetCurrentVrmsGain writes.
+        /// Reads GetCurrentVrmsGain, the same native slot that SetCurrentVrmsGain writes, not
+        /// the one SetACalibrationFactor writes.
         /// </summary>
         public unsafe double GetCurrentVrmsGain(int channelIndex)
 	    {
-            return Module1.GetConfigurationValue(this._nativeConfig, channelIndex);
+            return Module1.GetCurrentVrmsGain(this._nativeConfig, channelIndex);
 	    }   
 
         public unsafe double GetVrmsGain1(int channelIndex)
         {
-            return Module1.GetConfigurationScale(this._nativeConfig, channelIndex);
+            return Module1.GetVrmsGain1(this._nativeConfig, channelIndex);
         }
 
         public unsafe double GetVrmsGain2(int channelIndex)
         {
-            return Module1.GetConfigurationOffset(this._nativeConfig, channelIndex);
+            return Module1.GetVrmsGain2(this._nativeConfig, channelIndex);
         }
 
         public unsafe double GetVrmsGain3(int channelIndex)
         {
-            return Module1.GetConfigurationGain(this._nativeConfig, channelIndex);
+            return Module1.GetVrmsGain3(this._nativeConfig, channelIndex);
         }
 
 
