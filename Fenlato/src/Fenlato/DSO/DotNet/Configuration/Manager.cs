@@ -616,10 +616,10 @@ namespace Fenlato.DSO.DotNet.Configuration
             value = new double[4096];
 
             // Create a IntPtr from it
-            IntPtr ptrGrouping = new System.IntPtr(nativeValue);
+            IntPtr ptrValue = new System.IntPtr(nativeValue);
 
             // Marshalling data (copy into managed array)
-            Marshal.Copy(ptrGrouping, value, 0, 4096);
+            Marshal.Copy(ptrValue, value, 0, 4096);
 
             // Release memory
             Module1.FreeBlock(nativeValue);
@@ -643,10 +643,10 @@ namespace Fenlato.DSO.DotNet.Configuration
 
 
                 // Create a IntPtr from it
-                IntPtr ptrMisalignedSampleNull = new System.IntPtr(nativeValue);
+                IntPtr ptrValue = new System.IntPtr(nativeValue);
 
                 // Copy managed array into unmanaged memory
-                Marshal.Copy(value, 0, ptrMisalignedSampleNull, value.Length);
+                Marshal.Copy(value, 0, ptrValue, value.Length);
 
                 // Set values
                 Module1.SetTimeCalibration(_nativeManager, nativeValue, value.Length);
