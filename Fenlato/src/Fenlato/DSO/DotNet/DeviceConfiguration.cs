@@ -118,8 +118,7 @@ namespace Fenlato.DSO.DotNet
         /// </summary>
         public unsafe nint GetNativeConfig()
         {
-            nint ptr = (nint)_nativeConfig;
-            return ptr;
+            return (nint)_nativeConfig;
         }
 
         #region Functions

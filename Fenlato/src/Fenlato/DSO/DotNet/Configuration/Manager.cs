@@ -258,7 +258,7 @@ namespace Fenlato.DSO.DotNet.Configuration
                 // One entry per pair of channels. Integer division drops an odd channel: 8
                 // channels give 4 entries, 5 give 2. value must hold at least this many bytes, or
                 // Marshal.Copy throws.
-                int entryCount = (int)(_device.ConfigurationData.ChannelCount / 2);
+                int entryCount = _device.ConfigurationData.ChannelCount / 2;
 
                 // Allocate memory
                 bValue = (byte*)Module1.AllocateAligned((ulong)entryCount);
@@ -1122,9 +1122,7 @@ namespace Fenlato.DSO.DotNet.Configuration
                 ulong index;
                 for (index = 0; index < (ulong)_device.ConfigurationData.ChannelCount; index++)
                 {
-                    int pIndex;
-                    pIndex = (int)index;
-                    Module1.SetSircReferenceRate(_nativeManager, pIndex, value[index]);
+                    Module1.SetSircReferenceRate(_nativeManager, (int)index, value[index]);
                 }
             }
         }
