@@ -209,7 +209,7 @@ namespace Fenlato.DSO.DotNet
         }
 
         [SpecialName]
-        protected virtual void raise_PropertyChanged(object value0, PropertyChangedEventArgs value1)
+        protected virtual void raise_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             // Copies the delegate before the null check so a concurrent unsubscribe cannot null it
             // between the check and the call.
@@ -217,7 +217,7 @@ namespace Fenlato.DSO.DotNet
             
             if (pCEventHandler != null)
             {
-                pCEventHandler(value0, value1);
+                pCEventHandler(sender, e);
             }
         }
         #endregion
