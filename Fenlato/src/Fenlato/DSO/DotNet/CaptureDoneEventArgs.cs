@@ -2,7 +2,6 @@ using System;
 
 namespace Fenlato.DSO.DotNet
 {
-    using EventArgs = System.EventArgs;
     public class CaptureDoneEventArgs : EventArgs
     {
         /// <summary>

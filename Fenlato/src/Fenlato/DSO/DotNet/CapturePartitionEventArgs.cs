@@ -2,8 +2,6 @@ using System;
 
 namespace Fenlato.DSO.DotNet
 {
-    using EventArgs = System.EventArgs;
-
     public class CapturePartitionEventArgs : EventArgs
     {
         public SystemFramework.Signal Signal;
