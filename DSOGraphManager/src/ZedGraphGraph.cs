@@ -1499,7 +1499,6 @@ namespace DSOGraphManager
 
         public void GetGraphShift(double AspectRatio, ref double xShift, ref double yShift)
         {
-            System.Drawing.Size actualSize = new System.Drawing.Size(0, 0);
             double xShiftTemp = 0;
             double yShiftTemp = 0;
             Dispatcher.Invoke(() =>
@@ -1512,13 +1511,13 @@ namespace DSOGraphManager
                 if (zedGraph.Width < zedGraph.Height * AspectRatio)
                 {
                     double actualHeight = actualGraphSize.Width / AspectRatio;
-                    yShiftTemp = Math.Abs((actualGraphSize.Height - actualHeight) / 350) / 2;
+                    yShiftTemp = Math.Abs((actualGraphSize.Height - actualHeight) / HistogramYPartition) / 2;
 
                 }
                 else
                 {
                     double actualWidth = actualGraphSize.Height * AspectRatio;
-                    xShiftTemp = Math.Abs((actualGraphSize.Width - actualWidth) / 500) / 2;
+                    xShiftTemp = Math.Abs((actualGraphSize.Width - actualWidth) / HistogramXPartition) / 2;
                 }
             }, DispatcherPriority.Loaded);
             xShift = xShiftTemp;
@@ -1561,7 +1560,7 @@ namespace DSOGraphManager
                 int res = Convert.ToInt32(Math.Floor((y -minY)/ (rangeY + 1E-10) * numberOfPartitionesY));
                 if(res >= HistogramYPartition)
                 {
-                    val = 349;
+                    val = HistogramYPartition - 1;
                 }
                 else if (res < 0)
                 {
