@@ -50,7 +50,7 @@ namespace DSOGraphManager
         private bool isPeriodic = false;
         private bool lightTheme = false;
         private double desiredAspectRatio = double.NaN;
-        private DispatcherOperation dO;
+        private DispatcherOperation pendingDraw;
         private Func<double[], double[], string[]> getMarkerMessages;
         /// <summary>
         /// A density-to-colour lookup, ordered from the lowest density (purple) to the highest
@@ -2516,14 +2516,14 @@ namespace DSOGraphManager
         {
             // A queued draw that has not finished yet is cancelled, so only the newest frame is
             // rendered when data arrives faster than the UI thread can draw.
-            if(dO != null)
+            if(pendingDraw != null)
             {
-                if(dO.Status != DispatcherOperationStatus.Completed)
+                if(pendingDraw.Status != DispatcherOperationStatus.Completed)
                 {
-                    dO.Abort();
+                    pendingDraw.Abort();
                 }
             }
-            Action a = delegate ()
+            Action drawAction = delegate ()
             {
             GraphPane gp = zedGraph.MasterPane.PaneList[0];
             if (x.Length == 0 || y.Length == 0)
@@ -2591,14 +2591,14 @@ namespace DSOGraphManager
             zedGraph.Invalidate();
             };
             // The first draw runs synchronously, so mouse handlers and the initial autoscale are
-            // in place before Draw returns. Later draws are queued asynchronously and kept in dO
-            // so they can be aborted.
+            // in place before Draw returns. Later draws are queued asynchronously and kept in
+            // pendingDraw so they can be aborted.
             if(firstRun)
             {
-                Dispatcher.Invoke(a);
+                Dispatcher.Invoke(drawAction);
             }
             else
-                dO = Dispatcher.BeginInvoke(a);
+                pendingDraw = Dispatcher.BeginInvoke(drawAction);
         }
 
         void IDSOGraph.ResetVisibleRange(double minX, double maxX, double minY, double maxY)
