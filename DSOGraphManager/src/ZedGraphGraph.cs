@@ -442,16 +442,16 @@ namespace DSOGraphManager
                         {
                             for (int j = 0; j < curvesValue[i].Keys.Count; j++)
                             {
-                                double tmp = curvesValue[i].Keys.ElementAt(j);
+                                double key = curvesValue[i].Keys.ElementAt(j);
                                 // When the X2 axis has no title, keys are multiplied by x2Factor.
                                 // Otherwise they are used as given.
                                 if (X2Unit == "")
                                 {
-                                    xValues.Add(tmp * x2Factor);
+                                    xValues.Add(key * x2Factor);
                                 }
                                 else
                                 {
-                                    xValues.Add(tmp);
+                                    xValues.Add(key);
                                 }
                                 yValues.Add(curvesValue[i].Values.ElementAt(j));
                             }
@@ -1158,13 +1158,13 @@ namespace DSOGraphManager
                                     minY = maxY;
                                     foreach (var item in series)
                                     {
-                                        List<double> temp = ((PointPairList)item.Points).Select(p => p.Y).Where(v => v > 0).ToList();
-                                        if (temp.Count > 0)
+                                        List<double> positiveYs = ((PointPairList)item.Points).Select(p => p.Y).Where(v => v > 0).ToList();
+                                        if (positiveYs.Count > 0)
                                         {
-                                            double tempMin = temp.Min();
-                                            if (tempMin < minY)
+                                            double minPositiveY = positiveYs.Min();
+                                            if (minPositiveY < minY)
                                             {
-                                                minY = tempMin;
+                                                minY = minPositiveY;
                                             }
                                         }
                                     }
@@ -2334,13 +2334,13 @@ namespace DSOGraphManager
                                     minY = maxY;
                                     foreach (var item in series)
                                     {
-                                        List<double> temp = ((PointPairList)item.Points).Select(p => p.Y).Where(v => v > 0).ToList();
-                                        if (temp.Count > 0)
+                                        List<double> positiveYs = ((PointPairList)item.Points).Select(p => p.Y).Where(v => v > 0).ToList();
+                                        if (positiveYs.Count > 0)
                                         {
-                                            double tempMin = temp.Min();
-                                            if (tempMin < minY)
+                                            double minPositiveY = positiveYs.Min();
+                                            if (minPositiveY < minY)
                                             {
-                                                minY = tempMin;
+                                                minY = minPositiveY;
                                             }
                                         }
                                     }
