@@ -1649,36 +1649,35 @@ namespace DSOGraphManager
             double maY = allY.Max();
             if (isPeriodic && !double.IsNaN(desiredAspectRatio))
             {
-                System.Drawing.PointF pLeftAdjMiX = gp.GeneralTransform(gp.XAxis.Scale.Min, gp.YAxis.Scale.Min, CoordType.AxisXYScale);
-                System.Drawing.PointF pRightAdjMaX = gp.GeneralTransform(gp.XAxis.Scale.Max, gp.YAxis.Scale.Max, CoordType.AxisXYScale);
-                System.Drawing.PointF pLeftAdjMaY = gp.GeneralTransform(gp.XAxis.Scale.Min, maY, CoordType.AxisXYScale);
-                System.Drawing.PointF pLeftAdjMiY = gp.GeneralTransform(gp.XAxis.Scale.Min, miY, CoordType.AxisXYScale);
+                System.Drawing.PointF pBottomLeft = gp.GeneralTransform(gp.XAxis.Scale.Min, gp.YAxis.Scale.Min, CoordType.AxisXYScale);
+                System.Drawing.PointF pTopRight = gp.GeneralTransform(gp.XAxis.Scale.Max, gp.YAxis.Scale.Max, CoordType.AxisXYScale);
+                System.Drawing.PointF pDataMaxY = gp.GeneralTransform(gp.XAxis.Scale.Min, maY, CoordType.AxisXYScale);
+                System.Drawing.PointF pDataMinY = gp.GeneralTransform(gp.XAxis.Scale.Min, miY, CoordType.AxisXYScale);
 
                 // Ratio of the plot area's pixel width to its pixel height at the current scale.
                 // Screen Y grows downward, so the bottom-left Y minus the top-right Y is a
                 // positive height.
-                float originalAspectRatio = (pRightAdjMaX.X - pLeftAdjMiX.X) / (pLeftAdjMiX.Y - pRightAdjMaX.Y);
-                float desiredAsscepRatio = (float)desiredAspectRatio;
+                float originalAspectRatio = (pTopRight.X - pBottomLeft.X) / (pBottomLeft.Y - pTopRight.Y);
 
                 // Rescales the pixel span of the data so that width over height matches
                 // desiredAspectRatio. For example, with original 2.0, desired 1.0 and a data span
                 // of 100 px, the adjusted height is 100 * 1.0 / 2.0 = 50 px, centred on the data's
                 // midpoint.
-                float adjustedHeight = (pLeftAdjMiY.Y - pLeftAdjMaY.Y) * desiredAsscepRatio / originalAspectRatio;
-                float centralY = (pLeftAdjMiY.Y + pLeftAdjMaY.Y) / 2;
-                // In pixel space a larger Y is lower on screen, so topY is the pixel for the new
-                // minimum value and bottomY the pixel for the new maximum value.
-                float topY = centralY + adjustedHeight / 2;
-                float bottomY = centralY - adjustedHeight / 2;
+                float adjustedHeight = (pDataMinY.Y - pDataMaxY.Y) * (float)desiredAspectRatio / originalAspectRatio;
+                float centralY = (pDataMinY.Y + pDataMaxY.Y) / 2;
+                // In pixel space a larger Y is lower on screen, so bottomY is the pixel for the
+                // new minimum value and topY the pixel for the new maximum value.
+                float bottomY = centralY + adjustedHeight / 2;
+                float topY = centralY - adjustedHeight / 2;
 
-                pRightAdjMaX.Y = bottomY;
-                pLeftAdjMiX.Y = topY;
+                pTopRight.Y = topY;
+                pBottomLeft.Y = bottomY;
                 double newMinY = 0, newMaxY = 0;
                 double dummyX = 0;
                 // Converts the adjusted pixel rows back into axis values. Only the Y results are
                 // used; the X outputs are discarded.
-                gp.ReverseTransform(pRightAdjMaX, out dummyX, out newMaxY);
-                gp.ReverseTransform(pLeftAdjMiX, out dummyX, out newMinY);
+                gp.ReverseTransform(pTopRight, out dummyX, out newMaxY);
+                gp.ReverseTransform(pBottomLeft, out dummyX, out newMinY);
                 //add the margins
                 double marginY = Math.Abs((maY - miY) * 0.05);
 
