@@ -865,7 +865,7 @@ namespace DSOGraphManager
         /// point falling into a non-empty cell is kept, and that cell is then zeroed so later
         /// points in it are dropped. densityOfPoints must be at least 500 x 350.
         /// </summary>
-        private void ReduceNumberOfPoints2(List<double> X, List<double> Y, ref List<double> newX, ref List<double> newY, int[,] densityOfPoints)
+        private void ReduceNumberOfPoints(List<double> X, List<double> Y, ref List<double> newX, ref List<double> newY, int[,] densityOfPoints)
         {
             int density = 2;
 
@@ -1524,9 +1524,9 @@ namespace DSOGraphManager
             yShift = yShiftTemp;
         }
 
-        public void SetDensityOfPoints(int[,] SetDensityOfPoints, int smoothingWindow)
+        public void SetDensityOfPoints(int[,] densityOfPoints, int smoothingWindow)
         {
-            this.densityOfPoints = SetDensityOfPoints;
+            this.densityOfPoints = densityOfPoints;
             this.smoothingWindow = smoothingWindow;
         }
 
