@@ -1071,7 +1071,7 @@ namespace DSOGraphManager
             }
         }
 
-        public void RefreshDynamically(int curveIndex, double xAxisShow)
+        public void RefreshDynamically(int curveIndex, double pointsToShow)
         {
             GraphPane GP = zedGraph.MasterPane.PaneList[0];
             if (GP.CurveList.Count > 0)
@@ -1098,11 +1098,11 @@ namespace DSOGraphManager
                     (GP.YAxisList[curveIndex]).Scale.Max = maxY;
                     (GP.YAxisList[curveIndex]).Scale.MajorStep = (maxY - minY) / 10;
 
-                    // Shows only the last xAxisShow points. The window starts at the X of the
+                    // Shows only the last pointsToShow points. The window starts at the X of the
                     // point that many entries from the end of the list.
-                    if (allX.Count() > xAxisShow)
+                    if (allX.Count() > pointsToShow)
                     {
-                        (GP.XAxis).Scale.Min = allX[allX.Count() - (int)xAxisShow];
+                        (GP.XAxis).Scale.Min = allX[allX.Count() - (int)pointsToShow];
                         (GP.XAxis).Scale.Max = maxX;
                     }
                     else
