@@ -742,7 +742,6 @@ namespace DSOGraphManager
                 g.Dispose();
                 if (nearestObject != null)
                 {
-                    LineItem curve = gp.CurveList.OfType<LineItem>().Where(d => d == nearestObject).FirstOrDefault();
                     return true;
                 }
             }
