@@ -38,7 +38,7 @@ namespace DSOGraphManager
         private bool SeriesSelectionEventAdded = false;
         private bool PointSelectionEnabled = false;
         private LineItem SelectedCurve;
-        private string SelectedObject;
+        private string SelectedMarker;
         private double HorizontalMarker1;
         private double HorizontalMarker2;
         private double VerticalMarker1;
@@ -706,8 +706,8 @@ namespace DSOGraphManager
     
                 // A press within 10 pixels of a marker starts a marker drag and consumes the
                 // event, so series selection and panning do not also run.
-                SelectedObject = GetClosestLine(e.X, e.Y, true);
-                if (SelectedObject == "LineX1" || SelectedObject == "LineX2" || SelectedObject == "LineY1" || SelectedObject == "LineY2")
+                SelectedMarker = GetClosestLine(e.X, e.Y, true);
+                if (SelectedMarker == "LineX1" || SelectedMarker == "LineX2" || SelectedMarker == "LineY1" || SelectedMarker == "LineY2")
                 {
                     OnMarkersDragging();
                     return true;
@@ -757,29 +757,29 @@ namespace DSOGraphManager
                 isDraggingLine = false;
                 Dispatcher.Invoke(() =>
                 {
-                    if (SelectedObject != "-1")
+                    if (SelectedMarker != "-1")
                     {
                         double xVal = 0;
                         double yVal = 0;
                         PointF p = new PointF(e.X, e.Y);
                         zedGraph.MasterPane.PaneList[0].ReverseTransform(p, out xVal, out yVal);
-                        if (SelectedObject == "LineX1")
+                        if (SelectedMarker == "LineX1")
                         {
                             // Reverses the mapping in AddMarkers. The pixel is read in primary X
                             // units and multiplied by X2Factor when the X2 axis has a title, so
                             // the stored marker stays in X2 units.
                             VerticalMarker1 = X2Unit == "" ? xVal : xVal * X2Factor;
                         }
-                        else if (SelectedObject == "LineX2")
+                        else if (SelectedMarker == "LineX2")
                         {
                             VerticalMarker2 = X2Unit == "" ? xVal : xVal * X2Factor;
                         }
-                        else if (SelectedObject == "LineY1")
+                        else if (SelectedMarker == "LineY1")
                         {
                             HorizontalMarker1 = yVal;
 
                         }
-                        else if (SelectedObject == "LineY2")
+                        else if (SelectedMarker == "LineY2")
                         {
 
                             HorizontalMarker2 = yVal;
