@@ -1976,9 +1976,7 @@ namespace DSOGraphManager
         {
             Dispatcher.Invoke(() =>
             {
-                Color color = style.color;
-                byte opacity = style.Opacity;
-                System.Drawing.Color ConvertedColor = MediaColorToDrawingColor(color, opacity);
+                System.Drawing.Color ConvertedColor = MediaColorToDrawingColor(style.color, style.Opacity);
 
                 // An existing series with this name is reused. When appending, its points are
                 // extended in place. Otherwise it is removed and rebuilt below from x and y.
