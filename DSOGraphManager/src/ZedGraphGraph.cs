@@ -38,7 +38,7 @@ namespace DSOGraphManager
         private bool SeriesSelectionEventAdded = false;
         private bool PointSelectionEnabled = false;
         private LineItem SelectedCurve;
-        private string SelectedObject;
+        private string SelectedMarker;
         private double HorizontalMarker1;
         private double HorizontalMarker2;
         private double VerticalMarker1;
@@ -50,7 +50,7 @@ namespace DSOGraphManager
         private bool isPeriodic = false;
         private bool lightTheme = false;
         private double desiredAspectRatio = double.NaN;
-        private DispatcherOperation dO;
+        private DispatcherOperation pendingDraw;
         private Func<double[], double[], string[]> getMarkerMessages;
         /// <summary>
         /// A density-to-colour lookup, ordered from the lowest density (purple) to the highest
@@ -442,16 +442,16 @@ namespace DSOGraphManager
                         {
                             for (int j = 0; j < curvesValue[i].Keys.Count; j++)
                             {
-                                double tmp = curvesValue[i].Keys.ElementAt(j);
+                                double key = curvesValue[i].Keys.ElementAt(j);
                                 // When the X2 axis has no title, keys are multiplied by x2Factor.
                                 // Otherwise they are used as given.
                                 if (X2Unit == "")
                                 {
-                                    xValues.Add(tmp * x2Factor);
+                                    xValues.Add(key * x2Factor);
                                 }
                                 else
                                 {
-                                    xValues.Add(tmp);
+                                    xValues.Add(key);
                                 }
                                 yValues.Add(curvesValue[i].Values.ElementAt(j));
                             }
@@ -706,8 +706,8 @@ namespace DSOGraphManager
     
                 // A press within 10 pixels of a marker starts a marker drag and consumes the
                 // event, so series selection and panning do not also run.
-                SelectedObject = GetClosestLine(e.X, e.Y, true);
-                if (SelectedObject == "LineX1" || SelectedObject == "LineX2" || SelectedObject == "LineY1" || SelectedObject == "LineY2")
+                SelectedMarker = GetClosestLine(e.X, e.Y, true);
+                if (SelectedMarker == "LineX1" || SelectedMarker == "LineX2" || SelectedMarker == "LineY1" || SelectedMarker == "LineY2")
                 {
                     OnMarkersDragging();
                     return true;
@@ -742,7 +742,6 @@ namespace DSOGraphManager
                 g.Dispose();
                 if (nearestObject != null)
                 {
-                    LineItem curve = gp.CurveList.OfType<LineItem>().Where(d => d == nearestObject).FirstOrDefault();
                     return true;
                 }
             }
@@ -758,29 +757,29 @@ namespace DSOGraphManager
                 isDraggingLine = false;
                 Dispatcher.Invoke(() =>
                 {
-                    if (SelectedObject != "-1")
+                    if (SelectedMarker != "-1")
                     {
                         double xVal = 0;
                         double yVal = 0;
                         PointF p = new PointF(e.X, e.Y);
                         zedGraph.MasterPane.PaneList[0].ReverseTransform(p, out xVal, out yVal);
-                        if (SelectedObject == "LineX1")
+                        if (SelectedMarker == "LineX1")
                         {
                             // Reverses the mapping in AddMarkers. The pixel is read in primary X
                             // units and multiplied by X2Factor when the X2 axis has a title, so
                             // the stored marker stays in X2 units.
                             VerticalMarker1 = X2Unit == "" ? xVal : xVal * X2Factor;
                         }
-                        else if (SelectedObject == "LineX2")
+                        else if (SelectedMarker == "LineX2")
                         {
                             VerticalMarker2 = X2Unit == "" ? xVal : xVal * X2Factor;
                         }
-                        else if (SelectedObject == "LineY1")
+                        else if (SelectedMarker == "LineY1")
                         {
                             HorizontalMarker1 = yVal;
 
                         }
-                        else if (SelectedObject == "LineY2")
+                        else if (SelectedMarker == "LineY2")
                         {
 
                             HorizontalMarker2 = yVal;
@@ -865,7 +864,7 @@ namespace DSOGraphManager
         /// point falling into a non-empty cell is kept, and that cell is then zeroed so later
         /// points in it are dropped. densityOfPoints must be at least 500 x 350.
         /// </summary>
-        private void ReduceNumberOfPoints2(List<double> X, List<double> Y, ref List<double> newX, ref List<double> newY, int[,] densityOfPoints)
+        private void ReduceNumberOfPoints(List<double> X, List<double> Y, ref List<double> newX, ref List<double> newY, int[,] densityOfPoints)
         {
             int density = 2;
 
@@ -1071,7 +1070,7 @@ namespace DSOGraphManager
             }
         }
 
-        public void RefreshDynamically(int curveIndex, double xAxisShow)
+        public void RefreshDynamically(int curveIndex, double pointsToShow)
         {
             GraphPane GP = zedGraph.MasterPane.PaneList[0];
             if (GP.CurveList.Count > 0)
@@ -1098,11 +1097,11 @@ namespace DSOGraphManager
                     (GP.YAxisList[curveIndex]).Scale.Max = maxY;
                     (GP.YAxisList[curveIndex]).Scale.MajorStep = (maxY - minY) / 10;
 
-                    // Shows only the last xAxisShow points. The window starts at the X of the
+                    // Shows only the last pointsToShow points. The window starts at the X of the
                     // point that many entries from the end of the list.
-                    if (allX.Count() > xAxisShow)
+                    if (allX.Count() > pointsToShow)
                     {
-                        (GP.XAxis).Scale.Min = allX[allX.Count() - (int)xAxisShow];
+                        (GP.XAxis).Scale.Min = allX[allX.Count() - (int)pointsToShow];
                         (GP.XAxis).Scale.Max = maxX;
                     }
                     else
@@ -1158,13 +1157,13 @@ namespace DSOGraphManager
                                     minY = maxY;
                                     foreach (var item in series)
                                     {
-                                        List<double> temp = ((PointPairList)item.Points).Select(p => p.Y).Where(v => v > 0).ToList();
-                                        if (temp.Count > 0)
+                                        List<double> positiveYs = ((PointPairList)item.Points).Select(p => p.Y).Where(v => v > 0).ToList();
+                                        if (positiveYs.Count > 0)
                                         {
-                                            double tempMin = temp.Min();
-                                            if (tempMin < minY)
+                                            double minPositiveY = positiveYs.Min();
+                                            if (minPositiveY < minY)
                                             {
-                                                minY = tempMin;
+                                                minY = minPositiveY;
                                             }
                                         }
                                     }
@@ -1499,7 +1498,6 @@ namespace DSOGraphManager
 
         public void GetGraphShift(double AspectRatio, ref double xShift, ref double yShift)
         {
-            System.Drawing.Size actualSize = new System.Drawing.Size(0, 0);
             double xShiftTemp = 0;
             double yShiftTemp = 0;
             Dispatcher.Invoke(() =>
@@ -1512,22 +1510,22 @@ namespace DSOGraphManager
                 if (zedGraph.Width < zedGraph.Height * AspectRatio)
                 {
                     double actualHeight = actualGraphSize.Width / AspectRatio;
-                    yShiftTemp = Math.Abs((actualGraphSize.Height - actualHeight) / 350) / 2;
+                    yShiftTemp = Math.Abs((actualGraphSize.Height - actualHeight) / HistogramYPartition) / 2;
 
                 }
                 else
                 {
                     double actualWidth = actualGraphSize.Height * AspectRatio;
-                    xShiftTemp = Math.Abs((actualGraphSize.Width - actualWidth) / 500) / 2;
+                    xShiftTemp = Math.Abs((actualGraphSize.Width - actualWidth) / HistogramXPartition) / 2;
                 }
             }, DispatcherPriority.Loaded);
             xShift = xShiftTemp;
             yShift = yShiftTemp;
         }
 
-        public void SetDensityOfPoints(int[,] SetDensityOfPoints, int smoothingWindow)
+        public void SetDensityOfPoints(int[,] densityOfPoints, int smoothingWindow)
         {
-            this.densityOfPoints = SetDensityOfPoints;
+            this.densityOfPoints = densityOfPoints;
             this.smoothingWindow = smoothingWindow;
         }
 
@@ -1561,7 +1559,7 @@ namespace DSOGraphManager
                 int res = Convert.ToInt32(Math.Floor((y -minY)/ (rangeY + 1E-10) * numberOfPartitionesY));
                 if(res >= HistogramYPartition)
                 {
-                    val = 349;
+                    val = HistogramYPartition - 1;
                 }
                 else if (res < 0)
                 {
@@ -1650,36 +1648,35 @@ namespace DSOGraphManager
             double maY = allY.Max();
             if (isPeriodic && !double.IsNaN(desiredAspectRatio))
             {
-                System.Drawing.PointF pLeftAdjMiX = gp.GeneralTransform(gp.XAxis.Scale.Min, gp.YAxis.Scale.Min, CoordType.AxisXYScale);
-                System.Drawing.PointF pRightAdjMaX = gp.GeneralTransform(gp.XAxis.Scale.Max, gp.YAxis.Scale.Max, CoordType.AxisXYScale);
-                System.Drawing.PointF pLeftAdjMaY = gp.GeneralTransform(gp.XAxis.Scale.Min, maY, CoordType.AxisXYScale);
-                System.Drawing.PointF pLeftAdjMiY = gp.GeneralTransform(gp.XAxis.Scale.Min, miY, CoordType.AxisXYScale);
+                System.Drawing.PointF pBottomLeft = gp.GeneralTransform(gp.XAxis.Scale.Min, gp.YAxis.Scale.Min, CoordType.AxisXYScale);
+                System.Drawing.PointF pTopRight = gp.GeneralTransform(gp.XAxis.Scale.Max, gp.YAxis.Scale.Max, CoordType.AxisXYScale);
+                System.Drawing.PointF pDataMaxY = gp.GeneralTransform(gp.XAxis.Scale.Min, maY, CoordType.AxisXYScale);
+                System.Drawing.PointF pDataMinY = gp.GeneralTransform(gp.XAxis.Scale.Min, miY, CoordType.AxisXYScale);
 
                 // Ratio of the plot area's pixel width to its pixel height at the current scale.
                 // Screen Y grows downward, so the bottom-left Y minus the top-right Y is a
                 // positive height.
-                float originalAspectRatio = (pRightAdjMaX.X - pLeftAdjMiX.X) / (pLeftAdjMiX.Y - pRightAdjMaX.Y);
-                float desiredAsscepRatio = (float)desiredAspectRatio;
+                float originalAspectRatio = (pTopRight.X - pBottomLeft.X) / (pBottomLeft.Y - pTopRight.Y);
 
                 // Rescales the pixel span of the data so that width over height matches
                 // desiredAspectRatio. For example, with original 2.0, desired 1.0 and a data span
                 // of 100 px, the adjusted height is 100 * 1.0 / 2.0 = 50 px, centred on the data's
                 // midpoint.
-                float adjustedHeight = (pLeftAdjMiY.Y - pLeftAdjMaY.Y) * desiredAsscepRatio / originalAspectRatio;
-                float centralY = (pLeftAdjMiY.Y + pLeftAdjMaY.Y) / 2;
-                // In pixel space a larger Y is lower on screen, so topY is the pixel for the new
-                // minimum value and bottomY the pixel for the new maximum value.
-                float topY = centralY + adjustedHeight / 2;
-                float bottomY = centralY - adjustedHeight / 2;
+                float adjustedHeight = (pDataMinY.Y - pDataMaxY.Y) * (float)desiredAspectRatio / originalAspectRatio;
+                float centralY = (pDataMinY.Y + pDataMaxY.Y) / 2;
+                // In pixel space a larger Y is lower on screen, so bottomY is the pixel for the
+                // new minimum value and topY the pixel for the new maximum value.
+                float bottomY = centralY + adjustedHeight / 2;
+                float topY = centralY - adjustedHeight / 2;
 
-                pRightAdjMaX.Y = bottomY;
-                pLeftAdjMiX.Y = topY;
+                pTopRight.Y = topY;
+                pBottomLeft.Y = bottomY;
                 double newMinY = 0, newMaxY = 0;
                 double dummyX = 0;
                 // Converts the adjusted pixel rows back into axis values. Only the Y results are
                 // used; the X outputs are discarded.
-                gp.ReverseTransform(pRightAdjMaX, out dummyX, out newMaxY);
-                gp.ReverseTransform(pLeftAdjMiX, out dummyX, out newMinY);
+                gp.ReverseTransform(pTopRight, out dummyX, out newMaxY);
+                gp.ReverseTransform(pBottomLeft, out dummyX, out newMinY);
                 //add the margins
                 double marginY = Math.Abs((maY - miY) * 0.05);
 
@@ -1979,9 +1976,7 @@ namespace DSOGraphManager
         {
             Dispatcher.Invoke(() =>
             {
-                Color color = style.color;
-                byte opacity = style.Opacity;
-                System.Drawing.Color ConvertedColor = MediaColorToDrawingColor(color, opacity);
+                System.Drawing.Color ConvertedColor = MediaColorToDrawingColor(style.color, style.Opacity);
 
                 // An existing series with this name is reused. When appending, its points are
                 // extended in place. Otherwise it is removed and rebuilt below from x and y.
@@ -2335,13 +2330,13 @@ namespace DSOGraphManager
                                     minY = maxY;
                                     foreach (var item in series)
                                     {
-                                        List<double> temp = ((PointPairList)item.Points).Select(p => p.Y).Where(v => v > 0).ToList();
-                                        if (temp.Count > 0)
+                                        List<double> positiveYs = ((PointPairList)item.Points).Select(p => p.Y).Where(v => v > 0).ToList();
+                                        if (positiveYs.Count > 0)
                                         {
-                                            double tempMin = temp.Min();
-                                            if (tempMin < minY)
+                                            double minPositiveY = positiveYs.Min();
+                                            if (minPositiveY < minY)
                                             {
-                                                minY = tempMin;
+                                                minY = minPositiveY;
                                             }
                                         }
                                     }
@@ -2517,14 +2512,14 @@ namespace DSOGraphManager
         {
             // A queued draw that has not finished yet is cancelled, so only the newest frame is
             // rendered when data arrives faster than the UI thread can draw.
-            if(dO != null)
+            if(pendingDraw != null)
             {
-                if(dO.Status != DispatcherOperationStatus.Completed)
+                if(pendingDraw.Status != DispatcherOperationStatus.Completed)
                 {
-                    dO.Abort();
+                    pendingDraw.Abort();
                 }
             }
-            Action a = delegate ()
+            Action drawAction = delegate ()
             {
             GraphPane gp = zedGraph.MasterPane.PaneList[0];
             if (x.Length == 0 || y.Length == 0)
@@ -2592,14 +2587,14 @@ namespace DSOGraphManager
             zedGraph.Invalidate();
             };
             // The first draw runs synchronously, so mouse handlers and the initial autoscale are
-            // in place before Draw returns. Later draws are queued asynchronously and kept in dO
-            // so they can be aborted.
+            // in place before Draw returns. Later draws are queued asynchronously and kept in
+            // pendingDraw so they can be aborted.
             if(firstRun)
             {
-                Dispatcher.Invoke(a);
+                Dispatcher.Invoke(drawAction);
             }
             else
-                dO = Dispatcher.BeginInvoke(a);
+                pendingDraw = Dispatcher.BeginInvoke(drawAction);
         }
 
         void IDSOGraph.ResetVisibleRange(double minX, double maxX, double minY, double maxY)
