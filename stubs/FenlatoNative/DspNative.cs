@@ -73,7 +73,7 @@ internal unsafe partial class Module1
     }
 
     /// <summary>Swaps the component at index with its right (or left) neighbour (shiftPositions).</summary>
-    internal static void SetCircuitEnabled(Fenlato.DSP.Circuit* circuit, int index, bool shiftRight)
+    internal static void ShiftPositions(Fenlato.DSP.Circuit* circuit, int index, bool shiftRight)
     {
         int other = shiftRight ? index + 1 : index - 1;
         if (other < 0 || other >= circuit->ComponentCount || index >= circuit->ComponentCount)

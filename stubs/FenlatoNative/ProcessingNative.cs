@@ -55,7 +55,7 @@ namespace Fenlato.DSO.SystemFramework
     public unsafe struct FiltersTemplate
     {
         internal BaseFilter Filter;
-        internal bool Enabled;
+        internal bool IsAligned;
         internal int ChildCount;
         internal FiltersTemplate** Children;
     }
@@ -211,7 +211,7 @@ internal unsafe partial class Module1
     }
 
     /// <summary>Links child as the last child of parent (AddChild's native link).</summary>
-    internal static void CopyFiltersTemplate(Fenlato.DSO.SystemFramework.FiltersTemplate* parent, Fenlato.DSO.SystemFramework.FiltersTemplate* child)
+    internal static void AddChild(Fenlato.DSO.SystemFramework.FiltersTemplate* parent, Fenlato.DSO.SystemFramework.FiltersTemplate* child)
     {
         var children = (Fenlato.DSO.SystemFramework.FiltersTemplate**)@new((ulong)((parent->ChildCount + 1) * sizeof(IntPtr)));
         for (int i = 0; i < parent->ChildCount; i++)
@@ -222,8 +222,8 @@ internal unsafe partial class Module1
     }
 
     /// <summary>The template's aligned flag (SetIsAligned).</summary>
-    internal static void SetFiltersTemplateEnabled(Fenlato.DSO.SystemFramework.FiltersTemplate* template, bool value)
+    internal static void SetIsAligned(Fenlato.DSO.SystemFramework.FiltersTemplate* template, bool value)
     {
-        template->Enabled = value;
+        template->IsAligned = value;
     }
 }

@@ -88,14 +88,14 @@ namespace Fenlato.DSP.DotNet
             {
                 Components[index] = Components[index + 1];
                 Components[index + 1] = temp;
-                Module1.SetCircuitEnabled(_nativeCircuit, index, ShiftRight);
+                Module1.ShiftPositions(_nativeCircuit, index, ShiftRight);
             }
             else
             {
                 startIndex = index - 1;
                 Components[index] = Components[startIndex];
                 Components[startIndex] = temp;
-                Module1.SetCircuitEnabled(_nativeCircuit, index, false);
+                Module1.ShiftPositions(_nativeCircuit, index, false);
             }
         }
 

@@ -260,7 +260,7 @@ namespace Fenlato.DSO.DotNet.SystemFramework
         {
             // The native link is made first, then the managed parent and the collection, then the
             // change event.
-            Module1.CopyFiltersTemplate(this._nativeTemplate, child._nativeTemplate);
+            Module1.AddChild(this._nativeTemplate, child._nativeTemplate);
             child._parent = this;
             this._children.Add(child);
             this.NotifyPropertyChanged("Children");
@@ -280,7 +280,7 @@ namespace Fenlato.DSO.DotNet.SystemFramework
         unsafe public void SetIsAligned(bool value)
         {
             // Sets the native enabled flag; the managed side keeps no copy of it.
-            Module1.SetFiltersTemplateEnabled(this._nativeTemplate, value);
+            Module1.SetIsAligned(this._nativeTemplate, value);
         }
 
         void NotifyPropertyChanged(string info)
