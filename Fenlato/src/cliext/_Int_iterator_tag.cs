@@ -8,7 +8,7 @@ namespace cliext;
 [Serializable]
 internal class _Int_iterator_tag
 {
-	public _Int_iterator_tag(_Int_iterator_tag A_0)
+	public _Int_iterator_tag(_Int_iterator_tag other)
 	{
 	}
 

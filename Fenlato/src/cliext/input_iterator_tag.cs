@@ -8,7 +8,7 @@ namespace cliext;
 [Serializable]
 internal class input_iterator_tag
 {
-	public input_iterator_tag(input_iterator_tag A_0)
+	public input_iterator_tag(input_iterator_tag other)
 	{
 	}
 

@@ -8,7 +8,7 @@ namespace cliext;
 [Serializable]
 internal class output_iterator_tag
 {
-	public output_iterator_tag(output_iterator_tag A_0)
+	public output_iterator_tag(output_iterator_tag other)
 	{
 	}
 

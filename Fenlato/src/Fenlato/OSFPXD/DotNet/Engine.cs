@@ -275,31 +275,31 @@ namespace Fenlato.OSFPXD.DotNet
             }
         }
 
-        public bool SetDeviceID(byte D_ID)
+        public bool SetDeviceID(byte deviceId)
         {
             unsafe
             {
-                return _nativeEngine->SetDeviceID(D_ID);
+                return _nativeEngine->SetDeviceID(deviceId);
             }
         }
 
-        public bool I2CConfig(I2CRate R)
+        public bool I2CConfig(I2CRate rate)
         {
             unsafe
             {
-                return _nativeEngine->I2CConfig(R);
+                return _nativeEngine->I2CConfig(rate);
             }
         }
 
         /// <summary>
-        /// Val is a raw pointer handed straight to native code, so the caller must keep the memory
+        /// value is a raw pointer handed straight to native code, so the caller must keep the memory
         /// it points to valid, and pinned if managed, for the whole call.
         /// </summary>
-        public unsafe bool setPort(byte port, byte* Val)
+        public unsafe bool setPort(byte port, byte* value)
         {
             unsafe
             {
-                return _nativeEngine->setPort(port, Val);
+                return _nativeEngine->setPort(port, value);
             }
         }
 
