@@ -82,7 +82,7 @@ namespace Fenlato.DSP.DotNet
         /// </summary>
         unsafe public void shiftPositions(int index, bool ShiftRight)
         {
-            int startIndex;
+            int leftIndex;
             Component temp = Components[index];
             if (ShiftRight)
             {
@@ -92,9 +92,9 @@ namespace Fenlato.DSP.DotNet
             }
             else
             {
-                startIndex = index - 1;
-                Components[index] = Components[startIndex];
-                Components[startIndex] = temp;
+                leftIndex = index - 1;
+                Components[index] = Components[leftIndex];
+                Components[leftIndex] = temp;
                 Module1.ShiftPositions(_nativeCircuit, index, false);
             }
         }

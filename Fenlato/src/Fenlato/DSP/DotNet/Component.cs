@@ -51,16 +51,16 @@ namespace Fenlato.DSP.DotNet
         /// Returns a status message instead of throwing; the name must be unique in the parent and
         /// any reference circuit.
         /// </summary>
-        public string renameComponent(string message)
+        public string renameComponent(string newName)
         {
-            if (message == "")
+            if (newName == "")
                 return "Please enter the new component name";
             else
             {
                 foreach (var component in ParentCircuit.Components)
                 {
                     // Only other components count, so renaming to the current name succeeds.
-                    if (component != this && component.Name == message)
+                    if (component != this && component.Name == newName)
                         return "There exists another component in the circuit with the same name";
                 }
 
@@ -68,12 +68,12 @@ namespace Fenlato.DSP.DotNet
                 {
                     foreach (var component in ReferenceCircuit.Components)
                     {
-                        if (component != this && component.Name == message)
+                        if (component != this && component.Name == newName)
                             return "There exists another component in the circuit with the same name";
                     }
                 }
 
-                this.Name = message;
+                this.Name = newName;
                 return "Component has been renamed successfully";
             }
         }

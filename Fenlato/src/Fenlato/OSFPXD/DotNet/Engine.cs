@@ -247,15 +247,15 @@ namespace Fenlato.OSFPXD.DotNet
             {
                 // A null result from the native read is passed back as a null array rather than an
                 // empty one, so callers must check for null.
-                byte* t = _nativeEngine->ReadMultiRegister(address, memoryPage, count, module);
-                if (t == null) return null;
+                byte* buffer = _nativeEngine->ReadMultiRegister(address, memoryPage, count, module);
+                if (buffer == null) return null;
                 // Exactly count bytes are copied from the native buffer, so it must hold at least
                 // count bytes; for example, address 0x80 with count 4 yields four bytes read from
                 // 0x80 onward.
-                byte[] s = new byte[count];
-                IntPtr p = new IntPtr(t);
-                Marshal.Copy(p, s, 0, count);
-                return s;
+                byte[] values = new byte[count];
+                IntPtr p = new IntPtr(buffer);
+                Marshal.Copy(p, values, 0, count);
+                return values;
             }
         }
 

@@ -62,9 +62,9 @@ namespace Fenlato.DSO.DotNet.SystemFramework
                 raise_PropertyChanged(this, new PropertyChangedEventArgs("ParamsChanged"));
             }
         }
-        public void NotifyPropertyChanged(string s)
+        public void NotifyPropertyChanged(string propertyName)
         {
-            raise_PropertyChanged(this, new PropertyChangedEventArgs(s));
+            raise_PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
         }
 
         [Description("Signal Color")]

@@ -18,13 +18,13 @@ namespace Fenlato.DSO.DotNet.SystemFramework
         double[] _value;
         double[] _displayValue;
 
-        public MeasurementItem(string displayName, string toolTip, string unit, double[] value, double[] dValue)
+        public MeasurementItem(string displayName, string toolTip, string unit, double[] value, double[] displayValue)
         {
             _displayName = displayName;
             _tooltipText = toolTip;
             _unit = unit;
             _value = value;
-            _displayValue = dValue;
+            _displayValue = displayValue;
         }
         public string DisplayName
         {

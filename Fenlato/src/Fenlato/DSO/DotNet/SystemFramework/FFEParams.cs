@@ -147,9 +147,9 @@ namespace Fenlato.DSO.DotNet.SystemFramework
             get { return _mainTap; }
             set
             {
-                var NumTapMax = _numFfeTaps - 1;
+                var maxMainTap = _numFfeTaps - 1;
                 // Only the upper bound is applied. Negative indices are stored as given.
-                int num = value > NumTapMax ? NumTapMax : value;
+                int num = value > maxMainTap ? maxMainTap : value;
                 _mainTap = num; 
                 raise_PropertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs("MainTap"));
                  ParamsChanged = true;

@@ -181,15 +181,15 @@ namespace Fenlato.DSO.DotNet.SystemFramework
             // Only direct children are searched, not deeper levels; only the first match is
             // replaced, and nothing happens if none matches.
             int index;
-            SignalData[] ChildSignals1;
+            SignalData[] childSignals;
 
             index = 0;
             // Throws if ChildSignals is null.
-            ChildSignals1 = ChildSignals;
+            childSignals = ChildSignals;
 
-            while (index < ChildSignals1.Length)
+            while (index < childSignals.Length)
             {
-                if (ChildSignals1[index].Id == id)
+                if (childSignals[index].Id == id)
                 {
                     ChildSignals[index] = newSD;
                     break;
@@ -198,7 +198,7 @@ namespace Fenlato.DSO.DotNet.SystemFramework
                 ++index;
                 // The array is read again each pass, so a swap of ChildSignals during the loop is
                 // picked up.
-                ChildSignals1 = ChildSignals;
+                childSignals = ChildSignals;
             }
         }
 
