@@ -253,8 +253,7 @@ namespace Fenlato.OSFPXD.DotNet
                 // count bytes; for example, address 0x80 with count 4 yields four bytes read from
                 // 0x80 onward.
                 byte[] values = new byte[count];
-                IntPtr p = new IntPtr(buffer);
-                Marshal.Copy(p, values, 0, count);
+                Marshal.Copy(new IntPtr(buffer), values, 0, count);
                 return values;
             }
         }

@@ -61,9 +61,7 @@ namespace Fenlato.DSO.DotNet.DataProcessing
             // ChannelCountChanged makes the list follow later channel changes.
             for (int i = 0; i < _device.ConfigurationData.ChannelCount; i++)
             {
-                Guid id = Guid.NewGuid();
-                var tempFilter = new FiltersTemplate(Filter.None, new BaseFilterParams(), id.ToString());
-                _filtersTemplates.Add(tempFilter);
+                _filtersTemplates.Add(new FiltersTemplate(Filter.None, new BaseFilterParams(), Guid.NewGuid().ToString()));
             }
         }
 
@@ -134,8 +132,7 @@ namespace Fenlato.DSO.DotNet.DataProcessing
             // Line rate is in Gbit/s, so the period is the bit time in seconds, e.g. 10 gives
             // 1e-10 s.
             var wfmPeriod = 1 / (_device.ConfigurationData.LineRate * 1e9);
-            var newsignal = new Signal(signal, wfmPeriod, _device.ConfigurationData.SignalCoding);
-            args.Signal = newsignal;
+            args.Signal = new Signal(signal, wfmPeriod, _device.ConfigurationData.SignalCoding);
 
             raise_OnCapturePartitionReceived(this, args);
             // The cancel flag is always written back to native, false unless a handler asked to

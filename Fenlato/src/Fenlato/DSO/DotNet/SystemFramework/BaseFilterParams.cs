@@ -42,8 +42,7 @@ namespace Fenlato.DSO.DotNet.SystemFramework
             _paramsValid = true;
             _paramsChanged = false;
             // The default signal colour is opaque, with full red and green and no blue.
-            Color c = System.Windows.Media.Color.FromArgb(255, 255, 255, 0);
-            _color = new SolidColorBrush(c);
+            _color = new SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 255, 255, 0));
 
             _nativeFilterParams = null;
             // Goes through the property so a ParamsChanged notification fires even during
@@ -85,7 +84,7 @@ namespace Fenlato.DSO.DotNet.SystemFramework
         }
 
         [Browsable(false)]
-        public BaseFilterParams BaseFilterInstance { get { return (BaseFilterParams)this; } }
+        public BaseFilterParams BaseFilterInstance { get { return this; } }
         [Browsable(false)]
         public bool paramsValid
         {

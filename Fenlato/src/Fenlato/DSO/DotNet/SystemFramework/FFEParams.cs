@@ -125,9 +125,7 @@ namespace Fenlato.DSO.DotNet.SystemFramework
 
                 // Keeps MainTap a zero-based index below the new tap count. For example, with a
                 // main tap of 5, setting 3 taps makes it 2.
-                var oldMainTap = _mainTap;
-                var newMainTap = Math.Min(oldMainTap, value - 1);
-                _mainTap = newMainTap;
+                _mainTap = Math.Min(_mainTap, value - 1);
                 // NumberOfTaps is raised a second time here, together with MainTap, after the main
                 // tap has been adjusted.
                 raise_PropertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs("NumberOfTaps"));
@@ -149,8 +147,7 @@ namespace Fenlato.DSO.DotNet.SystemFramework
             {
                 var maxMainTap = _numFfeTaps - 1;
                 // Only the upper bound is applied. Negative indices are stored as given.
-                int num = value > maxMainTap ? maxMainTap : value;
-                _mainTap = num; 
+                _mainTap = value > maxMainTap ? maxMainTap : value;
                 raise_PropertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs("MainTap"));
                  ParamsChanged = true;
 

@@ -235,10 +235,7 @@ namespace Fenlato.DSO.DotNet.SystemFramework
         {
             // The filter params are shared by reference, not cloned, so editing the copy's params
             // changes the source's too.
-            string tempId = source._id;
-            BaseFilterParams newParams = source._filterParams;
-            var filter = source._filter;
-            var retTemplate = new FiltersTemplate(filter, newParams, tempId);
+            var retTemplate = new FiltersTemplate(source._filter, source._filterParams, source._id);
             retTemplate._name = source._name;
             retTemplate._graphWidth = source._graphWidth;
             retTemplate._graphHeight = source._graphHeight;
@@ -246,8 +243,7 @@ namespace Fenlato.DSO.DotNet.SystemFramework
             // own parent links and native links.
             foreach (var childTemplate in source._children)
             {
-                var newTemplate = FiltersTemplate.Copy(childTemplate);
-                retTemplate.AddChild(newTemplate);
+                retTemplate.AddChild(FiltersTemplate.Copy(childTemplate));
             }
             return retTemplate;
         }
