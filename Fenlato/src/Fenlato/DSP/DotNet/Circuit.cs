@@ -82,20 +82,20 @@ namespace Fenlato.DSP.DotNet
         /// </summary>
         unsafe public void shiftPositions(int index, bool ShiftRight)
         {
-            int startIndex;
+            int leftIndex;
             Component temp = Components[index];
             if (ShiftRight)
             {
                 Components[index] = Components[index + 1];
                 Components[index + 1] = temp;
-                Module1.SetCircuitEnabled(_nativeCircuit, index, ShiftRight);
+                Module1.ShiftPositions(_nativeCircuit, index, ShiftRight);
             }
             else
             {
-                startIndex = index - 1;
-                Components[index] = Components[startIndex];
-                Components[startIndex] = temp;
-                Module1.SetCircuitEnabled(_nativeCircuit, index, false);
+                leftIndex = index - 1;
+                Components[index] = Components[leftIndex];
+                Components[leftIndex] = temp;
+                Module1.ShiftPositions(_nativeCircuit, index, false);
             }
         }
 

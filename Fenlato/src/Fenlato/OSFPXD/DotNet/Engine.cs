@@ -247,15 +247,14 @@ namespace Fenlato.OSFPXD.DotNet
             {
                 // A null result from the native read is passed back as a null array rather than an
                 // empty one, so callers must check for null.
-                byte* t = _nativeEngine->ReadMultiRegister(address, memoryPage, count, module);
-                if (t == null) return null;
+                byte* buffer = _nativeEngine->ReadMultiRegister(address, memoryPage, count, module);
+                if (buffer == null) return null;
                 // Exactly count bytes are copied from the native buffer, so it must hold at least
                 // count bytes; for example, address 0x80 with count 4 yields four bytes read from
                 // 0x80 onward.
-                byte[] s = new byte[count];
-                IntPtr p = new IntPtr(t);
-                Marshal.Copy(p, s, 0, count);
-                return s;
+                byte[] values = new byte[count];
+                Marshal.Copy(new IntPtr(buffer), values, 0, count);
+                return values;
             }
         }
 
@@ -275,31 +274,31 @@ namespace Fenlato.OSFPXD.DotNet
             }
         }
 
-        public bool SetDeviceID(byte D_ID)
+        public bool SetDeviceID(byte deviceId)
         {
             unsafe
             {
-                return _nativeEngine->SetDeviceID(D_ID);
+                return _nativeEngine->SetDeviceID(deviceId);
             }
         }
 
-        public bool I2CConfig(I2CRate R)
+        public bool I2CConfig(I2CRate rate)
         {
             unsafe
             {
-                return _nativeEngine->I2CConfig(R);
+                return _nativeEngine->I2CConfig(rate);
             }
         }
 
         /// <summary>
-        /// Val is a raw pointer handed straight to native code, so the caller must keep the memory
+        /// value is a raw pointer handed straight to native code, so the caller must keep the memory
         /// it points to valid, and pinned if managed, for the whole call.
         /// </summary>
-        public unsafe bool setPort(byte port, byte* Val)
+        public unsafe bool setPort(byte port, byte* value)
         {
             unsafe
             {
-                return _nativeEngine->setPort(port, Val);
+                return _nativeEngine->setPort(port, value);
             }
         }
 

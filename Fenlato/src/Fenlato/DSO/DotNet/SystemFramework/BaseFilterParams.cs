@@ -42,8 +42,7 @@ namespace Fenlato.DSO.DotNet.SystemFramework
             _paramsValid = true;
             _paramsChanged = false;
             // The default signal colour is opaque, with full red and green and no blue.
-            Color c = System.Windows.Media.Color.FromArgb(255, 255, 255, 0);
-            _color = new SolidColorBrush(c);
+            _color = new SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 255, 255, 0));
 
             _nativeFilterParams = null;
             // Goes through the property so a ParamsChanged notification fires even during
@@ -62,9 +61,9 @@ namespace Fenlato.DSO.DotNet.SystemFramework
                 raise_PropertyChanged(this, new PropertyChangedEventArgs("ParamsChanged"));
             }
         }
-        public void NotifyPropertyChanged(string s)
+        public void NotifyPropertyChanged(string propertyName)
         {
-            raise_PropertyChanged(this, new PropertyChangedEventArgs(s));
+            raise_PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
         }
 
         [Description("Signal Color")]
@@ -85,7 +84,7 @@ namespace Fenlato.DSO.DotNet.SystemFramework
         }
 
         [Browsable(false)]
-        public BaseFilterParams BaseFilterInstance { get { return (BaseFilterParams)this; } }
+        public BaseFilterParams BaseFilterInstance { get { return this; } }
         [Browsable(false)]
         public bool paramsValid
         {
@@ -207,12 +206,12 @@ namespace Fenlato.DSO.DotNet.SystemFramework
         public virtual event PropertyChangedEventHandler PropertyChanged;
 
         [SpecialName]
-        protected virtual void raise_PropertyChanged(object value0, PropertyChangedEventArgs value1)
+        protected virtual void raise_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             PropertyChangedEventHandler handler = this.PropertyChanged;
             if (handler != null)
             {
-                handler(value0, value1);
+                handler(sender, e);
             }
         }
 

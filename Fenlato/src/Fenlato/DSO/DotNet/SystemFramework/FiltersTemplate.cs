@@ -235,10 +235,7 @@ namespace Fenlato.DSO.DotNet.SystemFramework
         {
             // The filter params are shared by reference, not cloned, so editing the copy's params
             // changes the source's too.
-            string tempId = source._id;
-            BaseFilterParams newParams = source._filterParams;
-            var filter = source._filter;
-            var retTemplate = new FiltersTemplate(filter, newParams, tempId);
+            var retTemplate = new FiltersTemplate(source._filter, source._filterParams, source._id);
             retTemplate._name = source._name;
             retTemplate._graphWidth = source._graphWidth;
             retTemplate._graphHeight = source._graphHeight;
@@ -246,8 +243,7 @@ namespace Fenlato.DSO.DotNet.SystemFramework
             // own parent links and native links.
             foreach (var childTemplate in source._children)
             {
-                var newTemplate = FiltersTemplate.Copy(childTemplate);
-                retTemplate.AddChild(newTemplate);
+                retTemplate.AddChild(FiltersTemplate.Copy(childTemplate));
             }
             return retTemplate;
         }
@@ -260,7 +256,7 @@ namespace Fenlato.DSO.DotNet.SystemFramework
         {
             // The native link is made first, then the managed parent and the collection, then the
             // change event.
-            Module1.CopyFiltersTemplate(this._nativeTemplate, child._nativeTemplate);
+            Module1.AddChild(this._nativeTemplate, child._nativeTemplate);
             child._parent = this;
             this._children.Add(child);
             this.NotifyPropertyChanged("Children");
@@ -280,7 +276,7 @@ namespace Fenlato.DSO.DotNet.SystemFramework
         unsafe public void SetIsAligned(bool value)
         {
             // Sets the native enabled flag; the managed side keeps no copy of it.
-            Module1.SetFiltersTemplateEnabled(this._nativeTemplate, value);
+            Module1.SetIsAligned(this._nativeTemplate, value);
         }
 
         void NotifyPropertyChanged(string info)
