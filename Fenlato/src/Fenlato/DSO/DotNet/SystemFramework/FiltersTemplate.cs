@@ -275,7 +275,7 @@ namespace Fenlato.DSO.DotNet.SystemFramework
 
         unsafe public void SetIsAligned(bool value)
         {
-            // Sets the native enabled flag; the managed side keeps no copy of it.
+            // Sets the native aligned flag; the managed side keeps no copy of it.
             Module1.SetIsAligned(this._nativeTemplate, value);
         }
 
