@@ -48,8 +48,8 @@ namespace DSOGraphManager
         /// The grid is an input here, while getHistogramGrid fills one through ref. stdDeviation
         /// and histRange are outputs of this call.
         /// </summary>
-        void UpdateXHistogram(double minX, double maxX, double minY, double maxY, double markerX1, double markerX2, double markerY1, double markery2, double[,] grid, ref double stdDeviation, ref double histRange, int xAxisId = 0);
-        void UpdateYHistogram(double minX, double maxX, double minY, double maxY, double markerX1, double markerX2, double markerY1, double markery2, double[,] grid, int xAxisId = 0);
+        void UpdateXHistogram(double minX, double maxX, double minY, double maxY, double markerX1, double markerX2, double markerY1, double markerY2, double[,] grid, ref double stdDeviation, ref double histRange, int xAxisId = 0);
+        void UpdateYHistogram(double minX, double maxX, double minY, double maxY, double markerX1, double markerX2, double markerY1, double markerY2, double[,] grid, int xAxisId = 0);
         /// <summary>
         /// Returns a bool, so the four ref values should be read only when it is true.
         /// </summary>
@@ -99,13 +99,13 @@ namespace DSOGraphManager
         void GetInitialGraphScale(ref double xMin, ref double xMax, ref double yMin, ref double yMax);
         void ClearPoints(string curveName);
         void ClearCurveStartingWith(string curveName);
-        void GetGraphShift(double AspectRation, ref double xShift, ref double yShift);
+        void GetGraphShift(double AspectRatio, ref double xShift, ref double yShift);
         int NumberOfSeriesPoints(string curveName);
         /// <summary>
         /// There are two overloads. One takes a raw count grid plus a smoothing window. The other
         /// takes prepared X and Y point lists.
         /// </summary>
-        void SetDensityOfPoints(int[,] SetDensityOfPoints, int smoothingWindow);
+        void SetDensityOfPoints(int[,] densityOfPoints, int smoothingWindow);
         void SetDensityOfPoints(PointList DensityGraphPointsOfX, PointList DensityGraphPointsOfY);
         void RefreshGraphWithoutAxisChange();
         void ApplyAutoScale(int _YAxisIndex = 0, bool IsPositive = false);
@@ -124,7 +124,7 @@ namespace DSOGraphManager
         int GetYAxisId(string name);
         void RemoveSelectedCurve(int CurveIndex);
         void SetYAxesTitle(int index, string title);
-        void SetYAxesFormat(int index, string fromat);
+        void SetYAxesFormat(int index, string format);
         void RemoveCurve(string axisName, string curveName);
         void RemoveCurvesEndingwith(string name);
         /// <summary>
