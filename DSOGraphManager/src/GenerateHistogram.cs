@@ -184,13 +184,13 @@ namespace DSOGraphManager {
             double widthX = maxX - minX;
             double widthY = maxY - minY;
 
-            double markerDistX1 = (double)markerX1 - minX;
-            double markerDistX2 = (double)markerX2 - minX;
-            double markerDistY1 = (double)markerY1 - minY;
-            double markerDistY2 = (double)markerY2 - minY;
+            double markerDistX1 = markerX1 - minX;
+            double markerDistX2 = markerX2 - minX;
+            double markerDistY1 = markerY1 - minY;
+            double markerDistY2 = markerY2 - minY;
 
-            double H_PARTITIONS = (double)grid.GetLength(1);
-            double V_PARTITIONS = (double)grid.GetLength(0);
+            double H_PARTITIONS = grid.GetLength(1);
+            double V_PARTITIONS = grid.GetLength(0);
 
             int gridX1 = Convert.ToInt32((H_PARTITIONS * markerDistX1) / widthX);
             int gridY1 = Convert.ToInt32((V_PARTITIONS * markerDistY1) / widthY);
@@ -223,9 +223,9 @@ namespace DSOGraphManager {
             List<double> intervals = new List<double>();
             for (int i = 0; i < X.Count; i++) {
                 if (markerY1 < markerY2)
-                    intervals.Add((double)(i * multiplyByCorrection) / X.Count + markerY1);
+                    intervals.Add((i * multiplyByCorrection) / X.Count + markerY1);
                 else
-                    intervals.Add((double)(i * multiplyByCorrection) / X.Count + markerY2);
+                    intervals.Add((i * multiplyByCorrection) / X.Count + markerY2);
             }
 
             for (int i = 0; i < intervals.Count; i++)
