@@ -7,15 +7,12 @@ namespace DSOGraphManager {
         /// Population standard deviation weighted by the frequencies. totalPartitions is the
         /// divisor, so it should equal the sum of the frequencies.
         /// </summary>
-        public static double StdVariation(double average, List<double> values, List<double> frequencies, double totalPartitions) {
+        public static double StdDeviation(double average, List<double> values, List<double> frequencies, double totalPartitions) {
             double squaredDistances = 0;
-            int count = 0;
             for (int i = 0; i < values.Count; i++) {
                 squaredDistances += frequencies[i] * Math.Pow((values[i] - average), 2);
-                count++;
             }
-            double stdev = Math.Sqrt(squaredDistances / (totalPartitions));
-            return stdev;
+            return Math.Sqrt(squaredDistances / (totalPartitions));
         }
 
         /// <summary>
@@ -28,7 +25,7 @@ namespace DSOGraphManager {
                 mean += data[i] * frequencies[i];
             }
             mean = mean / totalPartitions;
-            return StdVariation(mean, data, frequencies, totalPartitions);
+            return StdDeviation(mean, data, frequencies, totalPartitions);
         }
     }
 }
