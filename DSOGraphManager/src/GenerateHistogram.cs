@@ -46,12 +46,12 @@ namespace DSOGraphManager {
                     // row.
                     int partitionY = Math.Min((int)((Y[i] - minY) * V_PARTITIONS / widthY), V_PARTITIONS - 1);
                     for (int j = 0; j < intervalCount; j++) {
-                        double intervalSum = dX * j + X[i];
+                        double shiftedX = dX * j + X[i];
                         // The strict bounds drop samples that lie exactly at minX or maxX.
-                        if (intervalSum > minX && intervalSum < maxX) {
-                            int partitionX = (int)((intervalSum - minX) * H_PARTITIONS / widthX);
+                        if (shiftedX > minX && shiftedX < maxX) {
+                            int partitionX = (int)((shiftedX - minX) * H_PARTITIONS / widthX);
                             if (grid[partitionY, partitionX] == 0) {
-                                newX.Add(intervalSum);
+                                newX.Add(shiftedX);
                                 newY.Add(Y[i]);
                             }
                             grid[partitionY, partitionX] += 1;
@@ -64,7 +64,7 @@ namespace DSOGraphManager {
             double[,] smoothedGrid = new double[V_PARTITIONS, H_PARTITIONS];
 
             int sizeX = H_PARTITIONS, sizeY = V_PARTITIONS;
-            double maxSI = 0;
+            double maxSmoothed = 0;
             for (int y = 0; y < sizeY; y++) {
                 for (int x = 0; x < sizeX; x++) {
                     double sumArround = 0;
@@ -82,15 +82,15 @@ namespace DSOGraphManager {
                         }
                     }
                     smoothedGrid[y, x] = sumArround / arroundCount;
-                    if (smoothedGrid[y, x] > maxSI)
-                        maxSI = smoothedGrid[y, x];
+                    if (smoothedGrid[y, x] > maxSmoothed)
+                        maxSmoothed = smoothedGrid[y, x];
                 }
             }
 
             for (int y = 0; y < sizeY; y++) {
                 for (int x = 0; x < sizeX; x++) {
-                    // If every count is zero, maxSI stays 0 and all the cells become NaN.
-                    smoothedGrid[y, x] = smoothedGrid[y, x] / maxSI; //0 - 1 interval, will be scaled to any frequency range
+                    // If every count is zero, maxSmoothed stays 0 and all the cells become NaN.
+                    smoothedGrid[y, x] = smoothedGrid[y, x] / maxSmoothed; //0 - 1 interval, will be scaled to any frequency range
                 }
             }
 
@@ -145,20 +145,20 @@ namespace DSOGraphManager {
             // The upper bound is exclusive, so a window that rounds to a single cell yields no
             // entries. X markers are not clamped, so they must stay inside minX..maxX.
             for (int i = gridX1; i < gridX2; i++) {
-                double colorIndex = 0;
+                double columnSum = 0;
                 for (int j = gridY1; j < gridY2; j++)
-                    colorIndex += grid[j, i]; //sum within the grid range in H
-                Y.Add(colorIndex);
+                    columnSum += grid[j, i]; //sum within the grid range in H
+                Y.Add(columnSum);
             }
 
-            double multiplyByCorrection = Math.Abs(markerX2 - markerX1);
+            double markerSpan = Math.Abs(markerX2 - markerX1);
 
             List<double> intervals = new List<double>();
             for (int i = 0; i < Y.Count; i++) {
                 if (markerX1 < markerX2)
-                    intervals.Add((i * multiplyByCorrection) / Y.Count + markerX1);
+                    intervals.Add((i * markerSpan) / Y.Count + markerX1);
                 else
-                    intervals.Add((i * multiplyByCorrection) / Y.Count + markerX2);
+                    intervals.Add((i * markerSpan) / Y.Count + markerX2);
             }
 
             for (int i = 0; i < intervals.Count; i++)
@@ -212,20 +212,20 @@ namespace DSOGraphManager {
 
             List<double> X = new List<double>();
             for (int j = gridY1; j < gridY2; j++) {
-                double colorIndex = 0;
+                double rowSum = 0;
                 for (int i = gridX1; i < gridX2; i++)
-                    colorIndex += grid[j, i]; //sum within the grid range in H
-                X.Add(colorIndex);
+                    rowSum += grid[j, i]; //sum within the grid range in H
+                X.Add(rowSum);
             }
 
-            double multiplyByCorrection = Math.Abs(markerY2 - markerY1);
+            double markerSpan = Math.Abs(markerY2 - markerY1);
 
             List<double> intervals = new List<double>();
             for (int i = 0; i < X.Count; i++) {
                 if (markerY1 < markerY2)
-                    intervals.Add((i * multiplyByCorrection) / X.Count + markerY1);
+                    intervals.Add((i * markerSpan) / X.Count + markerY1);
                 else
-                    intervals.Add((i * multiplyByCorrection) / X.Count + markerY2);
+                    intervals.Add((i * markerSpan) / X.Count + markerY2);
             }
 
             for (int i = 0; i < intervals.Count; i++)
