@@ -16,13 +16,13 @@ namespace DSOGraphManager
 		{
 			double aValue = (double)comparable;
 			int idx = 0;
-			double dbl = aValue;
+			double scaled = aValue;
 			// Zero is excluded or the loop would never end; negatives scale by magnitude. Example:
 			// 0.0042 takes idx 1, giving 4.2ms.
-			while ((Math.Abs(dbl) < 1) && (dbl != 0))
+			while ((Math.Abs(scaled) < 1) && (scaled != 0))
 			{
 				idx++;
-				dbl *= 1000;
+				scaled *= 1000;
 			}
 			string dsp = "";
 			switch (idx)
@@ -64,10 +64,10 @@ namespace DSOGraphManager
 					dsp = "Plank Time";
 					break;
 			}
-			// Rescales the original value rather than using dbl, with at most two decimals.
+			// Rescales the original value rather than using scaled, with at most two decimals.
 			string res = (aValue * Math.Pow(1000, idx)).ToString("#.##") + dsp;
 			// Format "#.##" yields an empty number for zero, so zero gets a plain label.
-			if (dbl == 0) res = "0";
+			if (scaled == 0) res = "0";
 			return res;
 		}
 	}
