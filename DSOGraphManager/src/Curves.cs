@@ -143,7 +143,7 @@ namespace DSOGraphManager {
             minD = Double.MaxValue;
             maxD = Double.MinValue;
             int w = window / 2;
-            double[,] ans = new double[densities.GetLength(0), densities.GetLength(1)];
+            double[,] smoothed = new double[densities.GetLength(0), densities.GetLength(1)];
             for (int i = 0; i < densities.GetLength(0); i++) {
                 for (int j = 0; j < densities.GetLength(1); j++) {
                     int total = 0;
@@ -159,17 +159,17 @@ namespace DSOGraphManager {
                         }
                     }
 
-                    ans[i, j] = density / total;
-                    if (ans[i, j] < minD) {
-                        minD = ans[i, j];
+                    smoothed[i, j] = density / total;
+                    if (smoothed[i, j] < minD) {
+                        minD = smoothed[i, j];
                     }
-                    if (ans[i, j] > maxD) {
-                        maxD = ans[i, j];
+                    if (smoothed[i, j] > maxD) {
+                        maxD = smoothed[i, j];
                     }
                 }
             }
 
-            return ans;
+            return smoothed;
         }
 
         /// <summary>
