@@ -42,7 +42,7 @@ namespace DSOGraphManager
         void GetGraphMinMaxScale(ref double minX, ref double maxX, ref double minY, ref double maxY, int xAxisId = 0);
         void Clear(string name);
         void Refresh(int CurveIndex, bool IsPositive = false);
-        void RefreshDynamically(int CurveIndex, double xAxisShow);
+        void RefreshDynamically(int CurveIndex, double pointsToShow);
         void getHistogramGrid(ref double[,] grid);
         /// <summary>
         /// The grid is an input here, while getHistogramGrid fills one through ref. stdDeviation
