@@ -833,7 +833,7 @@ namespace DSOGen3.Sections
         /// Writes PTBEnabled to ConfigurationData immediately, without waiting for Apply. It also
         /// updates the hover image to match the new state.
         /// </summary>
-        private void Ptb_OnToggleButtonChanged(object arg1, bool isChecked)
+        private void Ptb_OnToggleButtonChanged(object sender, bool isChecked)
         {
             if (isChecked)
             {
@@ -1235,17 +1235,17 @@ namespace DSOGen3.Sections
             if (!String.IsNullOrEmpty(cmbLineRate.ComboboxText) && !String.IsNullOrEmpty(tbUserDefinedInputFreq.TextBoxContent))
             {
                 // This flag checks if to take a rounded value for the div, to avoid negative sign
-                Double tempDiv;
+                Double divider;
                 if (App.Context.DSODevice.ConfigurationData.UsePhaseShifter)
                 {
-                    tempDiv = (int)((Double.Parse(cmbLineRate.ComboboxText) * 1000.0) / Double.Parse(tbUserDefinedInputFreq.TextBoxContent) + 0.5);
+                    divider = (int)((Double.Parse(cmbLineRate.ComboboxText) * 1000.0) / Double.Parse(tbUserDefinedInputFreq.TextBoxContent) + 0.5);
                 }
                 else
                 {
-                    tempDiv = (Double.Parse(cmbLineRate.ComboboxText) * 1000.0) / Double.Parse(tbUserDefinedInputFreq.TextBoxContent);
+                    divider = (Double.Parse(cmbLineRate.ComboboxText) * 1000.0) / Double.Parse(tbUserDefinedInputFreq.TextBoxContent);
                 }
 
-                tbUserDefinedInputFreqDiv.TextBoxContent = tempDiv.ToString();
+                tbUserDefinedInputFreqDiv.TextBoxContent = divider.ToString();
             }
         }
 
