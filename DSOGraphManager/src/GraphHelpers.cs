@@ -24,48 +24,48 @@ namespace DSOGraphManager
 				idx++;
 				scaled *= 1000;
 			}
-			string dsp = "";
+			string unit = "";
 			switch (idx)
 			{
 				case 0:
-					dsp = "s";
+					unit = "s";
 					break;
 				case 1:
-					dsp = "ms";
+					unit = "ms";
 					break;
 				case 2:
-					dsp = "µs";
+					unit = "µs";
 					break;
 				case 3:
-					dsp = "ns";
+					unit = "ns";
 					break;
 				case 4:
-					dsp = "ps";
+					unit = "ps";
 					break;
 				case 5:
-					dsp = "fs";
+					unit = "fs";
 					break;
 				case 6:
-					dsp = "as";
+					unit = "as";
 					break;
 				case 7:
-					dsp = "zs";
+					unit = "zs";
 					break;
 				case 8:
-					dsp = "ys";
+					unit = "ys";
 					break;
 				case 9:
-					dsp = "rs";
+					unit = "rs";
 					break;
 				case 10:
-					dsp = "qs";
+					unit = "qs";
 					break;
 				default:
-					dsp = "Plank Time";
+					unit = "Plank Time";
 					break;
 			}
 			// Rescales the original value rather than using scaled, with at most two decimals.
-			string res = (aValue * Math.Pow(1000, idx)).ToString("#.##") + dsp;
+			string res = (aValue * Math.Pow(1000, idx)).ToString("#.##") + unit;
 			// Format "#.##" yields an empty number for zero, so zero gets a plain label.
 			if (scaled == 0) res = "0";
 			return res;
